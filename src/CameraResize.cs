@@ -1,0 +1,3 @@
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang; 
