@@ -10,9 +10,10 @@ public class LoadMainButtonScene : MonoBehaviour {
     }
     
     public virtual void Start () {
-        // Analytics starts only while ConstInstance.isPlaytomicInit is false. It logs one view
-        // plus the build and device metrics.
+        // Analytics starts once a run: the first visit logs one view plus the build and device
+        // metrics, and marks it started so that a return to the menu does not start it again.
         if (ConstInstance.isPlaytomicInit == false) {
+            ConstInstance.isPlaytomicInit = true;
             //解析初期化
             Playtomic.Initialize(
                 0L,

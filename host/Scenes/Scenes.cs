@@ -1,0 +1,35 @@
+// The scene table: one builder a scene name and one a prefab path, building the objects, components,
+// tags, layers and inspector values that the scripts look up, with blank placeholder art.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public static void RegisterAll()
+	{
+		EngineHost.RegisterScene("Start", StartScene);
+		EngineHost.RegisterScene("MainMenu", MainMenu);
+		EngineHost.RegisterScene("MainMenuButton", MainMenuButton);
+	}
+
+	// The splash: ClickScreenButton starts the fade to the main menu as it wakes.
+	static void StartScene()
+	{
+		Build.Camera();
+		Build.Texture("Splash", 0, 0, 960, 640, null, "GUI/splash").gameObject.AddComponent<ClickScreenButton>();
+	}
+
+	// The main menu's background scene: analytics, music, and the buttons' scene loaded additively.
+	static void MainMenu()
+	{
+		Build.Camera();
+		Build.Texture("MainMenuBG", 0, 0, 960, 640, null, "GUI/mainmenu_bg", -1);
+		MusicObject music = Build.Add<MusicObject>("MusicObject");
+		music.musicClips = new AudioClip[] { Build.Clip("Sound/menu_music") };
+		LoadMainButtonScene loader = Build.Add<LoadMainButtonScene>("LoadMainButtonScene");
+		loader.musicScript = music;
+	}
+
+	static void MainMenuButton()
+	{
+	}
+}

@@ -1,0 +1,324 @@
+// Stand-in for the engine's animation and audio (Unity is not available here): animation states per
+// clip whose time advances with the frames and whose events call SendMessage when passed; audio
+// sources that keep their state and play for the clip's length. Nothing moves on screen or is heard.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+
+	public sealed class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public string stringParameter;
+		public float floatParameter;
+		public int intParameter;
+		public Object objectReferenceParameter;
+		public SendMessageOptions messageOptions = SendMessageOptions.DontRequireReceiver;
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		float m_length;
+		public AnimationClip() { name = "clip"; m_length = 1f; }
+		// A clip of the given length (the host builds these; there are no keyframes).
+		public AnimationClip(string name, float length) { this.name = name; m_length = length; }
+		public float length { get { return m_length; } }
+		public float frameRate = 30f;
+		public WrapMode wrapMode;
+		public void AddEvent(AnimationEvent e) { events.Add(e); events.Sort((a, b) => a.time.CompareTo(b.time)); }
+	}
+
+	public sealed class AnimationState
+	{
+		internal Animation owner;
+		internal bool queuedClone;
+		internal bool justStarted;
+		public string name;
+		public AnimationClip clip;
+		public float time;
+		public float speed = 1f;
+		public float weight = 1f;
+		public int layer;
+		public bool enabled;
+		public WrapMode wrapMode;
+		public AnimationBlendMode blendMode;
+		public float length { get { return clip == null ? 0f : clip.length; } }
+		public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
+		internal AnimationState Copy(Animation newOwner)
+		{
+			AnimationState s = (AnimationState)MemberwiseClone();
+			s.owner = newOwner;
+			return s;
+		}
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		List<AnimationState> m_states = new List<AnimationState>();
+		List<AnimationState> m_queue = new List<AnimationState>();
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public bool animatePhysics;
+		public WrapMode wrapMode;
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				foreach (AnimationState s in m_states) if (s.name == name) return s;
+				if (clip != null && clip.name == name) return AddState(clip, name);
+				return null;
+			}
+		}
+
+		AnimationState AddState(AnimationClip c, string name)
+		{
+			AnimationState s = new AnimationState();
+			s.owner = this; s.clip = c; s.name = name; s.wrapMode = c.wrapMode;
+			m_states.Add(s);
+			return s;
+		}
+
+		public void AddClip(AnimationClip c, string newName)
+		{
+			AnimationState old = null;
+			foreach (AnimationState s in m_states) if (s.name == newName) old = s;
+			if (old != null) m_states.Remove(old);
+			AddState(c, newName);
+		}
+		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
+		public int GetClipCount() { return m_states.Count; }
+		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
+
+		public bool isPlaying { get { foreach (AnimationState s in m_states) if (s.enabled) return true; return false; } }
+		public bool IsPlaying(string name)
+		{
+			foreach (AnimationState s in m_states) if (s.enabled && (s.name == name || (s.queuedClone && s.clip != null && s.clip.name == name))) return true;
+			return false;
+		}
+
+		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
+		public bool Play(string name, PlayMode mode)
+		{
+			AnimationState s = this[name];
+			if (s == null) return false;
+			StartState(s);
+			return true;
+		}
+
+		void StartState(AnimationState s)
+		{
+			foreach (AnimationState o in m_states.ToArray()) if (o != s && o.enabled) StopState(o);
+			m_queue.Clear();
+			if (!s.enabled) { s.enabled = true; s.justStarted = true; }
+		}
+
+		void StopState(AnimationState s)
+		{
+			s.enabled = false;
+			s.time = 0f;
+			if (s.queuedClone) m_states.Remove(s);
+		}
+
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
+		public void Blend(string name) { Blend(name, 1f, 0.3f); }
+		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
+		public void Blend(string name, float targetWeight, float fadeLength)
+		{
+			AnimationState s = this[name];
+			if (s == null) return;
+			s.weight = targetWeight;
+			if (!s.enabled) { s.enabled = true; s.justStarted = true; }
+		}
+
+		public AnimationState CrossFadeQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength) { return PlayQueued(name, QueueMode.CompleteOthers); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return PlayQueued(name, queue); }
+		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(name, queue); }
+		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
+		public AnimationState PlayQueued(string name, QueueMode queue) { return PlayQueued(name, queue, PlayMode.StopSameLayer); }
+
+		// A queued play runs a copy of the state, so the same clip can restart while it still plays.
+		public AnimationState PlayQueued(string name, QueueMode queue, PlayMode mode)
+		{
+			AnimationState s = this[name];
+			if (s == null) return null;
+			AnimationState copy = s.Copy(this);
+			copy.name = name + " - Queued Clone";
+			copy.queuedClone = true;
+			copy.enabled = false;
+			copy.time = 0f;
+			m_states.Add(copy);
+			if (queue == QueueMode.PlayNow || !isPlaying) StartState(copy);
+			else m_queue.Add(copy);
+			return copy;
+		}
+
+		public void Stop() { foreach (AnimationState s in m_states.ToArray()) StopState(s); m_queue.Clear(); }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) StopState(s); }
+		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
+		public void Sample() { }
+
+		internal override void OnEngineActivate()
+		{
+			if (playAutomatically && clip != null && enabled) Play(clip.name);
+		}
+
+		WrapMode Wrap(AnimationState s)
+		{
+			if (s.wrapMode != WrapMode.Default) return s.wrapMode;
+			if (wrapMode != WrapMode.Default) return wrapMode;
+			return s.clip != null ? s.clip.wrapMode : WrapMode.Once;
+		}
+
+		internal void Step(float dt)
+		{
+			if (!enabled) return;
+			foreach (AnimationState s in m_states.ToArray())
+			{
+				if (!s.enabled) continue;
+				float prev = s.time;
+				bool first = s.justStarted;
+				s.justStarted = false;
+				s.time += dt * s.speed;
+				FireEvents(s, prev, s.time, first);
+				if (!s.enabled || m_destroyed || s.length <= 0f) continue;
+				WrapMode w = Wrap(s);
+				if (s.time < s.length) continue;
+				if (w == WrapMode.Loop || w == WrapMode.PingPong) s.time -= s.length;
+				else if (w == WrapMode.ClampForever) s.time = s.length;
+				else
+				{
+					StopState(s);
+					if (!isPlaying && m_queue.Count > 0) { AnimationState next = m_queue[0]; m_queue.RemoveAt(0); StartState(next); }
+				}
+			}
+		}
+
+		void FireEvents(AnimationState s, float from, float to, bool first)
+		{
+			if (s.clip == null) return;
+			foreach (AnimationEvent e in s.clip.events.ToArray())
+			{
+				if ((e.time > from && e.time <= to) || (first && e.time == from))
+				{
+					if (m_destroyed || gameObject.m_destroyed) return;
+					EngineHost.SendAnimationEvent(gameObject, e);
+				}
+			}
+		}
+
+		internal override Component CloneComponent(Dictionary<object, object> map)
+		{
+			Animation a = (Animation)base.CloneComponent(map);
+			a.m_states = new List<AnimationState>();
+			foreach (AnimationState s in m_states) if (!s.queuedClone) { AnimationState c = s.Copy(a); c.enabled = false; c.time = 0f; a.m_states.Add(c); }
+			a.m_queue = new List<AnimationState>();
+			return a;
+		}
+	}
+
+	public sealed class AudioClip : Object
+	{
+		float m_length = 1f;
+		internal AudioClip(string path) { name = path; }
+		// A silent clip of the given length (the host builds these).
+		public AudioClip(string name, float length) { this.name = name; m_length = length; }
+		public float length { get { return m_length; } }
+		public int frequency { get { return 44100; } }
+		public int channels { get { return 1; } }
+		public int samples { get { return (int)(m_length * 44100); } }
+		public bool isReadyToPlay { get { return true; } }
+	}
+
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop, mute, bypassEffects, ignoreListenerVolume;
+		public bool playOnAwake = true;
+		public int priority = 128;
+		public float minDistance = 1f, maxDistance = 500f, panLevel = 1f, pan, dopplerLevel = 1f, spread;
+		public AudioRolloffMode rolloffMode;
+		public float time;
+		bool m_playing;
+		List<float> m_oneShots = new List<float>();
+		// The last clip started on this source and how many times a clip was started (for tests).
+		public AudioClip lastPlayed { get; private set; }
+		public int playCount { get; private set; }
+
+		public bool isPlaying { get { return m_playing || m_oneShots.Count > 0; } }
+
+		public void Play()
+		{
+			if (clip == null) return;
+			m_playing = true; time = 0f; lastPlayed = clip; playCount++;
+		}
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { m_playing = false; time = 0f; m_oneShots.Clear(); }
+		public void Pause() { m_playing = false; }
+		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
+		public void PlayOneShot(AudioClip c, float volumeScale)
+		{
+			if (c == null) return;
+			m_oneShots.Add(c.length); lastPlayed = c; playCount++;
+		}
+
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1f); }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume)
+		{
+			if (c == null) return;
+			GameObject go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource s = go.AddComponent<AudioSource>();
+			s.clip = c; s.volume = volume; s.Play();
+			Object.Destroy(go, c.length);
+		}
+
+		internal override void OnEngineActivate() { if (playOnAwake && clip != null && enabled) Play(); }
+
+		internal void Step(float dt)
+		{
+			for (int i = m_oneShots.Count - 1; i >= 0; i--)
+			{
+				m_oneShots[i] -= dt;
+				if (m_oneShots[i] <= 0f) m_oneShots.RemoveAt(i);
+			}
+			if (!m_playing || clip == null) return;
+			time += dt * Math.Abs(pitch);
+			if (time < clip.length) return;
+			if (loop) time -= clip.length;
+			else { m_playing = false; time = 0f; }
+		}
+
+		internal override Component CloneComponent(Dictionary<object, object> map)
+		{
+			AudioSource a = (AudioSource)base.CloneComponent(map);
+			a.m_oneShots = new List<float>();
+			a.m_playing = false;
+			return a;
+		}
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+}

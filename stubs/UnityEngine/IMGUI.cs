@@ -1,0 +1,218 @@
+// Stand-in for the engine's immediate-mode GUI (Unity is not available here): GUI, GUILayout,
+// GUIUtility and Event record what OnGUI draws, for the host to print; a control returns "clicked"
+// in the frame after the host's `click TEXT` names its text.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Used = 12 }
+	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+
+	public class Event
+	{
+		public EventType type = EventType.Repaint;
+		public Vector2 mousePosition;
+		public KeyCode keyCode;
+		public int button;
+		public static Event current { get; internal set; }
+		public void Use() { type = EventType.Used; }
+	}
+
+	public class GUIContent
+	{
+		public string text = "";
+		public Texture image;
+		public GUIContent() { }
+		public GUIContent(string text) { this.text = text; }
+		public GUIContent(Texture image) { this.image = image; }
+	}
+
+	public class GUIStyle
+	{
+		public Font font;
+		public int fontSize;
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other) { if (other != null) { font = other.font; fontSize = other.fontSize; } }
+		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
+	}
+
+	public class GUISkin : Object
+	{
+		public Font font;
+		public GUIStyle box = new GUIStyle(), button = new GUIStyle(), label = new GUIStyle(), window = new GUIStyle();
+	}
+
+	public sealed class GUILayoutOption
+	{
+		internal readonly bool isWidth;
+		internal readonly float value;
+		internal GUILayoutOption(bool isWidth, float value) { this.isWidth = isWidth; this.value = value; }
+	}
+
+	// One recorded draw of an OnGUI pass.
+	public struct GUIDraw
+	{
+		public string kind;
+		public Rect rect;
+		public string text;
+		public Texture texture;
+		public override string ToString()
+		{
+			return kind + " " + rect + (texture != null ? " texture=" + texture.name : "") + (text != null ? " \"" + text + "\"" : "");
+		}
+	}
+
+	public static class GUI
+	{
+		public delegate void WindowFunction(int id);
+		static readonly List<GUIDraw> s_current = new List<GUIDraw>();
+		static List<GUIDraw> s_last = new List<GUIDraw>();
+		static string s_pendingClick;
+		static bool s_clickUsed;
+
+		public static GUISkin skin = new GUISkin();
+		public static Color color = Color.white, contentColor = Color.white, backgroundColor = Color.white;
+		public static bool changed;
+		public static bool enabled = true;
+		public static int depth;
+		public static Matrix4x4 matrix = Matrix4x4.identity;
+
+		// The host names the text of the control to click in the next OnGUI pass.
+		public static void QueueClick(string text) { s_pendingClick = text; s_clickUsed = false; }
+		public static IList<GUIDraw> LastFrame { get { return s_last.AsReadOnly(); } }
+		public static bool ClickPending { get { return s_pendingClick != null; } }
+
+		internal static void Reset() { s_current.Clear(); s_last = new List<GUIDraw>(); s_pendingClick = null; changed = false; }
+
+		internal static void BeginFrame()
+		{
+			s_current.Clear();
+			changed = false;
+			matrix = Matrix4x4.identity;
+			GUILayout.BeginFrame();
+			Event.current = new Event();
+			Event.current.mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+			if (Input.GetMouseButtonDown(0)) Event.current.type = EventType.MouseDown;
+		}
+
+		internal static void EndFrame()
+		{
+			s_last = new List<GUIDraw>(s_current);
+			if (s_pendingClick != null && (s_clickUsed || s_current.Count > 0)) s_pendingClick = null;
+		}
+
+		internal static void Record(string kind, Rect rect, string text, Texture texture)
+		{
+			GUIDraw d = new GUIDraw();
+			d.kind = kind; d.rect = rect; d.text = text; d.texture = texture;
+			s_current.Add(d);
+		}
+
+		internal static bool Clicked(string text)
+		{
+			if (!enabled || s_pendingClick == null || s_clickUsed || text != s_pendingClick) return false;
+			s_clickUsed = true;
+			changed = true;
+			return true;
+		}
+
+		public static void DrawTexture(Rect position, Texture image) { Record("DrawTexture", position, null, image); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("DrawTexture", position, null, image); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { Record("DrawTexture", position, null, image); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { Record("DrawTexture", position, null, image); }
+		public static void Label(Rect position, string text) { Record("Label", position, text, null); }
+		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null); }
+		public static void Label(Rect position, Texture image) { Record("Label", position, null, image); }
+		public static void Box(Rect position, string text) { Record("Box", position, text, null); }
+		public static bool Button(Rect position, string text) { Record("Button", position, text, null); return Clicked(text); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
+		public static bool Button(Rect position, Texture image) { Record("Button", position, null, image); return Clicked(image == null ? null : image.name); }
+		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
+		{
+			Record("Window", clientRect, text, null);
+			func(id);
+			return clientRect;
+		}
+		public static void DragWindow() { }
+		public static void DragWindow(Rect position) { }
+	}
+
+	public static class GUIUtility
+	{
+		public static int hotControl;
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+		{
+			Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0);
+			GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
+		}
+		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
+	}
+
+	// Controls are stacked top to bottom in the current area; only their texts and clicks matter here.
+	public static class GUILayout
+	{
+		static float s_x, s_y;
+
+		internal static void BeginFrame() { s_x = 0; s_y = 0; }
+
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(true, width); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(false, height); }
+
+		static Rect Next(GUILayoutOption[] options)
+		{
+			float w = 100f, h = 20f;
+			if (options != null)
+				foreach (GUILayoutOption o in options) { if (o.isWidth) w = o.value; else h = o.value; }
+			Rect r = new Rect(s_x, s_y, w, h);
+			s_y += h;
+			return r;
+		}
+
+		public static void BeginArea(Rect screenRect) { s_x = screenRect.x; s_y = screenRect.y; }
+		public static void BeginArea(Rect screenRect, Texture image) { GUI.DrawTexture(screenRect, image); BeginArea(screenRect); }
+		public static void BeginArea(Rect screenRect, string text) { BeginArea(screenRect); }
+		public static void EndArea() { }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
+		public static void EndVertical() { }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+		public static void EndScrollView() { }
+
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", Next(options), text, null); }
+		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Record("Label", Next(options), null, image); }
+		public static bool Button(string text, params GUILayoutOption[] options) { GUI.Record("Button", Next(options), text, null); return GUI.Clicked(text); }
+
+		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options)
+		{
+			return SelectionGrid(selected, texts, texts.Length, options);
+		}
+
+		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options)
+		{
+			Rect r = Next(options);
+			int result = selected;
+			for (int i = 0; i < texts.Length; i++)
+			{
+				GUI.Record(i == selected ? "Selected" : "Button", r, texts[i], null);
+				if (GUI.Clicked(texts[i])) result = i;
+			}
+			return result;
+		}
+
+		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
+		{
+			return GUI.Window(id, screenRect, func, text);
+		}
+
+		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, Texture image, params GUILayoutOption[] options)
+		{
+			GUI.Record("Window", screenRect, null, image);
+			func(id);
+			return screenRect;
+		}
+	}
+}
