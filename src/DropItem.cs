@@ -3,6 +3,7 @@ using UnityScript.Lang;
 
 [Serializable]
 public enum DropItem : int {
+	nothing = -1,
 	Medic = 0,
 	Ammo = 1,
 	Grenade = 2,

@@ -265,11 +265,11 @@ public class PlayerInfo
 			fBulletproof /= 100 ;
 			if(Debug.isDebugBuild) // 如果目前的編譯模式是Debug時為true
 				Debug.Log("ConstInstance PlayerInfo applyDamage() block="+fBulletproof ) ;
-			// When the blocked share would break the armour, hp takes (damage - armour) * (1 -
-			// block) and the armour becomes 0.
+			// When the blocked share would break the armour, the armour absorbs what it has left,
+			// hp takes the rest (damage - armour) and the armour becomes 0.
 			if(defent - (damage * fBulletproof) < 0)
 			{
-				hp = Mathf.Max(0 , hp - (damage - defent) * (1-fBulletproof));
+				hp = Mathf.Max(0 , hp - (damage - defent));
 				defent = 0;
 			}
 			else

@@ -1,6 +1,8 @@
 // Starts the game from its first scene through the host, with a fresh save folder and fresh global
 // state, so that each test runs as a new install would.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -19,16 +21,40 @@ public class GameRun
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		EngineHost.Reset();
 		Playtomic.Sent.Clear();
-		ResetStatics(typeof(ConstInstance));
+		ResetGlobalState();
 		Player.Start();
 	}
 
-	// Puts a class's static fields back to what a new process has.
-	public static void ResetStatics(Type type)
+	static Dictionary<FieldInfo, object> initialState;
+
+	// Puts the game's global state back to what a new install has, then reads the run's save file.
+	static void ResetGlobalState()
 	{
-		foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-		if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+		if (initialState == null)
+		{
+			string empty = Path.Combine(Path.GetTempPath(), "game-tests-empty-" + Guid.NewGuid().ToString("N"));
+			string dataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", empty);
+			initialState = new Dictionary<FieldInfo, object>();
+			foreach (FieldInfo f in typeof(ConstInstance).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly) initialState[f] = Copy(f.GetValue(null));
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		}
+		foreach (KeyValuePair<FieldInfo, object> p in initialState) p.Key.SetValue(null, Copy(p.Value));
+		typeof(ConstInstance).GetMethod("readFile", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+	}
+
+	static object Copy(object v)
+	{
+		if (v is Array)
+		{
+			Array a = (Array)((Array)v).Clone();
+			for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i)), i);
+			return a;
+		}
+		if (v is PlayerInfo) return new PlayerInfo();
+		if (v is IDictionary) return Activator.CreateInstance(v.GetType());
+		return v;
 	}
 
 	// A second run of the game on the same save folder, as after a restart.
