@@ -15,6 +15,7 @@ public static class Program
 		foreach (string a in args)
 		{
 			if (a == "--log") EngineHost.LogEnabled = true;
+			else if (a == "--xperia") XperiaPlayInput.DeviceConnected = true;
 			else script = a;
 		}
 		TextReader input = script == null ? Console.In : new StreamReader(script);
@@ -88,10 +89,17 @@ public class Player
 		if (!EngineHost.QuitRequested) TouchFrame(TouchPhase.Ended, to, Vector2.zero);
 	}
 
-	public void Key(KeyCode key)
+	// A key pressed, held for the given time (one frame by default), and released.
+	public void Key(KeyCode key, float seconds = 0f)
 	{
 		Input.SetFrame(new Touch[0], new KeyCode[] { key }, new KeyCode[0]);
 		EngineHost.Frame();
+		int held = (int)Math.Round(seconds * 30f) - 1;
+		for (int i = 0; i < held && !EngineHost.QuitRequested; i++)
+		{
+			Input.SetFrame(new Touch[0], new KeyCode[0], new KeyCode[0]);
+			EngineHost.Frame();
+		}
 		if (EngineHost.QuitRequested) return;
 		Input.SetFrame(new Touch[0], new KeyCode[0], new KeyCode[] { key });
 		EngineHost.Frame();
@@ -181,7 +189,7 @@ public class Player
 					break;
 				}
 				case "drag": Drag(new Vector2(F(p[1]), F(p[2])), new Vector2(F(p[3]), F(p[4])), p.Length > 5 ? F(p[5]) : 0.2f); break;
-				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); break;
+				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p.Length > 2 ? F(p[2]) : 0f); break;
 				case "click": Click(line.Trim().Substring(5).Trim()); break;
 				case "screen": Console.Write(Screen()); break;
 				case "quit": return false;

@@ -76,6 +76,10 @@ public class ConstInstance
 	public static long initProduct;
 	public static int purchaseProductData;
 
+	//############# The Xperia Play's keypad: handed out only while the device is connected.
+	public static XperiaPlayInput xPlayInput;
+	static XperiaPlayUI xPlayUI = new XperiaPlayUI();
+
 	//############# Records kept in the Achievement section.
 	public static int bestGunComboKill;
 	public static int bestBombComboKill;
@@ -142,6 +146,27 @@ public class ConstInstance
 		int[][] data = new int[4][];
 		for (int tab = 0; tab < 4; tab++) data[tab] = new int[LevelData.ItemFullData[tab].Length];
 		return data;
+	}
+
+	public static XperiaPlayInput GetXPlayInputObject()
+	{
+		if (!XperiaPlayInput.IsXperiaPlayDeviceConnect()) return null;
+		if (xPlayInput == null)
+		{
+			if (XperiaPlayInput.instance == null)
+			{
+				GameObject device = new GameObject("XperiaPlayInput");
+				UnityEngine.Object.DontDestroyOnLoad(device);
+				XperiaPlayInput.instance = device.AddComponent<XperiaPlayInput>();
+			}
+			xPlayInput = XperiaPlayInput.instance;
+		}
+		return xPlayInput;
+	}
+
+	public static XperiaPlayUI GetXPlayUIObject()
+	{
+		return XperiaPlayInput.IsXperiaPlayDeviceConnect() ? xPlayUI : null;
 	}
 
 	//############# Levels.

@@ -8,8 +8,19 @@ public static partial class Scenes
 	{
 		EngineHost.RegisterScene("Start", StartScene);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
-		EngineHost.RegisterScene("MainMenuButton", MainMenuButton);
+		RegisterMenus();
+		RegisterLevelSelect();
+		RegisterLevels();
+		RegisterMiniGame();
+		RegisterPrototype();
 	}
+
+	// Each area's scenes and prefabs, in its own file.
+	static partial void RegisterMenus();
+	static partial void RegisterLevelSelect();
+	static partial void RegisterLevels();
+	static partial void RegisterMiniGame();
+	static partial void RegisterPrototype();
 
 	// The splash: ClickScreenButton starts the fade to the main menu as it wakes.
 	static void StartScene()
@@ -27,9 +38,5 @@ public static partial class Scenes
 		music.musicClips = new AudioClip[] { Build.Clip("Sound/menu_music") };
 		LoadMainButtonScene loader = Build.Add<LoadMainButtonScene>("LoadMainButtonScene");
 		loader.musicScript = music;
-	}
-
-	static void MainMenuButton()
-	{
 	}
 }
