@@ -76,6 +76,9 @@ public class ConstInstance
 	public static long initProduct;
 	public static int purchaseProductData;
 
+	//############# The OpenFeint service (sign-in and dashboard).
+	public static OpenFeintFacade openFeint = new OpenFeintFacade();
+
 	//############# The Xperia Play's keypad: handed out only while the device is connected.
 	public static XperiaPlayInput xPlayInput;
 	static XperiaPlayUI xPlayUI = new XperiaPlayUI();

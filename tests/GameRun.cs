@@ -21,6 +21,8 @@ public class GameRun
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		EngineHost.Reset();
 		Playtomic.Sent.Clear();
+		PluginLog.Calls.Clear();
+		MyIABAndroidEventHandler.OwnedItems.Clear();
 		ResetGlobalState();
 		Player.Start();
 	}
@@ -53,6 +55,7 @@ public class GameRun
 			return a;
 		}
 		if (v is PlayerInfo) return new PlayerInfo();
+		if (v is OpenFeintFacade) return new OpenFeintFacade();
 		if (v is IDictionary) return Activator.CreateInstance(v.GetType());
 		return v;
 	}
