@@ -329,21 +329,18 @@ public class GameHelpHandler : MonoBehaviour
 		Application.LoadLevel(LevelLoadFade.GetSceneVersion("MainMenu"));
 	}
 	
-	/// <summary>
-	/// The names look swapped: DownPage goes to the previous picture and UpPage to the next.
-	/// </summary>
 	public virtual void OnButtonDownPage()
 	{
 		PlaySound(0);
 		
-		setPreTexture();
+		setNextTexture();
 	}
 	
 	public virtual void OnButtonUpPage()
 	{
 		PlaySound(0);
 		
-		setNextTexture();
+		setPreTexture();
 	}
 	
 	public virtual void PlaySound( int idx )
