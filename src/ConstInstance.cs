@@ -242,9 +242,11 @@ public class ConstInstance
 		playerInfo.updatePlayerMoney(money);
 	}
 
+	// A reward, staged at once: its caller writes the file next.
 	public static void updatePlayerMoney(int money)
 	{
 		playerInfo.updatePlayerMoney(money);
+		storeData(StoreDataType.PlayerInfo, true);
 	}
 
 	public static int getEquipmentIndex(int tab)
