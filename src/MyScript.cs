@@ -294,8 +294,8 @@ public class AudioAmountManager : MonoBehaviour
         maxAmounts = 10;
         EnemyBoomAmounts = 1;
         EnemyFireAmounts = 2;
-        ManagerMusicVolume = 1f;
-        ManagerSoundVolume = 1f;
+        ManagerMusicVolume = ConstInstance.musicVolume;
+        ManagerSoundVolume = ConstInstance.soundVolume;
         isFixedAS = true;
     }
 
