@@ -62,7 +62,6 @@ public static partial class Scenes
 			Build.Texture("Link_4", 240, 130, 480, 60, p, null, 6)
 		};
 		GUITexture rbg = Build.Texture("RatingPage", 240, 160, 480, 320, null, null, 7);
-		Build.Text("RatingText", 280, 400, "Rate this game and get 10000 cash!", rbg.transform, 8);
 		GameRatingHandler rating = rbg.gameObject.AddComponent<GameRatingHandler>();
 		rating.buttonTextures = new GUITexture[] {
 			Build.Texture("RatingCancel", 280, 200, 180, 60, rbg.transform, null, 8),
@@ -80,7 +79,6 @@ public static partial class Scenes
 	{
 		GUITexture bg = Build.Texture("IAPPage", 240, 160, 480, 320, null, null, 5);
 		Transform p = bg.transform;
-		Build.Text("IAPText", 280, 400, "Remove the ads", p, 6);
 		IAPHandler page = bg.gameObject.AddComponent<IAPHandler>();
 		page.buttonTextures = new GUITexture[] {
 			Build.Texture("IAPCancel", 280, 200, 180, 60, p, null, 6),
