@@ -56,9 +56,6 @@ public class GameOptionHandler : MonoBehaviour
 		musicButton = new CustomButton(musicBar);
 		xplayInput = ConstInstance.GetXPlayInputObject();
 		xplayUI = ConstInstance.GetXPlayUIObject();
-		// The saved volumes apply from the first page that holds the options.
-		AudioAmountManager.SetManagerSoundVolume(ConstInstance.soundVolume);
-		AudioAmountManager.SetManagerMusicVolume(ConstInstance.musicVolume);
 	}
 
 	private CustomButton[] makeButtons(GUITexture[] textures)
