@@ -53,7 +53,11 @@ namespace UnityEngine
 		// Forgets every object, coroutine and cached asset, and resets time and input (tests start here).
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.m_destroyed = true;
+			foreach (GameObject go in objects.ToArray())
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components) c.m_destroyed = true;
+			}
 			objects.Clear(); behaviours.Clear(); tickers.Clear(); coroutines.Clear();
 			pendingDestroys.Clear(); pendingLoads.Clear(); assets.Clear(); OpenedUrls.Clear();
 			QuitRequested = false; LoadedLevelName = ""; LoadedScenes.Clear(); ExceptionCount = 0;
@@ -74,10 +78,14 @@ namespace UnityEngine
 				if (!c.m_destroyed && c.gameObject.m_active) Tick(c);
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.m_started && IsRunning(b)) Call(b, "LateUpdate");
-			GUI.BeginFrame();
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.m_started && IsRunning(b)) Call(b, "OnGUI");
-			GUI.EndFrame();
+			// A click is an OnGUI pass of its own (MouseUp), before the frame's repaint.
+			for (int pass = GUI.ClickPending ? 0 : 1; pass < 2; pass++)
+			{
+				GUI.BeginFrame(pass == 0);
+				foreach (MonoBehaviour b in behaviours.ToArray())
+					if (b.m_started && IsRunning(b)) Call(b, "OnGUI");
+				GUI.EndFrame();
+			}
 			EndOfFrame();
 		}
 

@@ -108,6 +108,7 @@ namespace UnityEngine
 		}
 
 		public static Vector3 mousePosition { get { return s_mouse; } }
+		internal static void SetMouse(Vector3 position) { s_mouse = position; }
 		public static bool GetMouseButton(int button) { return button == 0 && Has(TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Has(TouchPhase.Began, TouchPhase.Began, TouchPhase.Began); }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && Has(TouchPhase.Ended, TouchPhase.Canceled, TouchPhase.Ended); }
