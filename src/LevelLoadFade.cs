@@ -3,8 +3,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Fades the screen to a colour, loads a level and fades back in. ConstInstance.isFadeLoadingLevel is
-/// true from the start of the fade until the new level is shown.
+/// Fades the screen to a colour, shows the loading screen while it loads a level and fades back in.
+/// ConstInstance.isFadeLoadingLevel is true from the start of the fade until the new level is shown.
 /// </summary>
 [Serializable]
 public class LevelLoadFade : MonoBehaviour
@@ -51,8 +51,14 @@ public class LevelLoadFade : MonoBehaviour
 			yield return null;
 		}
 		setAlpha(1);
+		// The loading screen and its tip show while the level loads.
+		GameObject loading = (GameObject)Instantiate(Resources.Load(GetSceneVersion("Prefab/Loading")));
+		DontDestroyOnLoad(loading);
+		((LoadingHandler)loading.GetComponent(typeof(LoadingHandler))).setTip();
+		yield return null;
 		Application.LoadLevel(level);
 		yield return null;
+		Destroy(loading);
 		start = Time.realtimeSinceStartup;
 		while (Time.realtimeSinceStartup - start < fadeLength)
 		{
