@@ -11,16 +11,17 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string script = null;
+		string script = null, firstScene = "Start";
 		foreach (string a in args)
 		{
 			if (a == "--log") EngineHost.LogEnabled = true;
 			else if (a == "--xperia") XperiaPlayInput.DeviceConnected = true;
+			else if (a == "--prototype") firstScene = "Prototype";
 			else script = a;
 		}
 		TextReader input = script == null ? Console.In : new StreamReader(script);
 		Player player = new Player();
-		player.Start();
+		player.Start(firstScene);
 		string line;
 		while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
 		{
@@ -36,10 +37,11 @@ public class Player
 {
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-	public void Start()
+	// The game starts at "Start"; the OnGUI prototype menu's scene is started on its own (--prototype).
+	public void Start(string firstScene = "Start")
 	{
 		Scenes.RegisterAll();
-		EngineHost.LoadFirstScene("Start");
+		EngineHost.LoadFirstScene(firstScene);
 	}
 
 	public void Frames(int n)

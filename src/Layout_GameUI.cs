@@ -95,6 +95,7 @@ public class Layout_GameUI :MonoBehaviour {
 	public string[] controlStrings = {"Move","Rotate","Destroy","NO"};
 	public string[]	friendStrings = {"Avery","Blake","Casey","Drew"};
 	private UnityScript.Lang.Array friendArray;
+	private int friendNumber;
 	
 	private int selIndex =-1;
 	private int selSetting;
@@ -152,8 +153,8 @@ public class Layout_GameUI :MonoBehaviour {
 		
 		uiRect = new Rect(UI_BORDER_X, UI_BORDER_Y, UI_BORDER_W, UI_BORDER_H);
 		windowRect = new Rect(UI_CONTROL_X, UI_CONTROL_Y, UI_CONTROL_W, UI_CONTROL_H);
-		infoRect = new Rect(UI_INFO_X-UI_BORDER_X, UI_INFO_Y-UI_BORDER_Y, UI_INFO_W, UI_INFO_H);
-		settingRect = new Rect(UI_SETTING_X-UI_BORDER_X, UI_SETTING_Y-UI_BORDER_Y, UI_SETTING_W, UI_SETTING_H);
+		infoRect = new Rect(UI_INFO_X, UI_INFO_Y, UI_INFO_W, UI_INFO_H);
+		settingRect = new Rect(UI_SETTING_X, UI_SETTING_Y, UI_SETTING_W, UI_SETTING_H);
 		
 		UI_DIALOG_W = UI_CELL_W*24;
 		UI_DIALOG_H = UI_CELL_H*16;
@@ -161,6 +162,7 @@ public class Layout_GameUI :MonoBehaviour {
 		dialogRect = new Rect(UI_DIALOG_X, UI_DIALOG_Y, UI_DIALOG_W, UI_DIALOG_H);
 		
 		friendArray =new UnityScript.Lang.Array((IEnumerable)friendStrings);
+		friendNumber = friendArray.length;
 	}
 	
 	public void Start()
@@ -220,9 +222,9 @@ public class Layout_GameUI :MonoBehaviour {
 		
 		if (menu_status == MENU_UI || menu_status == MENU_CONTROL)
 		{
-			// The grid is seeded with -1 every frame, so selSetting only holds 0 to 3 in the pass
-			// where a cell is clicked, and -1 otherwise. The GUI.changed branch below relies on
-			// that click pass.
+			// The grid is seeded with -1, so selSetting only holds 0 to 3 in the pass where a cell
+			// is clicked. The GUI.changed branch below relies on that click pass; while the grid is
+			// hidden, Cancel clears the last pick.
 			selSetting = GUILayout.SelectionGrid (-1, uiStrings, 2,GUILayout.Width(UI_ICON_WIDTH*2),GUILayout.Height(UI_ICON_HEIGHT*2));
 		}
 		else if (menu_status == MENU_BUILDING)
@@ -231,6 +233,7 @@ public class Layout_GameUI :MonoBehaviour {
 			{
 				isBuilding=false;
 				menu_status = MENU_UI;
+				selSetting = -1;
 			}
 		}
 	
@@ -242,9 +245,8 @@ public class Layout_GameUI :MonoBehaviour {
 	
 		if(isshowDialog)
 		{
-		    // Both windows use id 0. GUILayout.Window expects a distinct id for each window, so
-		    // showing the dialog while the control window is open makes them share one id.
-		    dialogRect = GUILayout.Window(0, dialogRect, showDialog, "Info Window");
+		    // GUILayout.Window expects a distinct id for each window: the control window is 0.
+		    dialogRect = GUILayout.Window(1, dialogRect, showDialog, "Info Window");
 		}
 		
 		if (GUI.changed)
@@ -253,9 +255,8 @@ public class Layout_GameUI :MonoBehaviour {
 
 			if (menu_status == MENU_UI)
 			{
-				// infoRect and settingRect are stored relative to the bar, while mousePosition
-				// here lies outside any BeginArea. The test therefore only matches when
-				// UI_BORDER_X and UI_BORDER_Y are near zero.
+				// infoRect and settingRect are in screen coordinates, as mousePosition is here,
+				// outside any BeginArea.
 				if (infoRect.Contains(Event.current.mousePosition))
 				{
 					if (Debug.isDebugBuild)Debug.Log ("Inside Friends");
@@ -285,10 +286,9 @@ public class Layout_GameUI :MonoBehaviour {
 							break;
 						case 2:
 							if (Debug.isDebugBuild)Debug.Log ("Add Friend");
-							// The new name is numbered from the list length after any deletions.
-							// Removing "Friend 5" from six entries and then adding one creates a
-							// second "Friend 6".
-							friendArray.Push("Friend "+(friendArray.length+1));
+							// The new name is numbered on from every friend added so far, so that
+							// no two friends share a name after a deletion.
+							friendArray.Push("Friend "+(++friendNumber));
 							// Restores a valid selection after the list was emptied by Del.
 							if(selFriend<0) selFriend=0;
 							

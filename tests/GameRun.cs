@@ -15,14 +15,14 @@ public class GameRun
 	public readonly Player Player = new Player();
 	public readonly string DataDir;
 
-	public GameRun(string dataDir = null)
+	public GameRun(string dataDir = null, string firstScene = "Start")
 	{
 		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		EngineHost.Reset();
 		Playtomic.Sent.Clear();
 		ResetGlobalState();
-		Player.Start();
+		Player.Start(firstScene);
 	}
 
 	static Dictionary<FieldInfo, object> initialState;

@@ -1,4 +1,5 @@
-// The loading screen that LevelLoadFade shows while a level loads.
+// The loading screen that LevelLoadFade shows while a level loads, and the scene of the OnGUI
+// prototype menu (Layout_GameUI), which the host starts with --prototype.
 using UnityEngine;
 
 public static partial class Scenes
@@ -6,6 +7,7 @@ public static partial class Scenes
 	static partial void RegisterPrototype()
 	{
 		EngineHost.RegisterPrefab("Prefab/Loading", LoadingPage);
+		EngineHost.RegisterScene("Prototype", Prototype);
 	}
 
 	// Above the fade (z 1000), which is black while the level loads.
@@ -18,5 +20,11 @@ public static partial class Scenes
 		page.gui_tip = Build.Text("LoadingTip", 180, 160, "", bg.transform, 1002);
 		page.gui_tip2 = Build.Texture("LoadingTipImage", 180, 60, 600, 120, bg.transform, null, 1002);
 		return bg.gameObject;
+	}
+
+	static void Prototype()
+	{
+		Build.Camera();
+		Build.Add<Layout_GameUI>("Layout_GameUI").background = Build.Placeholder("GUI/ui_background");
 	}
 }

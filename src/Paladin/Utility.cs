@@ -159,6 +159,21 @@ namespace Paladin.Util
 			return result.ToString();
 		}
 
+		/// <summary>
+		/// The movement of a touch dragged over the area (GUI coordinates, y down), to take from a scroll
+		/// position: width is the area's width in the layout, shownWidth the width it is shown at.
+		/// </summary>
+		public static Vector2 doDragtoScroll(Rect area, float width, float shownWidth)
+		{
+			for (int i = 0; i < Input.touchCount; i++)
+			{
+				Touch touch = Input.GetTouch(i);
+				if (touch.phase == TouchPhase.Moved && area.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
+					return new Vector2(touch.deltaPosition.x, -touch.deltaPosition.y) * (width / shownWidth);
+			}
+			return Vector2.zero;
+		}
+
 		// Shuffles the array in place and returns it.
 		public static int[] Shuffle(int[] array)
 		{
