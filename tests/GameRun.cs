@@ -15,7 +15,7 @@ public class GameRun
 	public readonly Player Player = new Player();
 	public readonly string DataDir;
 
-	public GameRun(string dataDir = null)
+	public GameRun(string dataDir = null, string firstScene = "Start")
 	{
 		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
@@ -24,7 +24,7 @@ public class GameRun
 		PluginLog.Calls.Clear();
 		MyIABAndroidEventHandler.OwnedItems.Clear();
 		ResetGlobalState();
-		Player.Start();
+		Player.Start(firstScene);
 	}
 
 	static Dictionary<FieldInfo, object> initialState;

@@ -78,10 +78,14 @@ namespace UnityEngine
 				if (!c.m_destroyed && c.gameObject.m_active) Tick(c);
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.m_started && IsRunning(b)) Call(b, "LateUpdate");
-			GUI.BeginFrame();
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.m_started && IsRunning(b)) Call(b, "OnGUI");
-			GUI.EndFrame();
+			// A click is an OnGUI pass of its own (MouseUp), before the frame's repaint.
+			for (int pass = GUI.ClickPending ? 0 : 1; pass < 2; pass++)
+			{
+				GUI.BeginFrame(pass == 0);
+				foreach (MonoBehaviour b in behaviours.ToArray())
+					if (b.m_started && IsRunning(b)) Call(b, "OnGUI");
+				GUI.EndFrame();
+			}
 			EndOfFrame();
 		}
 
