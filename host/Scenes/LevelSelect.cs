@@ -70,14 +70,15 @@ public static partial class Scenes
 		select.SubLevelObject = Build.Object("SubLevel");
 	}
 
-	// One sub-level button: the frame that is touched, its lock, three stars and its number.
+	// One sub-level button: the frame that is touched, its lock, three stars and its number. The rows
+	// leave a gap at the height of the chapter's centre, which a tap that opens the chapter ends on.
 	static GameObject SubLevelGroup()
 	{
 		GameObject group = Build.Object("SubLevelGroup");
-		Build.Texture("LevelFrame", 40, 330, 160, 160, group.transform, "GUI/btn_sublevel", 2);
-		Build.Texture("LevelLock", 80, 370, 80, 80, group.transform, "GUI/btn_sublevel_lock", 3);
-		for (int i = 1; i <= 3; i++) Build.Texture("LevelStar" + i, 50 + 45 * (i - 1), 340, 40, 40, group.transform, "GUI/btn_sublevel_star", 3);
-		Build.Text("LevelName", 120, 480, "", group.transform, 3);
+		Build.Texture("LevelFrame", 40, 420, 140, 140, group.transform, "GUI/btn_sublevel", 2);
+		Build.Texture("LevelLock", 75, 455, 70, 70, group.transform, "GUI/btn_sublevel_lock", 3);
+		for (int i = 1; i <= 3; i++) Build.Texture("LevelStar" + i, 45 + 45 * (i - 1), 425, 40, 40, group.transform, "GUI/btn_sublevel_star", 3);
+		Build.Text("LevelName", 100, 550, "", group.transform, 3);
 		return group;
 	}
 
