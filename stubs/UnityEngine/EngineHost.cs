@@ -53,7 +53,7 @@ namespace UnityEngine
 		// Forgets every object, coroutine and cached asset, and resets time and input (tests start here).
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.m_destroyed = true;
+			foreach (GameObject go in objects.ToArray()) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
 			objects.Clear(); behaviours.Clear(); tickers.Clear(); coroutines.Clear();
 			pendingDestroys.Clear(); pendingLoads.Clear(); assets.Clear(); OpenedUrls.Clear();
 			QuitRequested = false; LoadedLevelName = ""; LoadedScenes.Clear(); ExceptionCount = 0;
