@@ -138,9 +138,12 @@ public class LevelSelectStoreTests
 		Assert.Equal("GUI/large_ak47", Texture("ItemPicture"));
 		Assert.Equal(2, ConstInstance.GunRemindData[0][1]);
 		Assert.Equal("GUI/card_buy", Badge(0, 1));
+		run.Player.Run("hold 770 355 1.6");
 		run.Player.Run("drag 770 355 770 600 0.3");
 		run.Wait(1);
 		Assert.Equal("GUI/large_remington", Texture("ItemPicture"));
+		// The long press before the drag turned the cards' shrinking off.
+		Assert.Equal(240f, GameObject.Find("ItemPrefab_0_2").transform.Find("Item").guiTexture.pixelInset.width, 2);
 		Tap(run, "Arrow_Up");
 		Assert.Equal("GUI/large_mp5", Texture("ItemPicture"));
 		Tap(run, "Tab_Armor");
