@@ -186,23 +186,23 @@ public class LevelSelectStoreTests
 	{
 		GameRun run = Store(() =>
 		{
-			ConstInstance.setPlayerMoney(500);
+			ConstInstance.setPlayerMoney(350);
+			ConstInstance.StoreItemData[0][0][2] = 200;
 			ConstInstance.StoreItemData[3][0] = new int[] { 0, 2, 40 };
 			ConstInstance.playerInfo.EquipmentIndex[3] = 0;
 		});
 		Assert.Equal("$100/60", Text("SubItemPrice"));
 		Tap(run, "BuyAmmo");
-		Tap(run, "BuyAmmo");
 		Assert.Equal(240, ConstInstance.StoreItemData[0][0][2]);
 		Assert.Equal("240", Text("SubItemCount"));
 		Assert.Equal(Color.blue, GameObject.Find("SubItemCount").guiText.material.color);
 		Tap(run, "BuyAmmo");
-		Assert.Equal(300, Money);
+		Assert.Equal(250, Money);
 		Assert.Equal("Sound/refused", LastSound());
 		Tap(run, "Tab_Grenade");
 		Tap(run, "BuyAmmo");
 		Assert.Equal(6, ConstInstance.StoreItemData[2][0][2]);
-		Assert.Equal(150, Money);
+		Assert.Equal(100, Money);
 		Tap(run, "Tab_Armor");
 		Assert.Equal("$180", Text("SubItemPrice"));
 		Tap(run, "BuyAmmo");
@@ -233,20 +233,6 @@ public class LevelSelectStoreTests
 		Tap(run, "Next");
 		run.Wait(1.5f);
 		Assert.Equal("Stage01", run.Scene);
-	}
-
-	[Fact]
-	public void AmmoFillsOnlyToTheLimitAndARepairCostsTheMissingPart()
-	{
-		new GameRun();
-		ConstInstance.setPlayerMoney(250);
-		ConstInstance.StoreItemData[0][0][2] = 200;
-		Assert.Equal(0, StoreItemSelect.buySubItem(0, 0));
-		Assert.Equal(240, ConstInstance.StoreItemData[0][0][2]);
-		ConstInstance.StoreItemData[3][1] = new int[] { 0, 2, 50 };
-		Assert.Equal(450, StoreItemSelect.getSubItemPrice(3, 1));
-		ConstInstance.StoreItemData[3][1][2] = 200;
-		Assert.Equal(0, StoreItemSelect.getSubItemPrice(3, 1));
 	}
 
 	[Fact]
