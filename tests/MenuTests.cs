@@ -38,9 +38,9 @@ public class MenuTests
 	{
 		GameRun run = Menu();
 		run.Tap("Play");
+		Assert.Equal("AdMob banner hidden", Last("AdMob"));
 		run.Wait(1.5f);
 		Assert.Equal("GameLevelSelect", run.Scene);
-		Assert.Equal("AdMob banner hidden", Last("AdMob"));
 	}
 
 	[Fact]
