@@ -421,8 +421,9 @@ public class GameControl : GameControlBase
                         wave_array = resetSpecialItem(wave_array, i, current_level_data[EnemyWaveCount]);
                 }
 
+                // The model marked is the one of the seed placed, after any swap.
                 enemys.Add(wave_array[i]);
-                (usedModel [i] as int[])[enemyData [LevelData.ENEMY_DATA_MODEL_ID]] = 1;
+                (usedModel [i] as int[])[LevelData.getEnemyData(wave_array[i]) [LevelData.ENEMY_DATA_MODEL_ID]] = 1;
             }
 
         // Entries past the seeded ones go to random waves that still pass both the weight limit
@@ -606,7 +607,7 @@ public class GameControl : GameControlBase
 
         Array enemys = current_level_waves_id[waveID] as Array;
         // Adds up the weights already in the wave and counts copies of this id, for the
-        // unit-weight limit and the per-wave cap enemyLimit[1].
+        // unit-weight limit (with the new enemy's own weight) and the per-wave cap enemyLimit[1].
         foreach(int id in enemys){
             enemyData = LevelData.getEnemyData(id);
             enemyCount += enemyData[LevelData.ENEMY_DATA_WEIGHT];
@@ -614,7 +615,7 @@ public class GameControl : GameControlBase
                 ++sameIDCount;
         }
 
-        return enemyCount + enemyData[LevelData.ENEMY_DATA_WEIGHT] <= current_level_data[EnemyWaveUnitLimit]
+        return enemyCount + LevelData.getEnemyData(newEnemyID)[LevelData.ENEMY_DATA_WEIGHT] <= current_level_data[EnemyWaveUnitLimit]
                     && (     enemyLimit[1] == 0
                         || ( sameIDCount < enemyLimit[1]));
     }
@@ -1168,7 +1169,7 @@ public class GameControl : GameControlBase
         if (gui_headShot) gui_headShot.text = "HS:"+playerInfo.headShotCount;
     }
 
-    public override IEnumerator setGameOver(bool isDead) {
+    public virtual IEnumerator setGameOver(bool isDead) {
 
         // Normal time is restored so WaitForSeconds below is not stretched by slow motion.
         if(isSlowMotionMode)

@@ -1,14 +1,58 @@
 using System;
 using UnityEngine;
+using Paladin.GUI;
+using Paladin.Util;
 
 /// <summary>
-/// The result page at the end of a level.
+/// The result page at the end of a level. updateResults shows the level's results (PlayerInfo.getResult
+/// order: hurt, or the waves reached in survival, hits, kills, head shots, shots, score, money, items)
+/// and keeps what the level earned, once: the money, the ammunition and armour left (which tells
+/// whether the store is needed), and on a campaign clear the sub-level's stars (one for the clear,
+/// one for half the shots hitting, one for less than half the hp lost), the next sub-level (and the
+/// next chapter after the last one) unlocked; then it saves. In survival the stars keep the best
+/// number of waves. The buttons (GRH_KIND): TryAgain plays the level again, Store opens the store
+/// scene, BuyBullet the in-game store (whose Back comes back here); Quit goes to the level select,
+/// Play (shown when there is a next level) goes on to it.
 /// </summary>
 [Serializable]
 public class GameResultHandler : MonoBehaviour
 {
 	// True while the rating prompt is to be offered from this page.
 	public bool isShowRatingPop;
+	public bool isShowNextLevel;
+
+	public GUIText titleText;
+	public GUIText[] resultTexts = new GUIText[8];
+	public GUITexture[] functionTextures = new GUITexture[3];
+	public GUITexture[] systemTextures = new GUITexture[2];
+	public GUIText unlockText;
+	public GameObject mainObject;
+	public GameObject gameStoreObject;
+	public GameObject gameRatingObject;
+
+	private string[] resultNames = { "Hurt", "Hits", "Kills", "Head shots", "Shots", "Score", "Money", "Items" };
+	private CustomButton[] functionButtons;
+	private CustomButton[] systemButtons;
+	private GameControl gameControl;
+	private GameStoreHandler gameStoreHandler;
+	private GameRatingHandler gameRatingHandler;
+	private object adViewer;
+	private bool isUpdated;
+	private bool isNeedSupply;
+	private string unlockLevel;
+
+	public virtual void Awake()
+	{
+		gameControl = mainObject.GetComponent(typeof(GameControl)) as GameControl;
+		gameStoreHandler = gameStoreObject.GetComponent(typeof(GameStoreHandler)) as GameStoreHandler;
+		gameRatingHandler = gameRatingObject.GetComponent(typeof(GameRatingHandler)) as GameRatingHandler;
+		functionButtons = new CustomButton[functionTextures.Length];
+		for (int i = 0; i < functionTextures.Length; i++)
+			functionButtons[i] = new CustomButton(functionTextures[i]);
+		systemButtons = new CustomButton[systemTextures.Length];
+		for (int i = 0; i < systemTextures.Length; i++)
+			systemButtons[i] = new CustomButton(systemTextures[i]);
+	}
 
 	public virtual void PlaySound(int idx)
 	{
@@ -16,8 +60,174 @@ public class GameResultHandler : MonoBehaviour
 		if (sound != null) sound.PlaySound(idx);
 	}
 
+	public virtual void showGameResult(bool isShow)
+	{
+		showGameResult(isShow, false);
+	}
+
+	// isReturn: hidden or shown again around a prompt over the page, whose banner stays.
 	public virtual void showGameResult(bool isShow, bool isReturn)
 	{
 		gameObject.SetActiveRecursively(isShow);
+		if (isShow)
+		{
+			systemTextures[(int)GRH_UI.Play].enabled = isShowNextLevel;
+			functionTextures[(int)GRH_UI.BuyBullet].color = isNeedSupply ? ConstParameter.COLOR_FOCUSED : ConstParameter.COLOR_NORMAL;
+			unlockText.enabled = false;
+		}
+		if (!isReturn)
+			showAD(isShow);
+	}
+
+	public virtual void updateResults(int[] result, bool isDead)
+	{
+		if (isUpdated)
+			return;
+		isUpdated = true;
+		PlayerInfo playerInfo = ConstInstance.getPlayerInfo();
+		titleText.text = isDead ? "LEVEL FAILED" : "LEVEL CLEAR";
+		resultNames[0] = (ConstInstance.gameMode == GameMode.Survival) ? "Waves" : "Hurt";
+		for (int i = 0; i < resultTexts.Length; i++)
+			resultTexts[i].text = resultNames[i] + ": " + result[i];
+
+		playerInfo.updatePlayerMoney(result[6]);
+		isNeedSupply = playerInfo.updateEquipmentInfo();
+		int mode = (int)ConstInstance.gameMode;
+		int main = ConstInstance.mainLevelSelectIndex[mode];
+		int sub = ConstInstance.subLevelSelectIndex;
+		int[] level = ConstInstance.SubLevelData[mode][main][sub];
+		if (ConstInstance.gameMode == GameMode.Survival)
+			level[1] = Mathf.Max(level[1], result[0]);
+		else if (ConstInstance.gameMode == GameMode.Campaign && !isDead)
+		{
+			int stars = 1 + ((result[1] * 2 >= result[4]) ? 1 : 0) + ((result[0] * 2 < PlayerInfo.MAX_HP) ? 1 : 0);
+			level[1] = Mathf.Max(level[1], stars);
+			int[] next = ConstInstance.getNextLevel();
+			if (next[0] != main || next[1] != sub)
+			{
+				if (next[0] != main && ConstInstance.MainLevelData[mode][next[0]] == 0)
+				{
+					ConstInstance.MainLevelData[mode][next[0]] = 1;
+					unlockLevel = (next[0] + 1) + "-" + (next[1] + 1);
+				}
+				if (ConstInstance.SubLevelData[mode][next[0]][next[1]][0] == 0)
+				{
+					ConstInstance.SubLevelData[mode][next[0]][next[1]][0] = 1;
+					unlockLevel = (next[0] + 1) + "-" + (next[1] + 1);
+				}
+				isShowNextLevel = true;
+			}
+		}
+		isShowRatingPop = !isDead;
+		ConstInstance.storeData(StoreDataType.StageStatus, true);
+		ConstInstance.storeData(StoreDataType.LevleStatus, true);
+		ConstInstance.storeData(StoreDataType.Equipments, true);
+		ConstInstance.storeData(StoreDataType.PlayerInfo, true);
+		ConstInstance.writeFile();
+	}
+
+	// Tells what the level unlocked, if anything.
+	public virtual void checkUnlockPopUp()
+	{
+		if (unlockLevel == null)
+			return;
+		unlockText.text = "Level " + unlockLevel + " unlocked!";
+		unlockText.enabled = true;
+		unlockLevel = null;
+	}
+
+	// After a clear, asks once for a rating, as the links page does.
+	public virtual void checkRatingPopUp()
+	{
+		if (isShowRatingPop && ConstInstance.hasRatingBonus == 0 && !ConstInstance.isNoRatingReward && GameWebHandler.webURL[3] != string.Empty)
+		{
+			gameRatingHandler.setDisplayData(gameObject, OptionMode.GamePage);
+			gameRatingHandler.showPage(true);
+		}
+	}
+
+	public virtual void showAD(bool isShow)
+	{
+		if (adViewer == null)
+		{
+			if (ConstInstance.useAdMob)
+				adViewer = new AdMobViewer((int)ConstInstance.operatorChannel, (int)ConstInstance.buildLocal, false);
+			else if (ConstInstance.useAdwo)
+				adViewer = new AdwoViewer((int)ConstInstance.operatorChannel, (int)ConstInstance.buildLocal, false);
+			else if (ConstInstance.useUmeng)
+				adViewer = new UmengViewer((int)ConstInstance.operatorChannel, (int)ConstInstance.buildLocal, false);
+		}
+		if (adViewer is AdMobViewer)
+			(adViewer as AdMobViewer).setupAds(isShow, 81, ConstInstance.showAdMobDebug);
+		else if (adViewer is AdwoViewer)
+			(adViewer as AdwoViewer).setupAds(isShow, 81, ConstInstance.showAdMobDebug);
+		else if (adViewer is UmengViewer)
+			(adViewer as UmengViewer).setupAds(isShow, 81, ConstInstance.showAdMobDebug);
+	}
+
+	public virtual void Update()
+	{
+		if (Utility.onBack_check())
+		{
+			OnButtonQuit();
+			return;
+		}
+		for (int i = 0; i < functionButtons.Length; i++)
+			if (Utility.onButtonFocused_check(functionButtons[i], ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)
+				&& Utility.onButtonClicked_check(functionButtons[i], ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED))
+			{
+				if (i == (int)GRH_UI.TryAgain) OnButtonTryAgain();
+				else if (i == (int)GRH_UI.Store) OnButtonStore();
+				else OnButtonBuyBullet();
+				return;
+			}
+		for (int i = 0; i < systemButtons.Length; i++)
+			if (Utility.onButtonFocused_check(systemButtons[i], ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)
+				&& Utility.onButtonClicked_check(systemButtons[i], ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED))
+			{
+				if (i == (int)GRH_UI.Quit) OnButtonQuit();
+				else OnButtonPlay();
+				return;
+			}
+	}
+
+	public virtual void OnButtonTryAgain()
+	{
+		PlaySound(0);
+		leave(Application.loadedLevelName);
+	}
+
+	public virtual void OnButtonStore()
+	{
+		PlaySound(0);
+		ConstInstance.openStorefromGame = true;
+		leave("StoreMenu");
+	}
+
+	public virtual void OnButtonBuyBullet()
+	{
+		PlaySound(0);
+		showGameResult(false);
+		gameStoreHandler.showGameStore(true);
+	}
+
+	public virtual void OnButtonQuit()
+	{
+		PlaySound(1);
+		leave("GameLevelSelect");
+	}
+
+	public virtual void OnButtonPlay()
+	{
+		showGameResult(false);
+		gameStoreHandler.OnButtonPlay();
+	}
+
+	protected virtual void leave(string scene)
+	{
+		showAD(false);
+		gameControl.reset();
+		enabled = false;
+		LevelLoadFade.FadeAndLoadLevel(scene, 0.5f);
 	}
 }

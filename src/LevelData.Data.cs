@@ -53,6 +53,15 @@ public partial class LevelData : MonoBehaviour
 	/// </summary>
 	public static float[][][] Weapons_Data_List;
 
+	/// <summary>
+	/// The enemies' AI data sets (ENEMY_AI_*_DATA_1), by set: the AI's numbers laid out by its class's
+	/// ITEM_ID_* indices, its wait actions { action, fade, hold } and its attack actions { action, fade,
+	/// hold, fire time, weapon kind, direct damage }; actions are AIAnimation_Forward's.
+	/// </summary>
+	public static float[][] AI_Data_List;
+	public static float[][][] AI_Wait_Action_List;
+	public static float[][][] AI_Attack_Action_List;
+
 	public static string[] Enemy_Model_Prefab;
 	public static string[] Enemy_AI_Type_Name;
 	public static string[] Drop_Item_Prefab;
@@ -189,6 +198,24 @@ public partial class LevelData : MonoBehaviour
 		Enemy((int)EnemyID.E70_HELICOPTER_NORMAL_FLY_1, (int)Model.M70_HELICOPTER_NORMAL, ENEMY_UNIT_FLY, 3, ENEMY_AI_FLY_DATA_1, 2, (int)EnemyKind.FLY, 0, 0, 0);
 		Enemy((int)EnemyID.E91_ANIMAL_DOG, (int)Model.M91_ANIMAL_DOG, ENEMY_UNIT_ITEMDROP, 4, ENEMY_AI_PATHING_CAMERA_1, 1, (int)EnemyKind.ANIMAL_RUN, 1, 1, 1);
 		Enemy((int)EnemyID.E13_BOMB_BOSS, (int)Model.M13_BOMB_BOSS, ENEMY_UNIT_BOSS, 5, ENEMY_AI_BOSS_DATA_M67, 3, (int)EnemyKind.BOSS, 1, 1, 1);
+
+		// Forward, UP, Zombie, Fly, Pathing, Boss: the actions are 0 idle, 1 walk, 2 run, 3 attack, 4 reload, 7 hit.
+		AI_Data_List = new float[][] {
+			new float[] { 0, 1, 2f, 1f, 2f, 2, 1, 2f },
+			new float[] { 0, 0, 3f, 0.5f, 2f, 2, 0, 3f },
+			new float[] { 0, 1, 1.5f, 1f, 2, 4f, 1.5f },
+			new float[] { 0, 0, 1f, 1f, 2f, 2, 2, 0, 1f },
+			new float[] { 0, 2, 4f, 1f },
+			new float[] { 0, 1, 1.5f, 1f, 3f, 2, 1, 1.5f, 2, 7 }
+		};
+		float[][] idle = new float[][] { new float[] { 0, 0.3f, 0, 0, 0 } };
+		AI_Wait_Action_List = new float[][][] { idle, idle, idle, idle, idle, idle };
+		float[][] shootAndReload = new float[][] { new float[] { 3, 0.2f, 0, 0.3f, 0, 1 }, new float[] { 4, 0.2f, 0, 0, 0, 0 } };
+		float[][] shoot = new float[][] { new float[] { 3, 0.2f, 0, 0.3f, 0, 1 } };
+		AI_Attack_Action_List = new float[][][] {
+			shootAndReload, shoot, shoot, shoot, new float[0][],
+			new float[][] { new float[] { 3, 0.2f, 0, 0.5f, 2, 1 }, new float[] { 4, 0.2f, 0, 0, 2, 0 } }
+		};
 
 		// A level row: waves, models per wave, wave weight limit, spawn delay, type count, then for each
 		// type: enemy ID, count, per-wave cap (0 none), HP, damage, score, money. Each chapter has its

@@ -23,6 +23,8 @@ public class GameRun
 		Playtomic.Sent.Clear();
 		PluginLog.Calls.Clear();
 		MyIABAndroidEventHandler.OwnedItems.Clear();
+		EnemyWayPoint.clear();
+		EnemyFlyPath.clear();
 		ResetGlobalState();
 		Player.Start(firstScene);
 	}

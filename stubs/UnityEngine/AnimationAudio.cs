@@ -23,12 +23,44 @@ namespace UnityEngine
 		public SendMessageOptions messageOptions = SendMessageOptions.DontRequireReceiver;
 	}
 
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	// A curve through its keys, straight between them (no tangents).
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+		}
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0) return 0f;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time)
+					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+			return keys[keys.Length - 1].value;
+		}
+	}
+
 	public sealed class AnimationClip : Object
 	{
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		// Curves of a child's local position ("localPosition.x" / ".y" / ".z"), applied as the clip plays.
+		internal readonly List<KeyValuePair<string[], AnimationCurve>> curves = new List<KeyValuePair<string[], AnimationCurve>>();
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add(new KeyValuePair<string[], AnimationCurve>(new string[] { relativePath, propertyName }, curve));
+		}
 		float m_length;
 		public AnimationClip() { name = "clip"; m_length = 1f; }
-		// A clip of the given length (the host builds these; there are no keyframes).
+		// A clip of the given length (the host builds these; curves only move children).
 		public AnimationClip(string name, float length) { this.name = name; m_length = length; }
 		public float length { get { return m_length; } }
 		public float frameRate = 30f;
@@ -194,6 +226,7 @@ namespace UnityEngine
 				bool first = s.justStarted;
 				s.justStarted = false;
 				s.time += dt * s.speed;
+				ApplyCurves(s, Math.Min(s.time, s.length));
 				FireEvents(s, prev, s.time, first);
 				if (!s.enabled || m_destroyed || s.length <= 0f) continue;
 				WrapMode w = Wrap(s);
@@ -205,6 +238,20 @@ namespace UnityEngine
 					StopState(s);
 					if (!isPlaying && m_queue.Count > 0) { AnimationState next = m_queue[0]; m_queue.RemoveAt(0); StartState(next); }
 				}
+			}
+		}
+
+		void ApplyCurves(AnimationState s, float t)
+		{
+			if (s.clip == null) return;
+			foreach (KeyValuePair<string[], AnimationCurve> c in s.clip.curves)
+			{
+				Transform target = c.Key[0] == "" ? transform : transform.Find(c.Key[0]);
+				if (target == null) continue;
+				Vector3 p = target.localPosition;
+				int axis = c.Key[1].EndsWith(".x") ? 0 : c.Key[1].EndsWith(".y") ? 1 : 2;
+				p[axis] = c.Value.Evaluate(t);
+				target.localPosition = p;
 			}
 		}
 

@@ -61,7 +61,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); tickers.Clear(); coroutines.Clear();
 			pendingDestroys.Clear(); pendingLoads.Clear(); assets.Clear(); OpenedUrls.Clear();
 			QuitRequested = false; LoadedLevelName = ""; LoadedScenes.Clear(); ExceptionCount = 0;
-			Time.Reset(); Input.SetFrame(null, null, null); GUI.Reset();
+			Time.Reset(); Input.SetFrame(null, null, null); GUI.Reset(); Random.seed = 12345;
 		}
 
 		public static void LoadFirstScene(string name) { LoadNow(name, false); }

@@ -176,5 +176,14 @@ namespace UnityEngine
 	}
 
 	public class GUILayer : Behaviour { }
+
+	// The editor's scene-view drawings: there is no editor here, so nothing is drawn.
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawIcon(Vector3 center, string name) { }
+	}
+
 	public class Light : Behaviour { public float intensity = 1f; public Color color = Color.white; public float range = 10f; }
 }
