@@ -1195,9 +1195,9 @@ public class InputControl : MonoBehaviour
         int fillcount = Mathf.Min(bulletMagazineCount[idx] - playerInfo.bulletCurrentCount[idx] , playerInfo.bulletCurrentTotal[idx]);
         playerInfo.bulletCurrentCount[idx] += fillcount;
         // Only once the tutorial reaches step 19 does a reload draw from the reserve, and slot B's
-        // reserve is never reduced here.
+        // reserve is never reduced here. The slot is the one reloaded, not the weapon held now.
         if (gameControl.teachingStep == 19)
-            if (weaponMode != WEAPON_BUTTON_B)
+            if (idx != WEAPON_BUTTON_B - WEAPON_BUTTON_A)
                 playerInfo.bulletCurrentTotal[idx] -= fillcount;
         updateBulletText(idx);
         isReloading = false;

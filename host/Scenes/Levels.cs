@@ -155,7 +155,7 @@ public static partial class Scenes
 		floor.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
 		Build.Object("EnemyModel");
 		Barrel("Barrel1", new Vector3(-3, 0.5f, 15));
-		Barrel("Barrel2", new Vector3(3, 0.5f, 16));
+		Barrel("Barrel2", new Vector3(0, 0.5f, 16));
 
 		// Routes: step 0 is where the enemy comes in; a boss's last step is its way out.
 		for (int i = 0; i < 4; i++)
