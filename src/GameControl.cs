@@ -959,9 +959,10 @@ public class GameControl : GameControlBase
         EnemyDoing enemyDoing = (EnemyDoing)gameObject.GetComponent("EnemyDoing");
 
         //check collider or not
-        if(Enemy_Instant.renderer != null)
+        if(Enemy_Instant.renderer != null){
             itemHandler = (ItemHandler)Enemy_Instant.AddComponent (typeof(ItemHandler));
-        else
+            itemHandler.itemType = (DropItem)type;
+        }else
         {
             Transform[] allChildren = (Transform[])(Enemy_Instant.GetComponentsInChildren<Transform>() as Transform[]);
             foreach(Transform child in allChildren)

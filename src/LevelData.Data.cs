@@ -239,10 +239,10 @@ public partial class LevelData : MonoBehaviour
 
 		Enemy_Model_Prefab = Enum.GetNames(typeof(Model));
 		Drop_Item_Prefab = new string[] { "Medic", "Ammo", "Grenade", "Scope", "SlowMotion", "Cash", "Gold" };
-		// [game mode][DropItem]
+		// [game mode][DropItem]: an item-drop enemy's pool (Medic..SlowMotion), and the money a kill may drop (Cash, Gold)
 		DropItemWeight = new int[][] {
-			new int[] { 30, 25, 20, 15, 10, 0, 0 },
-			new int[] { 35, 30, 20, 10, 5, 0, 0 },
+			new int[] { 30, 25, 20, 15, 10, 3, 1 },
+			new int[] { 35, 30, 20, 10, 5, 3, 1 },
 			new int[] { 0, 0, 0, 50, 50, 0, 0 }
 		};
 

@@ -316,14 +316,16 @@ public static partial class Scenes
 		return go;
 	}
 
-	// The end-of-level and intro banners: each removes itself at the end of its animation; the
-	// campaign's intro (0) shows "STAGE", then the level's numbers, then "START".
+	// The intro (0 campaign, 1 other modes), fail (2), clear (3) and help / all-pass (4) banners: each
+	// removes itself at the end of its animation; the campaign's intro shows "STAGE", then the level's
+	// numbers, then "START".
 	static GameObject BannerPrefab(int index)
 	{
-		string[] titles = { "STAGE", "SURVIVE!", "MISSION FAILED", "MISSION CLEAR", "SHOOT THEM ALL!" };
+		string[] titles = { "STAGE", "SURVIVE!", "MISSION FAILED", "MISSION CLEAR" };
 		GameObject go = Build.Object("ShowStage_" + index);
 		ShowStageEvent show = go.AddComponent<ShowStageEvent>();
-		show.Stage1 = Build.Text("StageTitle", 400, 360, titles[index], go.transform, 21).gameObject;
+		if (index < 4) show.Stage1 = Build.Text("StageTitle", 400, 360, titles[index], go.transform, 21).gameObject;
+		else show.Stage1 = Build.Texture("Banner4", 180, 220, 600, 200, go.transform, "GUI/stage_banner_4", 21).gameObject;
 		Animation anim = go.AddComponent<Animation>();
 		AnimationClip clip = new AnimationClip("show", 2.5f);
 		clip.AddEvent(new AnimationEvent { time = 0f, functionName = "Open1" });
