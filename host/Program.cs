@@ -158,6 +158,13 @@ public class Player
 			}
 		}
 		foreach (GUIDraw d in GUI.LastFrame) w.WriteLine("  gui " + d);
+		// The enemies and the dropped items have no GUI: their screen point (of the collider's centre).
+		foreach (GameObject go in EngineHost.AllObjects())
+			if (go.active && Camera.main != null && (go.tag == "Tag_Enemy" || go.layer == LayerMask.NameToLayer("Item")))
+			{
+				Vector3 s = Camera.main.WorldToScreenPoint(go.collider != null ? go.collider.bounds.center : go.transform.position);
+				w.WriteLine(string.Format(Inv, "  object {0} ({1:F0},{2:F0})", go.name, s.x, s.y));
+			}
 		return w.ToString();
 	}
 

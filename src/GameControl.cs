@@ -186,6 +186,8 @@ public class GameControl : GameControlBase
         if(!ConstInstance.useDianJinOfferBanner) gameResultHandler.showGameResult(true);
         gameResultHandler.showGameResult(false);
 
+        if (gameTeachingObject) gameTeachingHander = gameTeachingObject.GetComponent (typeof(GameTeachingHandler)) as GameTeachingHandler;
+
         menuButtons = new CustomButton[menuTextures.Length];
         for (int i = 0; i < menuTextures.Length; ++i)
             menuButtons[i] = new CustomButton(menuTextures[i]);

@@ -1175,7 +1175,10 @@ public class  GameLevelSelect :MonoBehaviour
 		showAD(false);
 
 		ConstInstance.openStorefromGame = false;
-		LevelLoadFade.FadeAndLoadLevel("StoreMenu", 0.5f);
+		if (ConstInstance.hasTeaching == 0)
+			((TeachingPage)((GameObject)Instantiate(Resources.Load("Prefab/TeachingPage"))).GetComponent(typeof(TeachingPage))).setDisplayData(this.gameObject);
+		else
+			LevelLoadFade.FadeAndLoadLevel("StoreMenu", 0.5f);
 
 	}
 	

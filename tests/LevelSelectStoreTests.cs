@@ -9,6 +9,7 @@ public class LevelSelectStoreTests
 	{
 		GameRun run = new GameRun();
 		run.Wait(2);
+		ConstInstance.hasTeaching = 1; // the tutorial offer answered (SurvivalTutorialTests)
 		if (setup != null) setup();
 		LevelLoadFade.FadeAndLoadLevel("GameLevelSelect", 0.5f);
 		run.Wait(1.5f);

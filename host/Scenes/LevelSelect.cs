@@ -9,6 +9,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene("StoreMenu", StoreMenu);
 		EngineHost.RegisterPrefab("Prefab/SubLevelGroup", SubLevelGroup);
 		EngineHost.RegisterPrefab("Prefab/StoreItem", StoreItem);
+		EngineHost.RegisterPrefab("Prefab/TeachingPage", TeachingPage);
 	}
 
 	// A GUITexture that AdjustGUIOnScreenScript fits to the screen and scales.
@@ -68,6 +69,17 @@ public static partial class Scenes
 			select.mainLevelButtons[i] = chapter.gameObject;
 		}
 		select.SubLevelObject = Build.Object("SubLevel");
+	}
+
+	// The tutorial offer (TeachingPage), instantiated by the level select: No, then Yes.
+	static GameObject TeachingPage()
+	{
+		GUITexture bg = Build.Texture("TeachingPage", 240, 160, 480, 320, null, "GUI/teaching_page", 5);
+		bg.gameObject.AddComponent<TeachingPage>().buttonTextures = new GUITexture[] {
+			Build.Texture("TeachingNo", 280, 200, 180, 60, bg.transform, null, 6),
+			Build.Texture("TeachingYes", 500, 200, 180, 60, bg.transform, null, 6)
+		};
+		return bg.gameObject;
 	}
 
 	// One sub-level button: the frame that is touched, its lock, three stars and its number. The rows

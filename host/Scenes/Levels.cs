@@ -13,8 +13,8 @@ public static partial class Scenes
 		Floor = 8; Enemy = 9; Item = 10; Hostage = 11; Weapon = 12;
 
 		foreach (string[] names in new string[][] { ConstInstance.mainLevelName[(int)GameMode.Campaign], ConstInstance.mainLevelName[(int)GameMode.Survival] })
-			foreach (string name in names) EngineHost.RegisterScene(name, Level);
-		EngineHost.RegisterScene(ConstInstance.teachingLevelName, Level);
+			foreach (string name in names) EngineHost.RegisterScene(name, () => Level());
+		EngineHost.RegisterScene(ConstInstance.teachingLevelName, Tutorial);
 
 		foreach (string model in Enum.GetNames(typeof(Model)))
 		{
@@ -47,7 +47,7 @@ public static partial class Scenes
 
 	// A level: the player (controller, input, weapons, camera) and its HUD, the end-of-level and pause
 	// pages, the screen masks, the floor, the explosive barrels, the enemies' routes and fly paths.
-	static void Level()
+	static GameControl Level()
 	{
 		GameObject player = Build.Object("Player");
 		player.tag = "Player";
@@ -173,6 +173,28 @@ public static partial class Scenes
 		FlyPath(0, EnemyFlyPath.PATH_TYPE_MOVE_AROUND, new Vector3(-4, 0, 0));
 		FlyPath(1, EnemyFlyPath.PATH_TYPE_MOVE_AROUND, new Vector3(4, 0, 0));
 		FlyPath(0, EnemyFlyPath.PATH_TYPE_MOVE_OUT, new Vector3(0, 10, 30));
+		return control;
+	}
+
+	// The tutorial: the level, whose controller starts at step 0, and its overlays (GameTeachingHandler):
+	// the board of the step pictures, and the marks of the aim, the fire, reload, switch and grenade
+	// buttons and the enemy to shoot, hidden until their steps.
+	static void Tutorial()
+	{
+		GameControl control = Level();
+		control.teachingStep = 0;
+		GUITexture board = Build.Texture("TeachingStep", 180, 380, 600, 160, null, null, 5);
+		GameTeachingHandler teaching = board.gameObject.AddComponent<GameTeachingHandler>();
+		teaching.stepBG = board;
+		teaching.stepTexture = new Texture[] { Build.Placeholder("GUI/teaching_step1"), Build.Placeholder("GUI/teaching_step2"), Build.Placeholder("GUI/teaching_step3") };
+		teaching.aim = Build.Texture("TeachingAim", 40, 310, 300, 60, null, "GUI/teaching_aim", 5);
+		teaching.fire = Build.Texture("TeachingFire", 820, 150, 120, 30, null, "GUI/teaching_fire", 5);
+		teaching.reload = Build.Texture("TeachingReload", 700, 110, 100, 20, null, "GUI/teaching_reload", 5);
+		teaching.switchw = Build.Texture("TeachingSwitch", 820, 240, 120, 30, null, "GUI/teaching_switch", 5);
+		teaching.grenade = Build.Texture("TeachingGrenade", 700, 200, 100, 30, null, "GUI/teaching_grenade", 5);
+		teaching.enemy = Build.Texture("TeachingEnemy", 0, 0, 200, 100, null, "GUI/teaching_enemy", 5);
+		foreach (GUITexture mark in new[] { teaching.aim, teaching.fire, teaching.reload, teaching.switchw, teaching.grenade, teaching.enemy }) mark.enabled = false;
+		control.gameTeachingObject = board.gameObject;
 	}
 
 	static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }
