@@ -106,6 +106,7 @@ public class SurvivalTutorialTests
 		run.Tap("TeachingNo");
 		run.Wait(1.5f);
 		Assert.Equal("StoreMenu", run.Scene);
+		Assert.Equal(0, EngineHost.ExceptionCount);
 		run = SubLevel(run.Restart());
 		run.Wait(0.5f);
 		Assert.Equal("StoreMenu", run.Scene);
@@ -161,6 +162,7 @@ public class SurvivalTutorialTests
 		Assert.Equal("Stage01", run.Scene);
 		Assert.Equal("STAGE", Text("StageTitle"));
 		Assert.Equal(19, Step);
+		Assert.Equal(0, EngineHost.ExceptionCount);
 		run.Restart();
 		Assert.Equal(new[] { 1, 0 }, new[] { ConstInstance.hasTeaching, ConstInstance.getPlayerInfo().showHelpCnt });
 	}
