@@ -57,7 +57,7 @@ public class SmallGameControl : GameControlBase
 
 //results
 	[HideInInspector]
-	public string[] gameResultText = {"LEVEL FAILED", "LEVLE CLEAR"};
+	public string[] gameResultText = {"LEVEL FAILED", "LEVEL CLEAR"};
 	private PlayerInfo playerInfo;
 
 //第幾階段
@@ -223,7 +223,7 @@ public class SmallGameControl : GameControlBase
                 for (var i = 0; i < troops.Length; i++)
                     troops[i].SetStopState();
 
-                if (WaveNumCnt > 0)
+                if (realWaveNumCnt > 0)
                 {
                     if (currentEnemyCount > 0) return;
                     waitNextWaveTimeCnt += Time.deltaTime;
@@ -244,10 +244,8 @@ public class SmallGameControl : GameControlBase
         }
         else if (LeftEnemyCount == 0)
         {
-            // Troop points are neither stopped nor given a new wave here, so they keep playing
-            // with the last wave set.
-            LeftEnemyCount = WaveNumbers[WaveNumbers.Length - 1];
-            updateWave();
+            // Past the last entry, the branch above plays the last wave again as a new wave.
+            WaveNumCnt = WaveNumbers.Length - 1;
         }
     }
 
@@ -331,7 +329,7 @@ public class SmallGameControl : GameControlBase
     }
 
 // 設定遊戲結束
-    public override void setGameOver(bool isDead) {
+    public virtual void setGameOver(bool isDead) {
 		isGameOver = true;
 		gameOverTimePass = Time.realtimeSinceStartup;
 
@@ -378,7 +376,9 @@ public class SmallGameControl : GameControlBase
 			System.GC.Collect();
 		} else {
 			Resume();
-			inputControl.Resume();
+			// Input stays paused while a banner shows; Update resumes aim once it is gone.
+			if (myShowStageLevelObject == null)
+				inputControl.Resume();
 			preAllocation();
 		}
 

@@ -16,7 +16,7 @@ public class TroopsFPoint : TroopsPointBase
 
 	public ForceMode ForceM = ForceMode.VelocityChange;
 
-	protected SmallGameControl2 smallGameControl;
+	protected SmallGameControl smallGameControl;
 
 	private UnityScript.Lang.Array outObjectTimeList = new UnityScript.Lang.Array();
 
@@ -175,10 +175,10 @@ public class TroopsFPoint : TroopsPointBase
 	{
 		base.Awake();
 		GameObject gameObject = GameObject.FindWithTag("Player");
-		smallGameControl = (SmallGameControl2)gameObject.GetComponentInChildren(typeof(SmallGameControl2));
+		smallGameControl = (SmallGameControl)gameObject.GetComponentInChildren(typeof(SmallGameControl));
 		if (smallGameControl == null && Debug.isDebugBuild)
 		{
-			Debug.LogError(" *SmallGameControl2 Script is Empty !");
+			Debug.LogError(" *SmallGameControl Script is Empty !");
 		}
 		if (TroopsData.Length > 0)
 		{

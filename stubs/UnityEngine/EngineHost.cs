@@ -95,6 +95,7 @@ namespace UnityEngine
 			{
 				if (c is Animation) ((Animation)c).Step(Time.deltaTime);
 				else if (c is AudioSource) ((AudioSource)c).Step(Time.unscaledDeltaTime);
+				else if (c is Rigidbody) ((Rigidbody)c).Step(Time.deltaTime);
 			}
 			catch (Exception e) { Report(e, c.name + "." + c.GetType().Name); }
 		}
@@ -200,7 +201,7 @@ namespace UnityEngine
 		{
 			if (!c.gameObject.m_registered) return;
 			if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
-			else if (c is Animation || c is AudioSource) tickers.Add(c);
+			else if (c is Animation || c is AudioSource || c is Rigidbody) tickers.Add(c);
 		}
 
 		internal static void ActiveChanged(GameObject go)

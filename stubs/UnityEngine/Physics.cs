@@ -1,6 +1,8 @@
 // Stand-in for the engine's camera and physics queries (Unity is not available here): a perspective
 // camera with its screen and world maths, colliders as simple shapes in world space, ray casts and
-// sphere overlaps over active colliders and a layer mask. Rigidbody forces are recorded, not simulated.
+// sphere overlaps over active colliders and a layer mask. Rigidbody forces are recorded, not simulated,
+// except the smallest motion of a launched body: a velocity change sets it moving, and a moving body
+// then flies by its velocity and gravity (no collisions, drag or spin).
 using System;
 using System.Collections.Generic;
 
@@ -138,7 +140,11 @@ namespace UnityEngine
 		// Every force applied, in order: recorded, not simulated.
 		public readonly List<Vector3> appliedForces = new List<Vector3>();
 		public void AddForce(Vector3 force) { appliedForces.Add(force); }
-		public void AddForce(Vector3 force, ForceMode mode) { appliedForces.Add(force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			appliedForces.Add(force);
+			if (mode == ForceMode.VelocityChange) velocity += force;
+		}
 		public void AddForce(float x, float y, float z) { appliedForces.Add(new Vector3(x, y, z)); }
 		public void AddRelativeForce(Vector3 force) { appliedForces.Add(transform.TransformDirection(force)); }
 		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddRelativeForce(force); }
@@ -146,6 +152,14 @@ namespace UnityEngine
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { appliedForces.Add(force); }
 		public void AddTorque(Vector3 torque) { }
 		public void AddTorque(Vector3 torque, ForceMode mode) { }
+		public void AddRelativeTorque(float x, float y, float z) { }
+		// One frame of a launched body's flight.
+		internal void Step(float dt)
+		{
+			if (isKinematic || velocity == Vector3.zero) return;
+			if (useGravity) velocity += Physics.gravity * dt;
+			transform.position += velocity * dt;
+		}
 		public void AddExplosionForce(float force, Vector3 position, float radius) { AddExplosionForce(force, position, radius, 0f); }
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards)
 		{
