@@ -45,9 +45,10 @@ public static partial class Scenes
 		}
 	}
 
-	// A level: the player (controller, input, weapons, camera) and its HUD, the end-of-level and pause
-	// pages, the screen masks, the floor, the explosive barrels, the enemies' routes and fly paths.
-	static GameControl Level()
+	// The player: its camera, the controller (first, as a scene holds it), the input, weapons and aim,
+	// and the part of the HUD that InputControl reads. Shots hit the shootable layers, grenades the
+	// throwable ones.
+	static InputControl PlayerObject<T>(out T control, int shootable, int throwable) where T : GameControlBase
 	{
 		GameObject player = Build.Object("Player");
 		player.tag = "Player";
@@ -57,7 +58,7 @@ public static partial class Scenes
 		cameraObject.transform.parent = p;
 		cameraObject.transform.localPosition = Vector3.zero;
 
-		GameControl control = player.AddComponent<GameControl>();
+		control = player.AddComponent<T>();
 		InputControl input = player.AddComponent<InputControl>();
 		WeaponsManager weapons = player.AddComponent<WeaponsManager>();
 		player.AddComponent<AimHeart>();
@@ -65,8 +66,6 @@ public static partial class Scenes
 		sounds.Clips = Clips("Sound/fire_a", "Sound/reload_a", "Sound/fire_b", "Sound/reload_b", "Sound/throw", "Sound/reload_grenade");
 		sounds.OtherClips = Clips("Sound/button", "Sound/back", "Sound/buy_bullet", "Sound/error", "Sound/buy", "Sound/armor");
 
-		// Weapons: shots stop at the floor, hurt enemies and hostages, blow up barrels, pick up items.
-		int shootable = (1 << Floor) | (1 << Enemy) | (1 << Item) | (1 << Hostage) | (1 << Weapon);
 		weapons.grenadeObject = Prefab("Prefab/Effect/Grenade");
 		weapons.rocketObject = Prefab("Prefab/Effect/Rocket");
 		weapons.boomObject = Prefab("Prefab/Boom");
@@ -75,7 +74,7 @@ public static partial class Scenes
 		weapons.bulletMarkEffect = Prefab("Prefab/Effect/BulletMark");
 		weapons.shellCaseParticles = new GameObject[] { Prefab("Prefab/Effect/Shell"), Prefab("Prefab/Effect/Shell"), null };
 		weapons.fireLightParticles = new GameObject[] { Prefab("Prefab/Effect/FireLight"), Prefab("Prefab/Effect/FireLight"), null };
-		weapons.throwLayerMask = (1 << Floor) | (1 << Enemy) | (1 << Weapon);
+		weapons.throwLayerMask = throwable;
 
 		// The HUD: the touch panel, the weapon buttons and their counts, the tips, the aims, the scope.
 		input.layerMask = shootable;
@@ -112,6 +111,19 @@ public static partial class Scenes
 		input.sniperAimCurser_In.enabled = false;
 		input.sniperDummy = Build.Object("SniperDummy");
 		input.sniperDummy.transform.position = new Vector3(0, 1.6f, 20);
+		return input;
+	}
+
+	// A level: the player (controller, input, weapons, camera) and its HUD, the end-of-level and pause
+	// pages, the screen masks, the floor, the explosive barrels, the enemies' routes and fly paths.
+	static GameControl Level()
+	{
+		// Weapons: shots stop at the floor, hurt enemies and hostages, blow up barrels, pick up items.
+		GameControl control;
+		InputControl input = PlayerObject(out control, (1 << Floor) | (1 << Enemy) | (1 << Item) | (1 << Hostage) | (1 << Weapon),
+			(1 << Floor) | (1 << Enemy) | (1 << Weapon));
+		GameObject player = control.gameObject;
+		Transform p = player.transform;
 
 		control.gui_levelCount = Build.Text("LevelCount", 20, 620, "", null, 3);
 		control.gui_waveCount = Build.Text("WaveCount", 140, 620, "", null, 3);

@@ -19,64 +19,10 @@ public static partial class Scenes
 	// options and result pages and the screen mask.
 	static void MiniGame()
 	{
-		GameObject player = Build.Object("Player");
-		player.tag = "Player";
-		player.transform.position = new Vector3(0, 1.6f, 0);
+		SmallGameControl control;
+		InputControl input = PlayerObject(out control, 1 << Enemy, 1 << Enemy);
+		GameObject player = control.gameObject;
 		Transform p = player.transform;
-		GameObject cameraObject = Build.Camera().gameObject;
-		cameraObject.transform.parent = p;
-		cameraObject.transform.localPosition = Vector3.zero;
-
-		SmallGameControl control = player.AddComponent<SmallGameControl>();
-		InputControl input = player.AddComponent<InputControl>();
-		WeaponsManager weapons = player.AddComponent<WeaponsManager>();
-		player.AddComponent<AimHeart>();
-		AudioObjectResource sounds = player.AddComponent<AudioObjectResource>();
-		sounds.Clips = Clips("Sound/fire_a", "Sound/reload_a", "Sound/fire_b", "Sound/reload_b", "Sound/throw", "Sound/reload_grenade");
-		sounds.OtherClips = Clips("Sound/button", "Sound/back", "Sound/buy_bullet", "Sound/error", "Sound/buy", "Sound/armor");
-
-		weapons.grenadeObject = Prefab("Prefab/Effect/Grenade");
-		weapons.rocketObject = Prefab("Prefab/Effect/Rocket");
-		weapons.boomObject = Prefab("Prefab/Boom");
-		weapons.bloodEffect = weapons.concreteEffect = weapons.woodEffect = weapons.metalEffect = Prefab("Prefab/Effect/Concrete");
-		weapons.bulletMarkEffect = Prefab("Prefab/Effect/BulletMark");
-		weapons.shellCaseParticles = new GameObject[] { Prefab("Prefab/Effect/Shell"), Prefab("Prefab/Effect/Shell"), null };
-		weapons.fireLightParticles = new GameObject[] { Prefab("Prefab/Effect/FireLight"), Prefab("Prefab/Effect/FireLight"), null };
-		weapons.throwLayerMask = 1 << Enemy;
-
-		input.layerMask = 1 << Enemy;
-		input.gui = Build.Texture("TouchPanel", 0, 0, 0, 0, null, "GUI/touch_panel", 1);
-		input.weaponTexture = new GUITexture[] {
-			Build.Texture("Fire", 820, 30, 120, 120, null, null, 2),
-			Build.Texture("Reload", 700, 30, 100, 80, null, null, 2),
-			Build.Texture("WeaponA", 820, 180, 120, 60, null, null, 2),
-			Build.Texture("WeaponB", 820, 180, 120, 60, null, null, 2),
-			Build.Texture("Grenade", 700, 130, 100, 70, null, null, 2)
-		};
-		input.bulletText = new GUIText[] {
-			Build.Text("BulletA", 830, 270, "", null, 3),
-			Build.Text("BulletB", 830, 270, "", null, 3),
-			Build.Text("BulletC", 720, 220, "", null, 3)
-		};
-		GameObject reload = Build.Object("ReloadAnimation");
-		reload.AddComponent<MeshRenderer>();
-		reload.AddComponent<AnimatedTextureUV>();
-		input.reloadAnimation = reload;
-		input.weaponTips = Build.Text("WeaponTips", 280, 420, "", null, 3);
-		input.weaponTipsTexture = Build.Texture("WeaponTipsTexture", 280, 380, 400, 60, null, null, 3);
-		input.aimTexture = new GUITexture[] { Aim("AimA"), Aim("AimB"), Aim("AimC") };
-		Camera sniper = Build.Camera("SniperCamera", "Untagged");
-		sniper.transform.parent = p;
-		sniper.transform.localPosition = Vector3.zero;
-		sniper.fieldOfView = 15f;
-		sniper.gameObject.AddComponent<AdjustSniperCamera>();
-		input.sniperCamera = sniper;
-		input.sniperAimCurser = Build.Texture("SniperAim", 320, 160, 320, 320, null, null, 4);
-		input.sniperAimCurser.gameObject.AddComponent<AdjustGUIOnScreenScript>();
-		input.sniperAimCurser_In = Build.Texture("SniperAimIn", 320, 160, 320, 320, input.sniperAimCurser.transform, null, 4);
-		input.sniperAimCurser_In.enabled = false;
-		input.sniperDummy = Build.Object("SniperDummy");
-		input.sniperDummy.transform.position = new Vector3(0, 1.6f, 20);
 
 		// The HUD: the wave, the shoot-down count and the escapes still allowed.
 		control.gui_Wave = Build.Text("Wave", 20, 620, "", null, 3);
