@@ -357,7 +357,7 @@ public class  GameLevelSelect :MonoBehaviour
 						if(xplayUI.Kind == 3)//在BackDial
 						{
 							xplayUI.Kind = 2;
-							xplayUI.Index = 5;
+							xplayUI.Index = xplayUI.CheckObjectEnable(2, 5) ? 5 : 0;
 						}
 						else if(xplayUI.Kind == 2)//在MenuDial
 						{
@@ -412,9 +412,10 @@ public class  GameLevelSelect :MonoBehaviour
 						}
 						else if(xplayUI.Kind == 2)//在MenuDial
 						{
-							// Going down from the bottom row jumps to the back button; otherwise
-							// the index moves down one row.
-							if(xplayUI.Index > 4 && xplayUI.Index <= 9)
+							// Going down from the bottom row, or onto a sub-level that the chapter
+							// does not have, jumps to the back button; otherwise the index moves
+							// down one row.
+							if(xplayUI.Index > 4 || !xplayUI.CheckObjectEnable(2, xplayUI.Index + 5))
 							{
 								xplayUI.Kind = 3;
 								xplayUI.Index = 0;
@@ -476,10 +477,11 @@ public class  GameLevelSelect :MonoBehaviour
 						{
 							PlaySound(0);
 							//首先繼續執行按鈕的後續動作
-							if( xplayUI.Index == 0 || xplayUI.Index == 5 )
+							do if( xplayUI.Index == 0 || xplayUI.Index == 5 )
 								xplayUI.Index = xplayUI.Index + 4;
 							else
 								xplayUI.Index = xplayUI.Index - 1;
+							while (!xplayUI.CheckObjectEnable(2, xplayUI.Index)); // past the chapter's hidden sub-levels
 							
 							xplayUI.SetShowEffectObject( xplayUI.Kind, xplayUI.Index);
 						}
@@ -528,10 +530,11 @@ public class  GameLevelSelect :MonoBehaviour
 						{
 							PlaySound(0);
 							//首先繼續執行按鈕的後續動作
-							if( xplayUI.Index == 4 || xplayUI.Index == 9 )
+							do if( xplayUI.Index == 4 || xplayUI.Index == 9 )
 								xplayUI.Index = xplayUI.Index - 4;
 							else
 								xplayUI.Index = xplayUI.Index + 1;
+							while (!xplayUI.CheckObjectEnable(2, xplayUI.Index));
 							
 							xplayUI.SetShowEffectObject( xplayUI.Kind, xplayUI.Index);
 						}

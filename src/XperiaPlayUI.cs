@@ -86,14 +86,30 @@ public class XperiaPlayUI
 		index = index_;
 		Entry e = find(kind_, index_);
 		shownObject = e == null ? null : e.gameObject;
-		if (shownObject != null && shownObject.guiTexture != null) originalColor = shownObject.guiTexture.color;
+		List<GUITexture> textures = shownTextures();
+		if (textures.Count > 0) originalColor = textures[0].color;
 	}
 
 	// Tints the focused button while the keypad is out, and gives it its own tint back when not.
 	public virtual void ShowEffect(bool keyboardState)
 	{
-		if (shownObject == null || shownObject.guiTexture == null) return;
-		shownObject.guiTexture.color = keyboardState ? ConstParameter.COLOR_FOCUSED : originalColor;
+		tint(keyboardState ? ConstParameter.COLOR_FOCUSED : originalColor);
+	}
+
+	// The focused button's texture, or, for a button made of a group (a chapter, a sub-level), its
+	// children's, which are tinted together as the pages tint such a button.
+	private List<GUITexture> shownTextures()
+	{
+		List<GUITexture> textures = new List<GUITexture>();
+		if (shownObject != null && shownObject.guiTexture != null) textures.Add(shownObject.guiTexture);
+		else if (shownObject != null)
+			foreach (Transform child in shownObject.transform) if (child.guiTexture) textures.Add(child.guiTexture);
+		return textures;
+	}
+
+	private void tint(Color color)
+	{
+		foreach (GUITexture texture in shownTextures()) texture.color = color;
 	}
 
 	public virtual void NextIndexShowEffectObject(bool forward)
@@ -165,6 +181,6 @@ public class XperiaPlayUI
 
 	private void restoreShown()
 	{
-		if (shownObject != null && shownObject.guiTexture != null) shownObject.guiTexture.color = originalColor;
+		tint(originalColor);
 	}
 }
