@@ -277,8 +277,9 @@ public class MainItemInfo : RotateSingleGUI
 
     public virtual void OnButtonBuyGun()
     {
-        // A status step the store refuses plays sound 1 and leaves the panel unchanged.
-        if (storeItemSelect.setItemStatus(itemStatus + 1))
+        // An equipped item (status 2) has no next step; it and a step the store refuses play
+        // sound 1 and leave the panel unchanged.
+        if (itemStatus < 2 && storeItemSelect.setItemStatus(itemStatus + 1))
             doUpdateItemInfo = true;
         else
             storeItemSelect.PlaySound(1);
