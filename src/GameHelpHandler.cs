@@ -36,10 +36,10 @@ public class GameHelpHandler : MonoBehaviour
 	protected XperiaPlayUI xplayUI;
 
 	/// <summary>
-	/// Row i gives {index, kind} for pageButtons[i]: quit is kind 1 index 0, the two page buttons
-	/// share kind 0 index 0 and 1.
+	/// Row i gives {index, kind} for pageButtons[i]: quit is kind 1 index 0, and the two page
+	/// buttons share the page-turn entry, kind 0 index 0.
 	/// </summary>
-	protected int[][] xplayFocusedList = new int[][]{new int[]{0,1},new int[]{1,0},new int[]{0,0}};
+	protected int[][] xplayFocusedList = new int[][]{new int[]{0,1},new int[]{0,0},new int[]{0,0}};
 	
 	private AudioDynamicObject playSoundScript;
 	
@@ -83,8 +83,8 @@ public class GameHelpHandler : MonoBehaviour
 			{
 				this.buttonTextures[i].color = ConstParameter.COLOR_NORMAL;
 			}
-			// Kind 0 holds the page-turn button and kind 1 the quit button, matching
-			// xplayFocusedList rows for buttons 1 and 0.
+			// Kind 0 holds the page-turn entry (left and right turn the pages) and kind 1 the
+			// quit button, matching xplayFocusedList.
 			this.xplayUI.Add(this.buttonTextures[1].gameObject, 0, 0);
 			this.xplayUI.Add(this.buttonTextures[0].gameObject, 1, 0);
 			this.xplayUI.SetObjectMaxKind();
