@@ -40,6 +40,8 @@ public class GameResultHandler : MonoBehaviour
 	private bool isUpdated;
 	private bool isNeedSupply;
 	private string unlockLevel;
+	protected XperiaPlayInput xplayInput;
+	protected XperiaPlayUI xplayUI;
 
 	public virtual void Awake()
 	{
@@ -52,6 +54,8 @@ public class GameResultHandler : MonoBehaviour
 		systemButtons = new CustomButton[systemTextures.Length];
 		for (int i = 0; i < systemTextures.Length; i++)
 			systemButtons[i] = new CustomButton(systemTextures[i]);
+		xplayInput = ConstInstance.GetXPlayInputObject();
+		xplayUI = ConstInstance.GetXPlayUIObject();
 	}
 
 	public virtual void PlaySound(int idx)
@@ -74,6 +78,16 @@ public class GameResultHandler : MonoBehaviour
 			systemTextures[(int)GRH_UI.Play].enabled = isShowNextLevel;
 			functionTextures[(int)GRH_UI.BuyBullet].color = isNeedSupply ? ConstParameter.COLOR_FOCUSED : ConstParameter.COLOR_NORMAL;
 			unlockText.enabled = false;
+			if (xplayUI != null)
+			{
+				// The keypad's grid (GRH_KIND): the function buttons' row, then the system buttons'.
+				xplayUI.Init();
+				for (int i = 0; i < functionTextures.Length; i++) xplayUI.Add(functionTextures[i].gameObject, (int)GRH_KIND.FunctionButton, i);
+				for (int i = 0; i < systemTextures.Length; i++) xplayUI.Add(systemTextures[i].gameObject, (int)GRH_KIND.SystemButton, i, systemTextures[i].enabled);
+				xplayUI.SetObjectMaxKind();
+				xplayUI.SetObjectMaxIndex(0);
+				xplayUI.SetShowEffectObject(0, 0);
+			}
 		}
 		if (!isReturn)
 			showAD(isShow);
@@ -172,23 +186,46 @@ public class GameResultHandler : MonoBehaviour
 			OnButtonQuit();
 			return;
 		}
+		if (xplayUI != null)
+		{
+			xplayUI.ShowEffect(xplayInput == null || xplayInput.GetKeyboardState());
+			if (Utility.onXBtn_check())
+			{
+				OnButton(xplayUI.Kind, xplayUI.Index);
+				return;
+			}
+			if (Utility.onLeftArrow_check()) xplayUI.NextIndexShowEffectObject(false);
+			else if (Utility.onRightArrow_check()) xplayUI.NextIndexShowEffectObject(true);
+			if (Utility.onUpArrow_check()) xplayUI.NextKindShowEffectObject(false);
+			else if (Utility.onDownArrow_check()) xplayUI.NextKindShowEffectObject(true);
+		}
 		for (int i = 0; i < functionButtons.Length; i++)
 			if (Utility.onButtonFocused_check(functionButtons[i], ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)
 				&& Utility.onButtonClicked_check(functionButtons[i], ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED))
 			{
-				if (i == (int)GRH_UI.TryAgain) OnButtonTryAgain();
-				else if (i == (int)GRH_UI.Store) OnButtonStore();
-				else OnButtonBuyBullet();
+				OnButton((int)GRH_KIND.FunctionButton, i);
 				return;
 			}
 		for (int i = 0; i < systemButtons.Length; i++)
 			if (Utility.onButtonFocused_check(systemButtons[i], ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)
 				&& Utility.onButtonClicked_check(systemButtons[i], ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED))
 			{
-				if (i == (int)GRH_UI.Quit) OnButtonQuit();
-				else OnButtonPlay();
+				OnButton((int)GRH_KIND.SystemButton, i);
 				return;
 			}
+	}
+
+	// A button touched, or pressed with the keypad's X, by its kind (GRH_KIND) and index (GRH_UI).
+	public virtual void OnButton(int kind, int i)
+	{
+		if (kind == (int)GRH_KIND.SystemButton)
+		{
+			if (i == (int)GRH_UI.Quit) OnButtonQuit();
+			else OnButtonPlay();
+		}
+		else if (i == (int)GRH_UI.TryAgain) OnButtonTryAgain();
+		else if (i == (int)GRH_UI.Store) OnButtonStore();
+		else OnButtonBuyBullet();
 	}
 
 	public virtual void OnButtonTryAgain()
@@ -225,6 +262,7 @@ public class GameResultHandler : MonoBehaviour
 
 	protected virtual void leave(string scene)
 	{
+		if (xplayUI != null) xplayUI.Release();
 		showAD(false);
 		gameControl.reset();
 		enabled = false;

@@ -31,6 +31,8 @@ public class SmallGameResultHandler : MonoBehaviour
 	private object adViewer;
 	private bool isUpdated;
 	private int newRecord = -1;
+	protected XperiaPlayInput xplayInput;
+	protected XperiaPlayUI xplayUI;
 
 	public virtual void Awake()
 	{
@@ -41,6 +43,8 @@ public class SmallGameResultHandler : MonoBehaviour
 		systemButtons = new CustomButton[systemTextures.Length];
 		for (int i = 0; i < systemTextures.Length; i++)
 			systemButtons[i] = new CustomButton(systemTextures[i]);
+		xplayInput = ConstInstance.GetXPlayInputObject();
+		xplayUI = ConstInstance.GetXPlayUIObject();
 	}
 
 	public virtual void PlaySound(int idx)
@@ -54,6 +58,16 @@ public class SmallGameResultHandler : MonoBehaviour
 		gameObject.SetActiveRecursively(isShow);
 		if (isShow)
 			unlockText.enabled = false;
+		if (isShow && xplayUI != null)
+		{
+			// The keypad's grid (SGRH_KIND): the function buttons' row, then the system buttons'.
+			xplayUI.Init();
+			for (int i = 0; i < functionTextures.Length; i++) xplayUI.Add(functionTextures[i].gameObject, (int)SGRH_KIND.FunctionButton, i);
+			for (int i = 0; i < systemTextures.Length; i++) xplayUI.Add(systemTextures[i].gameObject, (int)SGRH_KIND.SystemButton, i);
+			xplayUI.SetObjectMaxKind();
+			xplayUI.SetObjectMaxIndex(0);
+			xplayUI.SetShowEffectObject(0, 0);
+		}
 		showAD(isShow);
 	}
 
@@ -115,21 +129,41 @@ public class SmallGameResultHandler : MonoBehaviour
 			OnButtonQuit();
 			return;
 		}
+		if (xplayUI != null)
+		{
+			xplayUI.ShowEffect(xplayInput == null || xplayInput.GetKeyboardState());
+			if (Utility.onXBtn_check())
+			{
+				OnButton(xplayUI.Kind, xplayUI.Index);
+				return;
+			}
+			if (Utility.onLeftArrow_check()) xplayUI.NextIndexShowEffectObject(false);
+			else if (Utility.onRightArrow_check()) xplayUI.NextIndexShowEffectObject(true);
+			if (Utility.onUpArrow_check()) xplayUI.NextKindShowEffectObject(false);
+			else if (Utility.onDownArrow_check()) xplayUI.NextKindShowEffectObject(true);
+		}
 		for (int i = 0; i < functionButtons.Length; i++)
 			if (Utility.onButtonFocused_check(functionButtons[i], ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)
 				&& Utility.onButtonClicked_check(functionButtons[i], ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED))
 			{
-				if (i == (int)SGRH_UI.TryAgain) OnButtonTryAgain();
-				else OnButtonStore();
+				OnButton((int)SGRH_KIND.FunctionButton, i);
 				return;
 			}
 		for (int i = 0; i < systemButtons.Length; i++)
 			if (Utility.onButtonFocused_check(systemButtons[i], ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)
 				&& Utility.onButtonClicked_check(systemButtons[i], ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED))
 			{
-				OnButtonQuit();
+				OnButton((int)SGRH_KIND.SystemButton, i);
 				return;
 			}
+	}
+
+	// A button touched, or pressed with the keypad's X, by its kind (SGRH_KIND) and index (SGRH_UI).
+	public virtual void OnButton(int kind, int i)
+	{
+		if (kind == (int)SGRH_KIND.SystemButton) OnButtonQuit();
+		else if (i == (int)SGRH_UI.TryAgain) OnButtonTryAgain();
+		else OnButtonStore();
 	}
 
 	public virtual void OnButtonTryAgain()
@@ -153,6 +187,7 @@ public class SmallGameResultHandler : MonoBehaviour
 
 	protected virtual void leave(string scene)
 	{
+		if (xplayUI != null) xplayUI.Release();
 		showAD(false);
 		gameControl.reset();
 		enabled = false;
