@@ -25,6 +25,7 @@ public class GameRun
 		MyIABAndroidEventHandler.OwnedItems.Clear();
 		EnemyWayPoint.clear();
 		EnemyFlyPath.clear();
+		XperiaPlayInput.DeviceConnected = false;
 		ResetGlobalState();
 		Player.Start(firstScene);
 	}
