@@ -31,6 +31,9 @@ public class XperiaPlayInput : MonoBehaviour
 	public float StickVectorRatioMini = 25f;
 	public Vector2 MovePos;
 	float moveHeldTime;
+	// A full push of the stick: the aim moves by StickReach / StickVectorRatio a frame, so a smaller
+	// ratio (InputControl's higher sensitivities) aims faster.
+	const float StickReach = 100f;
 
 	public static bool IsXperiaPlayDeviceConnect() { return DeviceConnected; }
 
@@ -52,7 +55,7 @@ public class XperiaPlayInput : MonoBehaviour
 		if (Input.GetKey(KeyCode.K)) v.y -= 1;
 		if (Input.GetKey(KeyCode.J)) v.x -= 1;
 		if (Input.GetKey(KeyCode.L)) v.x += 1;
-		return new Vector2(v.x * StickVectorRatioX, v.y * StickVectorRatioY);
+		return new Vector2(v.x * StickReach / StickVectorRatioX, v.y * StickReach / StickVectorRatioY);
 	}
 
 	public virtual bool GetStickDownState() { return GetLeftStickVectorPos() != Vector2.zero; }
