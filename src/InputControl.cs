@@ -160,6 +160,7 @@ public class InputControl : MonoBehaviour
     protected PlayerInfo playerInfo;
 
     protected XperiaPlayInput xplayInput;
+    protected bool xplaySwitchHeld;	// the switch keys were down on the frame before
     public float sensitivityMaxKey_max = 14;		// escape toward
     public float sensitivityMaxKey_min = 8;	// escape toward
 	public float sensitivityMinKey_max = 1.2f;		// advance
@@ -1013,11 +1014,13 @@ public class InputControl : MonoBehaviour
                 FireToAttack();
             }
 
-            if (xplayInput.GetKeyState(2048) || xplayInput.GetKeyState(128) || xplayInput.GetKeyState(256)) // change weapon
+            bool xplaySwitch = xplayInput.GetKeyState(2048) || xplayInput.GetKeyState(128) || xplayInput.GetKeyState(256);
+            if (xplaySwitch && !xplaySwitchHeld) // change weapon, once a press as a touch of the weapon icon
             {
                 isPressButton = true;
                 SwitchWeaponToChange();
             }
+            xplaySwitchHeld = xplaySwitch;
 
             if (xplayInput.GetKeyState(4096)) // reload
             {

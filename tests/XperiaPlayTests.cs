@@ -124,8 +124,8 @@ public class XperiaPlayTests : IDisposable
 
 	static Vector2 AimPivot(string aim) { return GameObject.Find(aim).guiTexture.pixelInset.center; }
 
-	// The d-pad and the stick aim; X fires, triangle reloads, square switches, circle throws a
-	// grenade, start pauses; then the pause, result and in-game store pages with the keys.
+	// The d-pad and the stick aim; X fires, triangle reloads, square switches (once a press, held or
+	// not), circle throws a grenade, start pauses; then the pause, result and in-game store pages with the keys.
 	[Fact]
 	public void ALevelIsPlayedWithTheKeys()
 	{
@@ -143,8 +143,7 @@ public class XperiaPlayTests : IDisposable
 		Keys(run, "T");
 		run.Wait(2);
 		Assert.Equal("30/89", LevelTests.Text("BulletA"));
-		Keys(run, "S");
-		run.Wait(0.2f);
+		run.Player.Run("key S 0.2");
 		Assert.NotNull(Player.Find("AimB"));
 		int grenades = ConstInstance.getPlayerInfo().bulletCurrentTotal[2];
 		Keys(run, "C");
