@@ -126,7 +126,7 @@ public class GameControl : GameControlBase
 
     [HideInInspector]
     public String[] gameResultText = new String[]{"LEVEL FAILED",
-                                                  "LEVLE CLEAR"};
+                                                  "LEVEL CLEAR"};
 
     //Player Status
     protected PlayerInfo playerInfo;

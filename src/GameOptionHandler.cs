@@ -48,21 +48,14 @@ public class GameOptionHandler : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		optionButtons = makeButtons(optionButtonTextures);
-		page1Buttons = makeButtons(page1ButtonTextures);
-		page2Buttons = makeButtons(page2ButtonTextures);
+		optionButtons = CustomButton.makeButtons(optionButtonTextures);
+		page1Buttons = CustomButton.makeButtons(page1ButtonTextures);
+		page2Buttons = CustomButton.makeButtons(page2ButtonTextures);
 		sensitivityButton = new CustomButton(sensitivityBar);
 		soundButton = new CustomButton(soundBar);
 		musicButton = new CustomButton(musicBar);
 		xplayInput = ConstInstance.GetXPlayInputObject();
 		xplayUI = ConstInstance.GetXPlayUIObject();
-	}
-
-	private CustomButton[] makeButtons(GUITexture[] textures)
-	{
-		CustomButton[] buttons = new CustomButton[textures.Length];
-		for (int i = 0; i < textures.Length; i++) buttons[i] = new CustomButton(textures[i]);
-		return buttons;
 	}
 
 	public virtual void setDisplayData(GameObject go, OptionMode mode)

@@ -12,7 +12,8 @@ using Paladin.Util;
 /// next chapter after the last one) unlocked; then it saves. In survival the stars keep the best
 /// number of waves. The buttons (GRH_KIND): TryAgain plays the level again, Store opens the store
 /// scene, BuyBullet the in-game store (whose Back comes back here); Quit goes to the level select,
-/// Play (shown when there is a next level) goes on to it.
+/// Play (shown when there is a next level) goes on to it. SmallGameResultHandler is the mini game's
+/// page.
 /// </summary>
 [Serializable]
 public class GameResultHandler : MonoBehaviour
@@ -31,29 +32,29 @@ public class GameResultHandler : MonoBehaviour
 	public GameObject gameRatingObject;
 
 	private string[] resultNames = { "Hurt", "Hits", "Kills", "Head shots", "Shots", "Score", "Money", "Items" };
-	private CustomButton[] functionButtons;
-	private CustomButton[] systemButtons;
-	private GameControl gameControl;
+	protected CustomButton[] functionButtons;
+	protected CustomButton[] systemButtons;
+	protected GameControlBase gameControl;
 	private GameStoreHandler gameStoreHandler;
 	private GameRatingHandler gameRatingHandler;
 	private object adViewer;
-	private bool isUpdated;
+	protected bool isUpdated;
 	private bool isNeedSupply;
-	private string unlockLevel;
+	// What the results unlocked, told once by checkUnlockPopUp.
+	protected string unlockMessage;
 	protected XperiaPlayInput xplayInput;
 	protected XperiaPlayUI xplayUI;
 
 	public virtual void Awake()
 	{
-		gameControl = mainObject.GetComponent(typeof(GameControl)) as GameControl;
-		gameStoreHandler = gameStoreObject.GetComponent(typeof(GameStoreHandler)) as GameStoreHandler;
-		gameRatingHandler = gameRatingObject.GetComponent(typeof(GameRatingHandler)) as GameRatingHandler;
-		functionButtons = new CustomButton[functionTextures.Length];
-		for (int i = 0; i < functionTextures.Length; i++)
-			functionButtons[i] = new CustomButton(functionTextures[i]);
-		systemButtons = new CustomButton[systemTextures.Length];
-		for (int i = 0; i < systemTextures.Length; i++)
-			systemButtons[i] = new CustomButton(systemTextures[i]);
+		gameControl = mainObject.GetComponent(typeof(GameControlBase)) as GameControlBase;
+		// The mini game's page has no in-game store and no rating prompt.
+		if (gameStoreObject != null)
+			gameStoreHandler = gameStoreObject.GetComponent(typeof(GameStoreHandler)) as GameStoreHandler;
+		if (gameRatingObject != null)
+			gameRatingHandler = gameRatingObject.GetComponent(typeof(GameRatingHandler)) as GameRatingHandler;
+		functionButtons = CustomButton.makeButtons(functionTextures);
+		systemButtons = CustomButton.makeButtons(systemTextures);
 		xplayInput = ConstInstance.GetXPlayInputObject();
 		xplayUI = ConstInstance.GetXPlayUIObject();
 	}
@@ -75,8 +76,10 @@ public class GameResultHandler : MonoBehaviour
 		gameObject.SetActiveRecursively(isShow);
 		if (isShow)
 		{
-			systemTextures[(int)GRH_UI.Play].enabled = isShowNextLevel;
-			functionTextures[(int)GRH_UI.BuyBullet].color = isNeedSupply ? ConstParameter.COLOR_FOCUSED : ConstParameter.COLOR_NORMAL;
+			if (systemTextures.Length > (int)GRH_UI.Play)
+				systemTextures[(int)GRH_UI.Play].enabled = isShowNextLevel;
+			if (functionTextures.Length > (int)GRH_UI.BuyBullet)
+				functionTextures[(int)GRH_UI.BuyBullet].color = isNeedSupply ? ConstParameter.COLOR_FOCUSED : ConstParameter.COLOR_NORMAL;
 			unlockText.enabled = false;
 			if (xplayUI != null)
 			{
@@ -99,7 +102,7 @@ public class GameResultHandler : MonoBehaviour
 			return;
 		isUpdated = true;
 		PlayerInfo playerInfo = ConstInstance.getPlayerInfo();
-		titleText.text = isDead ? "LEVEL FAILED" : "LEVEL CLEAR";
+		titleText.text = (gameControl as GameControl).gameResultText[(int)(isDead ? GameControl.GAME_RESULT.LEVEL_FAIL : GameControl.GAME_RESULT.LEVEL_CLEAR)];
 		resultNames[0] = (ConstInstance.gameMode == GameMode.Survival) ? "Waves" : "Hurt";
 		for (int i = 0; i < resultTexts.Length; i++)
 			resultTexts[i].text = resultNames[i] + ": " + result[i];
@@ -122,12 +125,12 @@ public class GameResultHandler : MonoBehaviour
 				if (next[0] != main && ConstInstance.MainLevelData[mode][next[0]] == 0)
 				{
 					ConstInstance.MainLevelData[mode][next[0]] = 1;
-					unlockLevel = (next[0] + 1) + "-" + (next[1] + 1);
+					unlockMessage = "Level " + (next[0] + 1) + "-" + (next[1] + 1) + " unlocked!";
 				}
 				if (ConstInstance.SubLevelData[mode][next[0]][next[1]][0] == 0)
 				{
 					ConstInstance.SubLevelData[mode][next[0]][next[1]][0] = 1;
-					unlockLevel = (next[0] + 1) + "-" + (next[1] + 1);
+					unlockMessage = "Level " + (next[0] + 1) + "-" + (next[1] + 1) + " unlocked!";
 				}
 				isShowNextLevel = true;
 			}
@@ -140,14 +143,14 @@ public class GameResultHandler : MonoBehaviour
 		ConstInstance.writeFile();
 	}
 
-	// Tells what the level unlocked, if anything.
+	// Tells what the results unlocked, if anything.
 	public virtual void checkUnlockPopUp()
 	{
-		if (unlockLevel == null)
+		if (unlockMessage == null)
 			return;
-		unlockText.text = "Level " + unlockLevel + " unlocked!";
+		unlockText.text = unlockMessage;
 		unlockText.enabled = true;
-		unlockLevel = null;
+		unlockMessage = null;
 	}
 
 	// After a clear, asks once for a rating, as the links page does.

@@ -29,6 +29,14 @@ namespace Paladin.GUI
 			get { return texture != null && texture.enabled && texture.gameObject.active; }
 		}
 
+		// One button a texture.
+		public static CustomButton[] makeButtons(GUITexture[] textures)
+		{
+			CustomButton[] buttons = new CustomButton[textures.Length];
+			for (int i = 0; i < textures.Length; i++) buttons[i] = new CustomButton(textures[i]);
+			return buttons;
+		}
+
 		public virtual void reset(Color color)
 		{
 			isFocused = false;
