@@ -53,9 +53,13 @@ public class WeaponsManager : MonoBehaviour
 		if (enemy != null && (root.layer == LayerMask.NameToLayer("Enemy") || root.layer == LayerMask.NameToLayer("Hostage")))
 		{
 			result[0] = damageReduction;
-			if (enemy.GetIsHit())
+			// An enemy is hurt once a ray (InputControl clears the mark after each shot, for the
+			// Enemy layer only, so a hostage is not marked).
+			bool isEnemy = root.layer == LayerMask.NameToLayer("Enemy");
+			if (isEnemy && enemy.GetIsHit())
 				return result;
-			enemy.SetIsHit(true);
+			if (isEnemy)
+				enemy.SetIsHit(true);
 			bool isHeadShot = hit.transform.CompareTag("Tag_Head");
 			enemy.SetIsForceDead(1);
 			enemy.SetForcePower(hitFlyPower * 100);

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Paladin.Util
 {
 	/// <summary>
-	/// The GUI is laid out for a 960x640 screen; these scale and centre it on the real one.
+	/// The GUI is laid out for a 960x640 screen. On the real one it keeps its proportions: it is scaled
+	/// by the screen's height, in x as in y, and centred across the width.
 	/// </summary>
 	public class ScreenParameter
 	{
@@ -12,7 +13,7 @@ namespace Paladin.Util
 
 		public static float getCurrentScaleX()
 		{
-			return Screen.width / DESIGN_WIDTH;
+			return getCurrentScaleY();
 		}
 
 		public static float getCurrentScaleY()
@@ -20,7 +21,7 @@ namespace Paladin.Util
 			return Screen.height / DESIGN_HEIGHT;
 		}
 
-		// The horizontal margin left when the layout keeps its proportions at the height's scale.
+		// The margin left on each side of the scaled layout.
 		public static float getCurrentOffsetX()
 		{
 			return (Screen.width - DESIGN_WIDTH * getCurrentScaleY()) / 2f;

@@ -64,19 +64,11 @@ namespace Paladin.Util
 		}
 
 		/// <summary>
-		/// As above; with onPress the click comes as the touch begins instead of at its release.
+		/// As above; the pages pass false for the flag.
 		/// </summary>
 		public static bool onButtonClicked_check(CustomButton button, bool onPress, Color focused, Color clicked)
 		{
-			bool clickedNow;
-			if (onPress)
-			{
-				clickedNow = false;
-				if (isTouched(button, false))
-					for (int i = 0; i < Input.touchCount; i++)
-						if (Input.GetTouch(i).phase == TouchPhase.Began && button.guiTexture.HitTest(Input.GetTouch(i).position)) clickedNow = true;
-			}
-			else clickedNow = isTouched(button, true);
+			bool clickedNow = isTouched(button, true);
 			if (clickedNow) button.guiTexture.color = clicked;
 			return clickedNow;
 		}
@@ -120,8 +112,8 @@ namespace Paladin.Util
 		public static bool onRightArrow_check() { return onXPlayKeyDown(XPLAY_KEY_RIGHT); }
 
 		/// <summary>
-		/// Breaks the text into lines of at most charsPerLine characters, between words when
-		/// keepWords is set (a longer word gets a line of its own), else at the limit.
+		/// Breaks the text into lines of at most charsPerLine characters, between words (a longer word
+		/// gets a line of its own); the callers all ask for whole words (keepWords).
 		/// </summary>
 		public static string lineWrap(string text, int charsPerLine, bool keepWords)
 		{
@@ -130,15 +122,6 @@ namespace Paladin.Util
 			foreach (string paragraph in text.Split('\n'))
 			{
 				if (result.Length > 0) result.Append('\n');
-				if (!keepWords)
-				{
-					for (int i = 0; i < paragraph.Length; i += charsPerLine)
-					{
-						if (i > 0) result.Append('\n');
-						result.Append(paragraph.Substring(i, Math.Min(charsPerLine, paragraph.Length - i)));
-					}
-					continue;
-				}
 				int lineLength = 0;
 				foreach (string word in paragraph.Split(' '))
 				{
