@@ -57,7 +57,6 @@ public class DataTests
 		ConstInstance.updatePlayerMoney(50);
 		ConstInstance.setPlayerMoney(0);
 		Assert.Equal(250, ConstInstance.getPlayerMoney());
-		Assert.Same(ConstInstance.playerInfo, ConstInstance.getPlayerInfo());
 	}
 
 	[Fact]

@@ -104,7 +104,8 @@ public class EndOfLevelTests
 		run.Tap("TryAgain");
 		run.Wait(2);
 		Assert.Equal("Stage01", run.Scene);
-		Assert.Equal("W:1", Text("WaveCount"));
+		Assert.False(Shown("ResultPage"));
+		Assert.Equal(1f, Time.timeScale);
 		run = Failed();
 		run.Tap("Store");
 		run.Wait(2);

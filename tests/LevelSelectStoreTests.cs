@@ -209,6 +209,10 @@ public class LevelSelectStoreTests
 		Tap(run, "BuyAmmo");
 		Assert.Equal(40, ConstInstance.StoreItemData[3][0][2]);
 		Assert.Equal("Sound/refused", LastSound());
+		ConstInstance.setPlayerMoney(100);
+		Tap(run, "BuyAmmo");
+		Assert.Equal(100, ConstInstance.StoreItemData[3][0][2]);
+		Assert.Equal(20, Money);
 		Tap(run, "Tab_Pistol");
 		Assert.False(GameObject.Find("BuyAmmo").guiTexture.enabled);
 	}

@@ -240,6 +240,11 @@ public class LevelTests
 		Assert.False(Control.chectWaveLimit(2, fly));
 		SetWave(2, forward, forward);
 		Assert.True(Control.chectWaveLimit(2, fly));
+		// Room for the weight, but the helicopter's cap is one a wave; the rifleman has no cap.
+		SetWave(2, fly);
+		Assert.False(Control.chectWaveLimit(2, fly));
+		SetWave(2, forward, forward, forward);
+		Assert.True(Control.chectWaveLimit(2, forward));
 	}
 
 	[Fact]

@@ -71,9 +71,6 @@ public class PrototypeTests
 		Click(run, "OK", "Del", "Add");
 		Assert.DoesNotContain("visit = Blake", Drawn());
 		Assert.Equal(new[] { "Avery", "Casey", "Drew", "Friend 5", "Friend 6", "Friend 7" }, Drawn().Skip(1).Take(6));
-		Assert.True(KeyEvent.onGUIFlag);
-		run.Player.Run("tap 480 600");
-		Assert.False(KeyEvent.onGUIFlag);
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}
 

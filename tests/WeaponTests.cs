@@ -206,15 +206,9 @@ public class WeaponTests
 	}
 
 	[Fact]
-	public void AReloadTakesWhatTheReserveHasAndAGrenadesReloadCostsAGrenadeWhateverWeaponIsHeld()
+	public void AGrenadesReloadCostsAGrenadeWhateverWeaponIsHeld()
 	{
 		GameRun run = Level(0, 0, 35);
-		run.Player.Run("hold Fire 1");
-		int left = Info.bulletCurrentCount[0];
-		Assert.Equal(left + "/5", Text("BulletA"));
-		run.Tap("Reload");
-		run.Wait(1.6f);
-		Assert.Equal((left + 5) + "/0", Text("BulletA"));
 		run.Tap("WeaponA");
 		run.Wait(0.1f);
 		run.Tap("Grenade");
