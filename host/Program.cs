@@ -17,6 +17,7 @@ public static class Program
 			if (a == "--log") EngineHost.LogEnabled = true;
 			else if (a == "--xperia") XperiaPlayInput.DeviceConnected = true;
 			else if (a == "--prototype") firstScene = "Prototype";
+			else if (a.StartsWith("--")) { Console.Error.WriteLine("unknown option: " + a); return 2; }
 			else script = a;
 		}
 		TextReader input = script == null ? Console.In : new StreamReader(script);
@@ -191,6 +192,7 @@ public class Player
 					break;
 				case "hold":
 				{
+					F(p[p.Length - 1]);
 					string name = string.Join(" ", p.Skip(1).Take(p.Length - 2));
 					Vector2? at = IsNumber(p[1]) && p.Length >= 4 ? new Vector2(F(p[1]), F(p[2])) : Find(name);
 					if (at == null) Console.WriteLine("hold: nothing shown is named " + name);
@@ -199,13 +201,13 @@ public class Player
 				}
 				case "drag": Drag(new Vector2(F(p[1]), F(p[2])), new Vector2(F(p[3]), F(p[4])), p.Length > 5 ? F(p[5]) : 0.2f); break;
 				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p.Length > 2 ? F(p[2]) : 0f); break;
-				case "click": Click(line.Trim().Substring(5).Trim()); break;
+				case "click": Click(line.Trim().Substring(6).Trim()); break;
 				case "screen": Console.Write(Screen()); break;
 				case "quit": return false;
 				default: Console.WriteLine("unknown command: " + p[0]); break;
 			}
 		}
-		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
 		{
 			Console.WriteLine("bad command: " + line.Trim());
 		}

@@ -78,10 +78,13 @@ namespace UnityEngine
 				if (!c.m_destroyed && c.gameObject.m_active) Tick(c);
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.m_started && IsRunning(b)) Call(b, "LateUpdate");
-			// A click is an OnGUI pass of its own (MouseUp), before the frame's repaint.
-			for (int pass = GUI.ClickPending ? 0 : 1; pass < 2; pass++)
+			// A click (MouseUp) and a touch's start (MouseDown) are OnGUI passes of their own, before
+			// the frame's repaint.
+			foreach (EventType type in new EventType[] { EventType.MouseUp, EventType.MouseDown, EventType.Repaint })
 			{
-				GUI.BeginFrame(pass == 0);
+				if (type == EventType.MouseUp && !GUI.ClickPending) continue;
+				if (type == EventType.MouseDown && !Input.GetMouseButtonDown(0)) continue;
+				GUI.BeginFrame(type);
 				foreach (MonoBehaviour b in behaviours.ToArray())
 					if (b.m_started && IsRunning(b)) Call(b, "OnGUI");
 				GUI.EndFrame();
@@ -112,14 +115,7 @@ namespace UnityEngine
 					if (b.m_started || !b.m_awoken || !IsRunning(b)) continue;
 					b.m_started = true;
 					any = true;
-					MethodInfo m = FindMessage(b.GetType(), "Start", false);
-					if (m == null) continue;
-					try
-					{
-						object r = m.Invoke(b, null);
-						if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r);
-					}
-					catch (TargetInvocationException e) { Report(e.InnerException, b.GetType().Name + ".Start"); }
+					Call(b, "Start");
 				}
 				if (!any) break;
 			}

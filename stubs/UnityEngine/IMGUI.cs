@@ -89,7 +89,7 @@ namespace UnityEngine
 
 		internal static void Reset() { s_current.Clear(); s_last = new List<GUIDraw>(); s_pendingClick = null; changed = false; s_windowIds.Clear(); s_windows.Clear(); }
 
-		internal static void BeginFrame(bool clickPass)
+		internal static void BeginFrame(EventType type)
 		{
 			s_current.Clear();
 			changed = false;
@@ -97,8 +97,7 @@ namespace UnityEngine
 			GUILayout.BeginFrame();
 			Event.current = new Event();
 			Event.current.mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-			if (Input.GetMouseButtonDown(0)) Event.current.type = EventType.MouseDown;
-			if (clickPass) Event.current.type = EventType.MouseUp;
+			Event.current.type = type;
 		}
 
 		internal static void EndFrame()

@@ -248,9 +248,7 @@ namespace UnityEngine
 		// Engine components are copied member by member by Instantiate; containers are copied here.
 		internal virtual Component CloneComponent(Dictionary<object, object> map)
 		{
-			Component c = (Component)MemberwiseClone();
-			c.m_id = m_id + 1000000;
-			return c;
+			return (Component)CloneAsset();
 		}
 		// Called once the whole cloned tree exists, to point references at the copies.
 		internal virtual void RemapReferences(Dictionary<object, object> map) { }
