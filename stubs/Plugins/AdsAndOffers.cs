@@ -20,7 +20,6 @@ public static class PluginLog
 // A banner: shown or hidden on request; once ads are disabled (bought off) it stays hidden.
 public class BannerViewer
 {
-	public bool isShown;
 	public bool isDisabled;
 	protected string network;
 
@@ -29,14 +28,12 @@ public class BannerViewer
 	public void setupAds(bool show, int gravity, bool debug)
 	{
 		if (isDisabled) return;
-		isShown = show;
 		PluginLog.Add(network + " banner " + (show ? "shown" : "hidden"));
 	}
 
 	public void disableAds(bool debug)
 	{
 		isDisabled = true;
-		isShown = false;
 		PluginLog.Add(network + " ads disabled");
 	}
 }

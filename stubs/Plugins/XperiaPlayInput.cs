@@ -11,7 +11,6 @@ public class XperiaPlayInput : MonoBehaviour
 {
 	public static XperiaPlayInput instance;
 	public static bool DeviceConnected;
-	public static bool KeyboardOpen = true;
 
 	static readonly KeyValuePair<KeyCode, int>[] keyBits = {
 		new KeyValuePair<KeyCode, int>(KeyCode.UpArrow, 1), new KeyValuePair<KeyCode, int>(KeyCode.DownArrow, 2),
@@ -37,7 +36,8 @@ public class XperiaPlayInput : MonoBehaviour
 
 	public static bool IsXperiaPlayDeviceConnect() { return DeviceConnected; }
 
-	public virtual bool GetKeyboardState() { return KeyboardOpen; }
+	// The keypad is slid out.
+	public virtual bool GetKeyboardState() { return true; }
 
 	public virtual bool GetKeyState(int key)
 	{

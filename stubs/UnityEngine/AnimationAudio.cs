@@ -7,20 +7,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum QueueMode { PlayNow = 2 }
 
 	public sealed class AnimationEvent
 	{
 		public float time;
 		public string functionName;
-		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
-		public SendMessageOptions messageOptions = SendMessageOptions.DontRequireReceiver;
 	}
 
 	public struct Keyframe
@@ -59,46 +52,32 @@ namespace UnityEngine
 			curves.Add(new KeyValuePair<string[], AnimationCurve>(new string[] { relativePath, propertyName }, curve));
 		}
 		float m_length;
-		public AnimationClip() { name = "clip"; m_length = 1f; }
 		// A clip of the given length (the host builds these; curves only move children).
 		public AnimationClip(string name, float length) { this.name = name; m_length = length; }
 		public float length { get { return m_length; } }
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 		public void AddEvent(AnimationEvent e) { events.Add(e); events.Sort((a, b) => a.time.CompareTo(b.time)); }
 	}
 
 	public sealed class AnimationState
 	{
-		internal Animation owner;
 		internal bool queuedClone;
 		internal bool justStarted;
 		public string name;
 		public AnimationClip clip;
 		public float time;
 		public float speed = 1f;
-		public float weight = 1f;
-		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 		public float length { get { return clip == null ? 0f : clip.length; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
-		internal AnimationState Copy(Animation newOwner)
-		{
-			AnimationState s = (AnimationState)MemberwiseClone();
-			s.owner = newOwner;
-			return s;
-		}
+		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 	}
 
 	public class Animation : Behaviour, IEnumerable
 	{
 		List<AnimationState> m_states = new List<AnimationState>();
-		List<AnimationState> m_queue = new List<AnimationState>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		public bool animatePhysics;
 		public WrapMode wrapMode;
 
 		public AnimationState this[string name]
@@ -114,7 +93,7 @@ namespace UnityEngine
 		AnimationState AddState(AnimationClip c, string name)
 		{
 			AnimationState s = new AnimationState();
-			s.owner = this; s.clip = c; s.name = name; s.wrapMode = c.wrapMode;
+			s.clip = c; s.name = name; s.wrapMode = c.wrapMode;
 			m_states.Add(s);
 			return s;
 		}
@@ -126,8 +105,6 @@ namespace UnityEngine
 			if (old != null) m_states.Remove(old);
 			AddState(c, newName);
 		}
-		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
-		public int GetClipCount() { return m_states.Count; }
 		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
 
 		public bool isPlaying { get { foreach (AnimationState s in m_states) if (s.enabled) return true; return false; } }
@@ -138,9 +115,7 @@ namespace UnityEngine
 		}
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
-		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-		public bool Play(string name, PlayMode mode)
+		public bool Play(string name)
 		{
 			AnimationState s = this[name];
 			if (s == null) return false;
@@ -151,7 +126,6 @@ namespace UnityEngine
 		void StartState(AnimationState s)
 		{
 			foreach (AnimationState o in m_states.ToArray()) if (o != s && o.enabled) StopState(o);
-			m_queue.Clear();
 			if (!s.enabled) { s.enabled = true; s.justStarted = true; }
 		}
 
@@ -164,45 +138,23 @@ namespace UnityEngine
 
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
-		public void Blend(string name) { Blend(name, 1f, 0.3f); }
-		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
-		public void Blend(string name, float targetWeight, float fadeLength)
-		{
-			AnimationState s = this[name];
-			if (s == null) return;
-			s.weight = targetWeight;
-			if (!s.enabled) { s.enabled = true; s.justStarted = true; }
-		}
-
-		public AnimationState CrossFadeQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength) { return PlayQueued(name, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return PlayQueued(name, queue); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(name, queue); }
-		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
-		public AnimationState PlayQueued(string name, QueueMode queue) { return PlayQueued(name, queue, PlayMode.StopSameLayer); }
 
 		// A queued play runs a copy of the state, so the same clip can restart while it still plays.
-		public AnimationState PlayQueued(string name, QueueMode queue, PlayMode mode)
+		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue)
 		{
 			AnimationState s = this[name];
 			if (s == null) return null;
-			AnimationState copy = s.Copy(this);
+			AnimationState copy = s.Copy();
 			copy.name = name + " - Queued Clone";
 			copy.queuedClone = true;
 			copy.enabled = false;
 			copy.time = 0f;
 			m_states.Add(copy);
-			if (queue == QueueMode.PlayNow || !isPlaying) StartState(copy);
-			else m_queue.Add(copy);
+			StartState(copy);
 			return copy;
 		}
 
-		public void Stop() { foreach (AnimationState s in m_states.ToArray()) StopState(s); m_queue.Clear(); }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) StopState(s); }
-		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-		public void Sample() { }
+		public void Stop() { foreach (AnimationState s in m_states.ToArray()) StopState(s); }
 
 		internal override void OnEngineActivate()
 		{
@@ -231,13 +183,8 @@ namespace UnityEngine
 				if (!s.enabled || m_destroyed || s.length <= 0f) continue;
 				WrapMode w = Wrap(s);
 				if (s.time < s.length) continue;
-				if (w == WrapMode.Loop || w == WrapMode.PingPong) s.time -= s.length;
-				else if (w == WrapMode.ClampForever) s.time = s.length;
-				else
-				{
-					StopState(s);
-					if (!isPlaying && m_queue.Count > 0) { AnimationState next = m_queue[0]; m_queue.RemoveAt(0); StartState(next); }
-				}
+				if (w == WrapMode.Loop) s.time -= s.length;
+				else StopState(s);
 			}
 		}
 
@@ -263,7 +210,7 @@ namespace UnityEngine
 				if ((e.time > from && e.time <= to) || (first && e.time == from))
 				{
 					if (m_destroyed || gameObject.m_destroyed) return;
-					EngineHost.SendAnimationEvent(gameObject, e);
+					EngineHost.SendMessage(gameObject, e.functionName, null);
 				}
 			}
 		}
@@ -272,37 +219,26 @@ namespace UnityEngine
 		{
 			Animation a = (Animation)base.CloneComponent(map);
 			a.m_states = new List<AnimationState>();
-			foreach (AnimationState s in m_states) if (!s.queuedClone) { AnimationState c = s.Copy(a); c.enabled = false; c.time = 0f; a.m_states.Add(c); }
-			a.m_queue = new List<AnimationState>();
+			foreach (AnimationState s in m_states) if (!s.queuedClone) { AnimationState c = s.Copy(); c.enabled = false; c.time = 0f; a.m_states.Add(c); }
 			return a;
 		}
 	}
 
 	public sealed class AudioClip : Object
 	{
-		float m_length = 1f;
+		// A silent placeholder of one second.
 		internal AudioClip(string path) { name = path; }
-		// A silent clip of the given length (the host builds these).
-		public AudioClip(string name, float length) { this.name = name; m_length = length; }
-		public float length { get { return m_length; } }
-		public int frequency { get { return 44100; } }
-		public int channels { get { return 1; } }
-		public int samples { get { return (int)(m_length * 44100); } }
-		public bool isReadyToPlay { get { return true; } }
+		public float length { get { return 1f; } }
 	}
-
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool loop, mute, bypassEffects, ignoreListenerVolume;
+		public bool loop, bypassEffects;
 		public bool playOnAwake = true;
 		public int priority = 128;
-		public float minDistance = 1f, maxDistance = 500f, panLevel = 1f, pan, dopplerLevel = 1f, spread;
-		public AudioRolloffMode rolloffMode;
 		public float time;
 		bool m_playing;
 		List<float> m_oneShots = new List<float>();
@@ -325,17 +261,6 @@ namespace UnityEngine
 		{
 			if (c == null) return;
 			m_oneShots.Add(c.length); lastPlayed = c; playCount++;
-		}
-
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1f); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume)
-		{
-			if (c == null) return;
-			GameObject go = new GameObject("One shot audio");
-			go.transform.position = position;
-			AudioSource s = go.AddComponent<AudioSource>();
-			s.clip = c; s.volume = volume; s.Play();
-			Object.Destroy(go, c.length);
 		}
 
 		internal override void OnEngineActivate() { if (playOnAwake && clip != null && enabled) Play(); }
@@ -365,7 +290,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
 		public static bool pause;
 	}
 }

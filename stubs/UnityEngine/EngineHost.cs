@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal int resumeFrame;
 		internal float resumeTime = float.NegativeInfinity;
@@ -48,7 +47,6 @@ namespace UnityEngine
 		// ---------------- registration by the host ----------------
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; }
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
 		// Forgets every object, coroutine and cached asset, and resets time and input (tests start here).
 		public static void Reset()
@@ -143,8 +141,6 @@ namespace UnityEngine
 			if (!scenes.ContainsKey(name)) { Debug.LogError("Level '" + name + "' couldn't be loaded"); return; }
 			pendingLoads.Add(new KeyValuePair<string, bool>(name, additive));
 		}
-
-		internal static bool IsLoading { get { return pendingLoads.Count > 0; } }
 
 		static void LoadNow(string name, bool additive)
 		{
@@ -523,29 +519,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		// An animation event calls its function with the parameter that the function's signature takes.
-		internal static void SendAnimationEvent(GameObject go, AnimationEvent e)
-		{
-			foreach (Component c in go.m_components.ToArray())
-			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b == null || b.m_destroyed) continue;
-				MethodInfo m = FindMessage(b.GetType(), e.functionName, true);
-				object[] args = null;
-				if (m != null)
-				{
-					Type p = m.GetParameters()[0].ParameterType;
-					object arg = p == typeof(string) ? e.stringParameter : p == typeof(float) ? (object)e.floatParameter
-						: p == typeof(int) ? (object)e.intParameter : p == typeof(AnimationEvent) ? (object)e : e.objectReferenceParameter;
-					args = new object[] { arg };
-				}
-				else m = FindMessage(b.GetType(), e.functionName, false);
-				if (m == null) continue;
-				try { m.Invoke(b, args); }
-				catch (TargetInvocationException x) { Report(x.InnerException, b.GetType().Name + "." + e.functionName); }
-			}
-		}
-
 		internal static void CallAll(string message)
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray()) if (!b.m_destroyed) Call(b, message);
@@ -577,14 +550,11 @@ namespace UnityEngine
 		}
 
 		// ---------------- coroutines ----------------
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) { return StartCoroutine(owner, routine, null); }
-
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine();
 			co.owner = owner;
 			co.routine = routine;
-			co.methodName = methodName;
 			if (routine == null) { co.done = true; return co; }
 			Resume(co);
 			if (!co.done) coroutines.Add(co);
@@ -617,23 +587,6 @@ namespace UnityEngine
 				Resume(co);
 			}
 			coroutines.RemoveAll(c => c.done);
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine co in coroutines)
-				if (co.owner == owner && (methodName == null || co.methodName == methodName)) co.done = true;
-		}
-
-		internal static IEnumerator InvokeLater(MonoBehaviour b, string methodName, float delay, float repeat)
-		{
-			yield return new WaitForSeconds(delay);
-			do
-			{
-				Call(b, methodName);
-				if (repeat < 0f) yield break;
-				yield return new WaitForSeconds(repeat);
-			} while (true);
 		}
 	}
 }

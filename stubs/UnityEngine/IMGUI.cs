@@ -8,41 +8,25 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Used = 12 }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7, Used = 12 }
+	public enum ScaleMode { ScaleAndCrop }
 
 	public class Event
 	{
 		public EventType type = EventType.Repaint;
 		public Vector2 mousePosition;
-		public KeyCode keyCode;
-		public int button;
 		public static Event current { get; internal set; }
 		public void Use() { type = EventType.Used; }
 	}
 
-	public class GUIContent
-	{
-		public string text = "";
-		public Texture image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
-	}
-
 	public class GUIStyle
 	{
-		public Font font;
-		public int fontSize;
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { if (other != null) { font = other.font; fontSize = other.fontSize; } }
 		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
 	}
 
 	public class GUISkin : Object
 	{
 		public Font font;
-		public GUIStyle box = new GUIStyle(), button = new GUIStyle(), label = new GUIStyle(), window = new GUIStyle();
 	}
 
 	public sealed class GUILayoutOption
@@ -76,11 +60,8 @@ namespace UnityEngine
 		static readonly Dictionary<int, Action> s_windows = new Dictionary<int, Action>();
 
 		public static GUISkin skin = new GUISkin();
-		public static Color color = Color.white, contentColor = Color.white, backgroundColor = Color.white;
+		public static Color contentColor = Color.white;
 		public static bool changed;
-		public static bool enabled = true;
-		public static int depth;
-		public static Matrix4x4 matrix = Matrix4x4.identity;
 
 		// The host names the text of the control to click in the next OnGUI pass.
 		public static void QueueClick(string text) { s_pendingClick = text; s_clickUsed = false; }
@@ -93,7 +74,6 @@ namespace UnityEngine
 		{
 			s_current.Clear();
 			changed = false;
-			matrix = Matrix4x4.identity;
 			GUILayout.BeginFrame();
 			Event.current = new Event();
 			Event.current.mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
@@ -117,7 +97,7 @@ namespace UnityEngine
 
 		internal static bool Clicked(string text, Rect rect)
 		{
-			if (!enabled || s_pendingClick == null || s_clickUsed || text != s_pendingClick) return false;
+			if (s_pendingClick == null || s_clickUsed || text != s_pendingClick) return false;
 			s_clickUsed = true;
 			changed = true;
 			Event.current.mousePosition = rect.center;
@@ -126,16 +106,8 @@ namespace UnityEngine
 		}
 
 		public static void DrawTexture(Rect position, Texture image) { Record("DrawTexture", position, null, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("DrawTexture", position, null, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { Record("DrawTexture", position, null, image); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { Record("DrawTexture", position, null, image); }
 		public static void Label(Rect position, string text) { Record("Label", position, text, null); }
-		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null); }
-		public static void Label(Rect position, Texture image) { Record("Label", position, null, image); }
-		public static void Box(Rect position, string text) { Record("Box", position, text, null); }
-		public static bool Button(Rect position, string text) { Record("Button", position, text, null); return Clicked(text, position); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
-		public static bool Button(Rect position, Texture image) { Record("Button", position, null, image); return Clicked(image == null ? null : image.name, position); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, text, null); }
 
 		internal static Rect Window(int id, Rect clientRect, WindowFunction func, string text, Texture image)
@@ -144,19 +116,12 @@ namespace UnityEngine
 			s_windows[id] = () => { Record("Window", clientRect, text, image); GUILayout.InWindow(clientRect, () => func(id)); };
 			return clientRect;
 		}
-		public static void DragWindow() { }
-		public static void DragWindow(Rect position) { }
 	}
 
 	public static class GUIUtility
 	{
-		public static int hotControl;
-		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
-		{
-			Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0);
-			GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
-		}
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
+		// Draws are recorded by their rects alone, so there is no matrix for a rotation to turn.
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
 	}
 
 	// Controls are laid out in areas, windows and horizontal, vertical and scroll groups at their
@@ -221,19 +186,15 @@ namespace UnityEngine
 
 		public static void BeginArea(Rect screenRect) { Push(false, screenRect, null); }
 		public static void BeginArea(Rect screenRect, Texture image) { GUI.DrawTexture(screenRect, image); BeginArea(screenRect); }
-		public static void BeginArea(Rect screenRect, string text) { BeginArea(screenRect); }
 		public static void EndArea() { s_groups.Pop(); }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { BeginGroup(true, Vector2.zero, options); }
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { BeginGroup(true, Vector2.zero, options); }
 		public static void EndHorizontal() { EndGroup(); }
-		public static void BeginVertical(params GUILayoutOption[] options) { BeginGroup(false, Vector2.zero, options); }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { BeginGroup(false, Vector2.zero, options); }
 		public static void EndVertical() { EndGroup(); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { BeginGroup(false, scrollPosition, options); return scrollPosition; }
 		public static void EndScrollView() { EndGroup(); }
 
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label", Next(options), text, null); }
-		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Record("Label", Next(options), null, image); }
 		public static bool Button(string text, params GUILayoutOption[] options) { Rect r = Next(options); GUI.Record("Button", r, text, null); return GUI.Clicked(text, r); }
 
 		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options)

@@ -8,19 +8,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public bool orthographic;
-		public float orthographicSize = 5f;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = Color.black;
+		const float nearClipPlane = 0.3f;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public Rect pixelRect
@@ -28,8 +19,6 @@ namespace UnityEngine
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 		public float aspect { get { Rect r = pixelRect; return r.height == 0 ? 1f : r.width / r.height; } }
 
 		public static Camera main
@@ -44,8 +33,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Array.ConvertAll(FindObjectsOfType(typeof(Camera)), o => (Camera)o); } }
 
 		float TanHalf { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
@@ -62,8 +49,6 @@ namespace UnityEngine
 			return new Ray(transform.position + d * nearClipPlane, d);
 		}
 
-		public Ray ViewportPointToRay(Vector3 position) { return ScreenPointToRay(ViewportToScreenPoint(position)); }
-
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
@@ -77,23 +62,14 @@ namespace UnityEngine
 		{
 			return transform.position + transform.rotation * (LocalDirection(position) * position.z);
 		}
-
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
 	}
 
 	public struct Ray
 	{
 		Vector3 m_origin, m_direction;
 		public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
-		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
-		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
+		public Vector3 origin { get { return m_origin; } }
+		public Vector3 direction { get { return m_direction; } }
 		public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
 		public override string ToString() { return "Origin: " + m_origin + ", Dir: " + m_direction; }
 	}
@@ -110,11 +86,8 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center, size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get { return size * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
+		public Vector3 center;
+		public Bounds(Vector3 center) { this.center = center; }
 	}
 
 	public struct LayerMask
@@ -124,40 +97,31 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { LayerMask m = new LayerMask(); m.value = v; return m; }
 		public static int NameToLayer(string name) { return Array.IndexOf(s_names, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
 		// The host names the project's layers.
 		public static void SetLayerName(int layer, string name) { s_names[layer] = name; }
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum ForceMode { VelocityChange = 2 }
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
+		public Vector3 velocity;
 		// Every force applied, in order: recorded, not simulated.
 		public readonly List<Vector3> appliedForces = new List<Vector3>();
 		public void AddForce(Vector3 force) { appliedForces.Add(force); }
+		// The only mode the scripts use is a velocity change.
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			appliedForces.Add(force);
-			if (mode == ForceMode.VelocityChange) velocity += force;
+			velocity += force;
 		}
-		public void AddForce(float x, float y, float z) { appliedForces.Add(new Vector3(x, y, z)); }
-		public void AddRelativeForce(Vector3 force) { appliedForces.Add(transform.TransformDirection(force)); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddRelativeForce(force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { appliedForces.Add(force); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { appliedForces.Add(force); }
-		public void AddTorque(Vector3 torque) { }
-		public void AddTorque(Vector3 torque, ForceMode mode) { }
 		public void AddRelativeTorque(float x, float y, float z) { }
 		// One frame of a launched body's flight.
 		internal void Step(float dt)
 		{
-			if (isKinematic || velocity == Vector3.zero) return;
-			if (useGravity) velocity += Physics.gravity * dt;
+			if (velocity == Vector3.zero) return;
+			velocity += new Vector3(0, -9.81f, 0) * dt;
 			transform.position += velocity * dt;
 		}
 		public void AddExplosionForce(float force, Vector3 position, float radius) { AddExplosionForce(force, position, radius, 0f); }
@@ -167,9 +131,6 @@ namespace UnityEngine
 			float k = radius <= 0f ? 1f : Mathf.Clamp01(1f - d.magnitude / radius);
 			appliedForces.Add(d.normalized * force * k);
 		}
-		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards, ForceMode mode) { AddExplosionForce(force, position, radius, upwards); }
-		public void Sleep() { velocity = Vector3.zero; }
-		public void WakeUp() { }
 		internal override Component CloneComponent(Dictionary<object, object> map)
 		{
 			Rigidbody r = (Rigidbody)MemberwiseClone();
@@ -181,34 +142,23 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public Rigidbody attachedRigidbody
 		{
 			get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
 		}
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		public bool Raycast(Ray ray, out RaycastHit hit, float distance)
-		{
-			hit = new RaycastHit();
-			float d;
-			if (!Intersect(ray, out d) || d > distance) return false;
-			hit = Physics.MakeHit(this, ray, d);
-			return true;
-		}
+		public virtual Bounds bounds { get { return new Bounds(transform.position); } }
 		internal virtual bool Intersect(Ray ray, out float distance) { distance = 0; return false; }
 		internal virtual float DistanceTo(Vector3 point) { return Vector3.Distance(point, transform.position); }
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
 
 		internal override bool Intersect(Ray ray, out float distance)
 		{
-			Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
-			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
 			Vector3 h = size * 0.5f;
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			distance = 0;
@@ -222,27 +172,25 @@ namespace UnityEngine
 			}
 			if (tmax < 0) return false;
 			float t = tmin >= 0 ? tmin : 0f;
-			distance = Vector3.Distance(ray.origin, transform.TransformPoint(o + d * t + center));
+			distance = Vector3.Distance(ray.origin, transform.TransformPoint(o + d * t));
 			return true;
 		}
 
 		internal override float DistanceTo(Vector3 point)
 		{
-			Vector3 p = transform.InverseTransformPoint(point) - center;
+			Vector3 p = transform.InverseTransformPoint(point);
 			Vector3 h = size * 0.5f;
 			Vector3 q = new Vector3(Mathf.Clamp(p.x, -h.x, h.x), Mathf.Clamp(p.y, -h.y, h.y), Mathf.Clamp(p.z, -h.z, h.z));
-			return Vector3.Distance(point, transform.TransformPoint(q + center));
+			return Vector3.Distance(point, transform.TransformPoint(q));
 		}
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 		internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2f); } }
-		internal override bool Intersect(Ray ray, out float distance) { return Physics.RaySphere(ray, transform.TransformPoint(center), WorldRadius, out distance); }
-		internal override float DistanceTo(Vector3 point) { return Math.Max(0f, Vector3.Distance(point, transform.TransformPoint(center)) - WorldRadius); }
+		internal override bool Intersect(Ray ray, out float distance) { return Physics.RaySphere(ray, transform.position, WorldRadius, out distance); }
+		internal override float DistanceTo(Vector3 point) { return Math.Max(0f, Vector3.Distance(point, transform.position) - WorldRadius); }
 	}
 
 	public class CapsuleCollider : Collider
@@ -250,48 +198,24 @@ namespace UnityEngine
 		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public int direction = 1;
 		internal void Segment(out Vector3 a, out Vector3 b, out float r)
 		{
 			Vector3 s = transform.lossyScale;
 			r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
-			Vector3 axis = direction == 0 ? Vector3.right : (direction == 2 ? Vector3.forward : Vector3.up);
 			float half = Math.Max(0f, height * 0.5f - radius);
-			a = transform.TransformPoint(center + axis * half);
-			b = transform.TransformPoint(center - axis * half);
+			a = transform.TransformPoint(center + Vector3.up * half);
+			b = transform.TransformPoint(center - Vector3.up * half);
 		}
-		public override Bounds bounds { get { Vector3 a, b; float r; Segment(out a, out b, out r); return new Bounds((a + b) * 0.5f, Vector3.Max(a - b, b - a) + Vector3.one * r * 2f); } }
+		public override Bounds bounds { get { Vector3 a, b; float r; Segment(out a, out b, out r); return new Bounds((a + b) * 0.5f); } }
 		internal override bool Intersect(Ray ray, out float distance) { Vector3 a, b; float r; Segment(out a, out b, out r); return Physics.RayCapsule(ray, a, b, r, out distance); }
 		internal override float DistanceTo(Vector3 point) { Vector3 a, b; float r; Segment(out a, out b, out r); return Math.Max(0f, Physics.SegmentDistance(point, a, b) - r); }
 	}
 
-	public class MeshCollider : BoxCollider { }
-
-	public class CharacterController : CapsuleCollider
-	{
-		public float slopeLimit = 45f, stepOffset = 0.3f;
-		public bool isGrounded { get; private set; }
-		public Vector3 velocity { get; private set; }
-		public CollisionFlags Move(Vector3 motion)
-		{
-			transform.position += motion;
-			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-			return CollisionFlags.None;
-		}
-		// Moves on the ground plane at the given speed; there is no gravity in this stand-in.
-		public bool SimpleMove(Vector3 speed)
-		{
-			transform.position += new Vector3(speed.x, 0f, speed.z) * Time.deltaTime;
-			velocity = speed;
-			isGrounded = true;
-			return true;
-		}
-	}
+	public class CharacterController : CapsuleCollider { }
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		static IEnumerable<Collider> Colliders(int layerMask)
 		{
@@ -309,8 +233,6 @@ namespace UnityEngine
 			return h;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
@@ -322,40 +244,27 @@ namespace UnityEngine
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask) { return RaycastAll(new Ray(origin, direction), distance, layerMask); }
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)
 		{
 			RaycastHit[] all = RaycastAll(ray, distance, layerMask);
 			hit = all.Length > 0 ? all[0] : new RaycastHit();
 			return all.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Raycast(ray, out h, distance); }
-		public static bool Raycast(Ray ray, float distance, int layerMask) { RaycastHit h; return Raycast(ray, out h, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, distance, layerMask); }
 
 		public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { RaycastHit h; return Linecast(start, end, out h, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { return Linecast(start, end, out hit, DefaultRaycastLayers); }
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask)
 		{
 			return Raycast(new Ray(start, end - start), out hit, Vector3.Distance(start, end), layerMask);
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, DefaultRaycastLayers); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			List<Collider> list = new List<Collider>();
 			foreach (Collider c in Colliders(layerMask)) if (c.DistanceTo(position) <= radius) list.Add(c);
 			return list.ToArray();
 		}
-
-		public static void IgnoreCollision(Collider a, Collider b) { }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
 
 		internal static bool RaySphere(Ray ray, Vector3 c, float r, out float distance)
 		{

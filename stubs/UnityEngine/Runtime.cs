@@ -13,13 +13,11 @@ namespace UnityEngine
 		static float s_timeScale = 1f;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get { return FrameSeconds; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.3333333f;
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
 
 		internal static void Advance()
@@ -49,13 +47,10 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Return = 13, Escape = 27, Space = 32,
+		C = 99, E = 101, I = 105, J, K, L, Q = 113, S = 115, T, X = 120,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		Menu = 319,
-		Mouse0 = 323, Mouse1, Mouse2,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5
+		Menu = 319
 	}
 
 	// The host sets each frame's touches and keys; touches also drive the mouse, as on a device.
@@ -79,17 +74,10 @@ namespace UnityEngine
 		}
 
 		public static int touchCount { get { return s_touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
-		public static bool multiTouchEnabled { get { return true; } set { } }
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-		public static bool anyKey { get { return s_held.Count > 0 || s_touches.Length > 0; } }
 		public static bool anyKeyDown
 		{
 			get
@@ -100,47 +88,20 @@ namespace UnityEngine
 			}
 		}
 
-		static KeyCode Parse(string name)
-		{
-			if (name == "escape") return KeyCode.Escape;
-			KeyCode k;
-			return Enum.TryParse(name, true, out k) ? k : KeyCode.None;
-		}
-
 		public static Vector3 mousePosition { get { return s_mouse; } }
 		internal static void SetMouse(Vector3 position) { s_mouse = position; }
-		public static bool GetMouseButton(int button) { return button == 0 && Has(TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary); }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && Has(TouchPhase.Began, TouchPhase.Began, TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && Has(TouchPhase.Ended, TouchPhase.Canceled, TouchPhase.Ended); }
-
-		static bool Has(TouchPhase a, TouchPhase b, TouchPhase c)
-		{
-			if (s_touches.Length == 0) return false;
-			TouchPhase p = s_touches[0].phase;
-			return p == a || p == b || p == c;
-		}
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began; }
 	}
-
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 
 	public static class Screen
 	{
 		public static int width { get { return 960; } }
 		public static int height { get { return 640; } }
-		public static float dpi { get { return 326f; } }
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout = -2;
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11
+		OSXEditor = 0, WindowsEditor = 7, Android = 11
 	}
 
 	public static class Application
@@ -148,11 +109,7 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(name, true); }
 		public static string loadedLevelName { get { return EngineHost.LoadedLevelName; } }
-		public static bool isLoadingLevel { get { return EngineHost.IsLoading; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static int targetFrameRate = 30;
-		public static bool runInBackground;
 
 		public static void Quit()
 		{
@@ -178,24 +135,14 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string dataPath { get { return persistentDataPath; } }
-		public static string temporaryCachePath { get { return persistentDataPath; } }
 	}
 
 	public static class Debug
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { if (EngineHost.LogEnabled) EngineHost.Output("[log] " + message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { if (EngineHost.LogEnabled) EngineHost.Output("[warning] " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { if (EngineHost.LogEnabled) EngineHost.Output("[error] " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 
 	// Prefabs that the host registers by path; any other texture or audio path gives a blank placeholder.
@@ -203,15 +150,12 @@ namespace UnityEngine
 	{
 		public static Object Load(string path) { return EngineHost.LoadResource(path, null); }
 		public static Object Load(string path, Type type) { return EngineHost.LoadResource(path, type); }
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Host"; } }
-		public static string deviceName { get { return "host"; } }
 		public static string operatingSystem { get { return "Android OS (host)"; } }
-		public static string deviceUniqueIdentifier { get { return "host-device"; } }
 	}
 
 	public class YieldInstruction { }
@@ -222,13 +166,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	[AttributeUsage(AttributeTargets.All)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }

@@ -5,16 +5,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 
-namespace Boo.Lang
-{
-	internal static class Namespace { }
-}
-
-namespace UnityScript
-{
-	internal static class Namespace { }
-}
-
 namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
@@ -42,20 +32,10 @@ namespace Boo.Lang.Runtime
 			return lhs.Equals(rhs);
 		}
 
-		public static object op_Addition(object lhs, object rhs)
-		{
-			if (lhs is string || rhs is string) return string.Concat(lhs, rhs);
-			if (lhs is int && rhs is int) return (int)lhs + (int)rhs;
-			return Convert.ToDouble(lhs, CultureInfo.InvariantCulture) + Convert.ToDouble(rhs, CultureInfo.InvariantCulture);
-		}
-
 		public static string op_Addition(string lhs, object rhs) { return string.Concat(lhs, rhs); }
-		public static string op_Addition(object lhs, string rhs) { return string.Concat(lhs, rhs); }
-		public static string op_Addition(string lhs, string rhs) { return string.Concat(lhs, rhs); }
 
 		public static int UnboxInt32(object value) { return Convert.ToInt32(value, CultureInfo.InvariantCulture); }
 		public static float UnboxSingle(object value) { return Convert.ToSingle(value, CultureInfo.InvariantCulture); }
-		public static bool ToBool(object value) { return value != null && (!(value is bool) || (bool)value); }
 	}
 }
 
@@ -67,21 +47,11 @@ namespace UnityScript.Lang
 	{
 		public Array() { }
 		public Array(int capacity) { for (int i = 0; i < capacity; i++) InnerList.Add(null); }
-		public Array(params object[] items) { InnerList.AddRange(items); }
 		public Array(IEnumerable items) { foreach (object o in items) InnerList.Add(o); }
 
 		public static implicit operator Array(System.Array a) { return new Array((IEnumerable)a); }
-		public static implicit operator System.Array(Array a) { return a.InnerList.ToArray(); }
 
-		public int length
-		{
-			get { return InnerList.Count; }
-			set
-			{
-				while (InnerList.Count > value) InnerList.RemoveAt(InnerList.Count - 1);
-				while (InnerList.Count < value) InnerList.Add(null);
-			}
-		}
+		public int length { get { return InnerList.Count; } }
 
 		public object this[int index]
 		{
@@ -95,16 +65,10 @@ namespace UnityScript.Lang
 
 		public int Add(object value) { return InnerList.Add(value); }
 		public int Push(object value) { return InnerList.Add(value); }
-		public object Pop() { object o = InnerList[InnerList.Count - 1]; InnerList.RemoveAt(InnerList.Count - 1); return o; }
 		public object Shift() { object o = InnerList[0]; InnerList.RemoveAt(0); return o; }
-		public int Unshift(object value) { InnerList.Insert(0, value); return InnerList.Count; }
-		public void Remove(object value) { InnerList.Remove(value); }
 		public bool Contains(object value) { return InnerList.Contains(value); }
-		public int IndexOf(object value) { return InnerList.IndexOf(value); }
 		public void clear() { Clear(); }
 		public void Sort() { InnerList.Sort(); }
-		public void Sort(IComparer comparer) { InnerList.Sort(comparer); }
-		public void Reverse() { InnerList.Reverse(); }
 		public string Join(string separator)
 		{
 			string[] parts = new string[InnerList.Count];
@@ -150,7 +114,6 @@ namespace UnityScript.Lang
 			return (int)parseFloat(value);
 		}
 		public static int parseInt(int value) { return value; }
-		public static int parseInt(float value) { return (int)value; }
 		public static float parseFloat(string value)
 		{
 			float result;
