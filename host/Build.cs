@@ -1,4 +1,6 @@
-// Helpers for the host's scene and prefab builders: objects, GUI elements, cameras and placeholders.
+// Helpers for the host's scene and prefab builders: objects, GUI elements, cameras, placeholders and
+// sounds.
+using System;
 using UnityEngine;
 
 public static class Build
@@ -39,11 +41,13 @@ public static class Build
 	{
 		GameObject go = Object(name);
 		go.tag = tag;
-		go.AddComponent<GUILayer>();
-		go.AddComponent<AudioListener>();
 		return go.AddComponent<Camera>();
 	}
 
 	public static Texture2D Placeholder(string path) { return (Texture2D)Resources.Load(path, typeof(Texture2D)); }
 	public static AudioClip Clip(string path) { return (AudioClip)Resources.Load(path, typeof(AudioClip)); }
+	public static AudioClip[] Clips(params string[] names) { return Array.ConvertAll(names, n => Clip("Sound/" + n)); }
+
+	// The sound player of a page or an object (AudioDynamicObject) with its clips, by name under Sound/.
+	public static void Sounds(GameObject go, params string[] names) { go.AddComponent<AudioDynamicObject>().Clips = Clips(names); }
 }

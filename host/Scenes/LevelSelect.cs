@@ -20,14 +20,6 @@ public static partial class Scenes
 		return t;
 	}
 
-	static AudioDynamicObject Sounds(GameObject go, params string[] clips)
-	{
-		AudioDynamicObject sounds = go.AddComponent<AudioDynamicObject>();
-		sounds.Clips = new AudioClip[clips.Length];
-		for (int i = 0; i < clips.Length; i++) sounds.Clips[i] = Build.Clip("Sound/" + clips[i]);
-		return sounds;
-	}
-
 	// The chapter row (the object's own texture is the area that a drag scrolls), the mode tabs, the
 	// stage texts and the sub-level page. Every chapter is built on the centre slot; the script spreads
 	// them out.
@@ -36,7 +28,7 @@ public static partial class Scenes
 		Build.Camera();
 		GUITexture row = Build.Texture("GameLevelSelect", 0, 190, 960, 350, null, "GUI/level_row", 0);
 		GameLevelSelect select = row.gameObject.AddComponent<GameLevelSelect>();
-		Sounds(row.gameObject, "button", "back");
+		Build.Sounds(row.gameObject, "button", "back");
 		// The chapter page holds the mode tabs, so that the sub-level page has none.
 		select.MainLevelObject = Build.Object("MainLevel");
 		string[] modes = { "campaign", "survival", "minigame" };
@@ -110,7 +102,7 @@ public static partial class Scenes
 		Build.Camera();
 		GameObject main = Build.Object("StoreMain");
 		StoreMain store = main.AddComponent<StoreMain>();
-		Sounds(main, "button", "refused", "reload", "back", "buy", "equip");
+		Build.Sounds(main, "button", "refused", "reload", "back", "buy", "equip");
 		store.backlevelName = "GameLevelSelect";
 		store.backTexture = Build.Texture("Back", 20, 570, 120, 60, null, null, 1);
 		store.nextTexture = Build.Texture("Next", 800, 20, 140, 80, null, null, 1);

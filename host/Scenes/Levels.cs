@@ -4,13 +4,19 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static int Floor, Enemy, Item, Hostage, Weapon;
+	// The project's layers, which the scripts look up by name, from the first user layer on.
+	enum Layer { Floor = 8, Enemy, Item, Hostage, Weapon }
+
+	static int Mask(params Layer[] layers)
+	{
+		int mask = 0;
+		foreach (Layer layer in layers) mask |= 1 << (int)layer;
+		return mask;
+	}
 
 	static partial void RegisterLevels()
 	{
-		string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "", "", "", "Floor", "Enemy", "Item", "Hostage", "Weapon" };
-		for (int i = 0; i < layers.Length; i++) if (layers[i] != "") LayerMask.SetLayerName(i, layers[i]);
-		Floor = 8; Enemy = 9; Item = 10; Hostage = 11; Weapon = 12;
+		foreach (Layer layer in Enum.GetValues(typeof(Layer))) LayerMask.SetLayerName((int)layer, layer.ToString());
 
 		foreach (string[] names in new string[][] { ConstInstance.mainLevelName[(int)GameMode.Campaign], ConstInstance.mainLevelName[(int)GameMode.Survival] })
 			foreach (string name in names) EngineHost.RegisterScene(name, () => Level());
@@ -63,8 +69,8 @@ public static partial class Scenes
 		WeaponsManager weapons = player.AddComponent<WeaponsManager>();
 		player.AddComponent<AimHeart>();
 		AudioObjectResource sounds = player.AddComponent<AudioObjectResource>();
-		sounds.Clips = Clips("Sound/fire_a", "Sound/reload_a", "Sound/fire_b", "Sound/reload_b", "Sound/throw", "Sound/reload_grenade");
-		sounds.OtherClips = Clips("Sound/button", "Sound/back", "Sound/buy_bullet", "Sound/error", "Sound/buy", "Sound/armor");
+		sounds.Clips = Build.Clips("fire_a", "reload_a", "fire_b", "reload_b", "throw", "reload_grenade");
+		sounds.OtherClips = Build.Clips("button", "back", "buy_bullet", "error", "buy", "armor");
 
 		weapons.grenadeObject = Prefab("Prefab/Effect/Grenade");
 		weapons.rocketObject = Prefab("Prefab/Effect/Rocket");
@@ -120,8 +126,8 @@ public static partial class Scenes
 	{
 		// Weapons: shots stop at the floor, hurt enemies and hostages, blow up barrels, pick up items.
 		GameControl control;
-		InputControl input = PlayerObject(out control, (1 << Floor) | (1 << Enemy) | (1 << Item) | (1 << Hostage) | (1 << Weapon),
-			(1 << Floor) | (1 << Enemy) | (1 << Weapon));
+		InputControl input = PlayerObject(out control, Mask(Layer.Floor, Layer.Enemy, Layer.Item, Layer.Hostage, Layer.Weapon),
+			Mask(Layer.Floor, Layer.Enemy, Layer.Weapon));
 		GameObject player = control.gameObject;
 		Transform p = player.transform;
 
@@ -147,22 +153,19 @@ public static partial class Scenes
 		control.showStageLevelObject = new GameObject[5];
 		for (int i = 0; i < 5; i++) control.showStageLevelObject[i] = Prefab("Prefab/ShowStage_" + i);
 
-		GameObject result = ResultPage(player);
-		GameObject store = StorePage(player, result);
-		result.GetComponent<GameResultHandler>().gameStoreObject = store;
-		control.gameResultObject = result;
+		// The result page and the rating prompt it may open, the in-game store, the pause page.
+		GameResultHandler result = ResultPage<GameResultHandler>(player, 8, 200, new[] { "TryAgain", "Store", "BuyBullet" }, new[] { "ResultQuit", "Play" });
+		result.gameRatingObject = RatingPage(12);
+		GameObject store = StorePage(player, result.gameObject);
+		result.gameStoreObject = store;
+		control.gameResultObject = result.gameObject;
 		control.gameStoreObject = store;
-		control.gamePauseObject = PausePage(player);
-
-		AnimatedCameraMask mask = Build.Add<AnimatedCameraMask>("CameraMask");
-		mask.hurtMask = Build.Texture("HurtMask", 0, 0, 960, 640, mask.transform, "GUI/hurt_mask", 9);
-		mask.hurtMask.color = new Color(1, 0, 0, 0.5f);
-		mask.blackMask = Build.Texture("BlackMask", 0, 0, 960, 640, mask.transform, "GUI/black_mask", 9);
-		mask.blackMask.color = new Color(0, 0, 0, 0.5f);
+		control.gamePauseObject = PausePage<GamePauseHandler>(player);
+		CameraMask();
 
 		// The world: the floor, the barrels, the routes and the paths.
 		GameObject floor = Build.Object("Floor");
-		floor.layer = Floor;
+		floor.layer = (int)Layer.Floor;
 		floor.transform.position = new Vector3(0, -0.5f, 30);
 		floor.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
 		Build.Object("EnemyModel");
@@ -211,8 +214,6 @@ public static partial class Scenes
 
 	static GameObject Prefab(string path) { return (GameObject)Resources.Load(path); }
 
-	static AudioClip[] Clips(params string[] paths) { return Array.ConvertAll(paths, Build.Clip); }
-
 	static GUITexture Aim(string name)
 	{
 		GUITexture aim = Build.Texture(name, 448, 288, 64, 64, null, null, 4);
@@ -232,7 +233,7 @@ public static partial class Scenes
 	static void Barrel(string name, Vector3 position)
 	{
 		GameObject barrel = Build.Object(name);
-		barrel.layer = Weapon;
+		barrel.layer = (int)Layer.Weapon;
 		barrel.transform.position = position;
 		barrel.AddComponent<BoxCollider>();
 		ObjectRemover remover = barrel.AddComponent<ObjectRemover>();
@@ -284,7 +285,7 @@ public static partial class Scenes
 		bool fly = model.Contains("HELICOPTER"), animal = model.Contains("ANIMAL"), boss = model.Contains("BOSS");
 		GameObject go = Build.Object("ENEMY_TYPE_" + model);
 		go.tag = "Tag_Enemy";
-		go.layer = Enemy;
+		go.layer = (int)Layer.Enemy;
 		CharacterController cc = go.AddComponent<CharacterController>();
 		cc.center = new Vector3(0, 0.9f, 0);
 		cc.height = 1.8f;
@@ -293,7 +294,7 @@ public static partial class Scenes
 		EnemyExtraDoing extra = go.AddComponent<EnemyExtraDoing>();
 
 		GameObject body = Build.Object("Body", go.transform);
-		body.layer = Enemy;
+		body.layer = (int)Layer.Enemy;
 		if (fly)
 		{
 			BoxCollider box = body.AddComponent<BoxCollider>();
@@ -306,7 +307,7 @@ public static partial class Scenes
 			capsule.height = animal ? 0.8f : 1.5f;
 			capsule.radius = boss ? 0.5f : 0.35f;
 			GameObject head = Build.Object("Head", go.transform);
-			head.layer = Enemy;
+			head.layer = (int)Layer.Enemy;
 			head.tag = "Tag_Head";
 			head.transform.localPosition = new Vector3(0, animal ? 0.9f : 1.65f, 0);
 			head.AddComponent<SphereCollider>().radius = 0.15f;
@@ -336,17 +337,18 @@ public static partial class Scenes
 		return go;
 	}
 
-	// A dropped item on the Item layer; cash and gold keep their hitbox on a child.
+	// A dropped item on the Item layer; cash and gold keep their hitbox on a child. The renderer tells
+	// GameControl which of the two takes the item's handler.
 	static GameObject ItemPrefab(string item, bool money)
 	{
 		GameObject go = Build.Object("Item_" + item);
 		GameObject box = go;
 		if (money) box = Build.Object("Coin", go.transform);
-		box.layer = Item;
+		box.layer = (int)Layer.Item;
 		box.AddComponent<MeshRenderer>();
 		box.AddComponent<SphereCollider>().radius = 0.6f;
 		box.AddComponent<Rigidbody>();
-		box.AddComponent<AudioDynamicObject>().Clips = new AudioClip[] { Build.Clip("Sound/item_" + item) };
+		Build.Sounds(box, "item_" + item);
 		return go;
 	}
 
@@ -360,9 +362,6 @@ public static partial class Scenes
 		ShowStageEvent show = go.AddComponent<ShowStageEvent>();
 		if (index < 4) show.Stage1 = Build.Text("StageTitle", 400, 360, titles[index], go.transform, 21).gameObject;
 		else show.Stage1 = Build.Texture("Banner4", 180, 220, 600, 200, go.transform, "GUI/stage_banner_4", 21).gameObject;
-		Animation anim = go.AddComponent<Animation>();
-		AnimationClip clip = new AnimationClip("show", 2.5f);
-		clip.AddEvent(new AnimationEvent { time = 0f, functionName = "Open1" });
 		if (index == 0)
 		{
 			show.Stage2 = Build.Object("StageNumber", go.transform);
@@ -370,24 +369,47 @@ public static partial class Scenes
 			show.DummyLevelBig.position = new Vector3(0.48f, 0.5f, 21);
 			show.DummyLevelSmall = Build.Object("LevelSmall", show.Stage2.transform).transform;
 			show.DummyLevelSmall.position = new Vector3(0.53f, 0.5f, 21);
-			Build.Text("LevelDash", 490, 320, "-", show.Stage2.transform, 21);
 			show.LevelNumberObject = new GameObject[9];
 			for (int i = 0; i < 9; i++) show.LevelNumberObject[i] = Prefab("Prefab/Number_" + (i + 1));
 			show.Stage3 = Build.Text("StageStart", 420, 260, "START!", go.transform, 21).gameObject;
+		}
+		BannerAnimation(go, index == 0);
+		return go;
+	}
+
+	// A banner's 2.5 s clip "show", played as it appears: Open1 at its start (and Open2, Open3 for one
+	// in three steps), DelMySelft at its end.
+	static void BannerAnimation(GameObject go, bool threeSteps)
+	{
+		Animation anim = go.AddComponent<Animation>();
+		AnimationClip clip = new AnimationClip("show", 2.5f);
+		clip.AddEvent(new AnimationEvent { time = 0f, functionName = "Open1" });
+		if (threeSteps)
+		{
 			clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "Open2" });
 			clip.AddEvent(new AnimationEvent { time = 1.4f, functionName = "Open3" });
 		}
 		clip.AddEvent(new AnimationEvent { time = 2.5f, functionName = "DelMySelft" });
 		anim.AddClip(clip, clip.name);
 		anim.clip = clip;
-		return go;
+	}
+
+	// The screen masks (AnimatedCameraMask): the red flash of a hit and the black mask behind the
+	// end-of-level banner.
+	static void CameraMask()
+	{
+		AnimatedCameraMask mask = Build.Add<AnimatedCameraMask>("CameraMask");
+		mask.hurtMask = Build.Texture("HurtMask", 0, 0, 960, 640, mask.transform, "GUI/hurt_mask", 9);
+		mask.hurtMask.color = new Color(1, 0, 0, 0.5f);
+		mask.blackMask = Build.Texture("BlackMask", 0, 0, 960, 640, mask.transform, "GUI/black_mask", 9);
+		mask.blackMask.color = new Color(0, 0, 0, 0.5f);
 	}
 
 	static GameObject BoomPrefab()
 	{
 		GameObject go = Build.Object("Boom");
 		Boom_Remover boom = go.AddComponent<Boom_Remover>();
-		boom.layerMask = (1 << Enemy) | (1 << Hostage) | (1 << Weapon) | (1 << Item);
+		boom.layerMask = Mask(Layer.Enemy, Layer.Hostage, Layer.Weapon, Layer.Item);
 		return go;
 	}
 
@@ -395,43 +417,9 @@ public static partial class Scenes
 	static GameObject EffectPrefab(string name)
 	{
 		GameObject go = Build.Object(name);
-		go.AddComponent<MeshRenderer>();
 		if (name != "Grenade" && name != "Rocket" && name != "EnemyGun" && name != "EnemyBomb" && !name.StartsWith("EnemyB") && name != "EnemyGrenade" && name != "BulletMark")
 			go.AddComponent<RemoverMyObject>().removeTime = 1f;
 		return go;
-	}
-
-	// The result page (GameResultHandler) and the rating prompt it may open, inactive until shown.
-	static GameObject ResultPage(GameObject player)
-	{
-		GUITexture bg = Build.Texture("ResultPage", 80, 20, 800, 600, null, "GUI/result_bg", 10);
-		Transform p = bg.transform;
-		GameResultHandler page = bg.gameObject.AddComponent<GameResultHandler>();
-		bg.gameObject.AddComponent<AudioDynamicObject>().Clips = Clips("Sound/button", "Sound/back");
-		page.mainObject = player;
-		page.titleText = Build.Text("ResultTitle", 400, 580, "", p, 11);
-		page.resultTexts = new GUIText[8];
-		for (int i = 0; i < 8; i++) page.resultTexts[i] = Build.Text("Result_" + i, 200 + 300 * (i / 4), 500 - 50 * (i % 4), "", p, 11);
-		page.functionTextures = new GUITexture[] {
-			Build.Texture("TryAgain", 120, 160, 220, 70, p, null, 11),
-			Build.Texture("Store", 370, 160, 220, 70, p, null, 11),
-			Build.Texture("BuyBullet", 620, 160, 220, 70, p, null, 11)
-		};
-		page.systemTextures = new GUITexture[] {
-			Build.Texture("ResultQuit", 120, 50, 220, 70, p, null, 11),
-			Build.Texture("Play", 620, 50, 220, 70, p, null, 11)
-		};
-		page.unlockText = Build.Text("UnlockText", 300, 270, "", p, 11);
-		GUITexture rbg = Build.Texture("RatingPage", 240, 160, 480, 320, null, null, 12);
-		GameRatingHandler rating = rbg.gameObject.AddComponent<GameRatingHandler>();
-		rating.buttonTextures = new GUITexture[] {
-			Build.Texture("RatingCancel", 280, 200, 180, 60, rbg.transform, null, 13),
-			Build.Texture("RatingOK", 500, 200, 180, 60, rbg.transform, null, 13)
-		};
-		page.gameRatingObject = rbg.gameObject;
-		rbg.gameObject.SetActiveRecursively(false);
-		bg.gameObject.SetActiveRecursively(false);
-		return bg.gameObject;
 	}
 
 	// The in-game store (GameStoreHandler): a slot for each equipped item but the pistol, with its
@@ -464,21 +452,6 @@ public static partial class Scenes
 		store.nextTexture = Build.Texture("StoreNext", 640, 40, 200, 60, p, null, 11);
 		store.nextButtonText = Build.Text("StoreNextLevel", 680, 80, "", store.nextTexture.transform, 12);
 		store.board_money = Build.Text("StoreMoney", 700, 590, "", p, 11);
-		bg.gameObject.SetActiveRecursively(false);
-		return bg.gameObject;
-	}
-
-	// The pause page (GamePauseHandler) and the options page it opens.
-	static GameObject PausePage(GameObject player)
-	{
-		GUITexture bg = Build.Texture("PausePage", 280, 120, 400, 400, null, "GUI/pause_bg", 10);
-		Transform p = bg.transform;
-		GamePauseHandler pause = bg.gameObject.AddComponent<GamePauseHandler>();
-		pause.mainObject = player;
-		pause.resumeTexture = Build.Texture("Resume", 330, 400, 300, 70, p, null, 11);
-		pause.optionTexture = Build.Texture("Option", 330, 290, 300, 70, p, null, 11);
-		pause.quitTexture = Build.Texture("Quit", 330, 180, 300, 70, p, null, 11);
-		pause.gameOptionObject = OptionPage(null).gameObject;
 		bg.gameObject.SetActiveRecursively(false);
 		return bg.gameObject;
 	}

@@ -17,8 +17,7 @@ public static partial class Scenes
 	{
 		GameObject menu = Build.Object("MainMenuHandler");
 		MainMenuHandler handler = menu.AddComponent<MainMenuHandler>();
-		AudioDynamicObject sounds = menu.AddComponent<AudioDynamicObject>();
-		sounds.Clips = new AudioClip[] { Build.Clip("Sound/button"), Build.Clip("Sound/back") };
+		Build.Sounds(menu, "button", "back");
 		Transform m = menu.transform;
 		handler.menuItems = new GUITexture[] {
 			Build.Texture("Play", 680, 40, 260, 80, m, null, 1),
@@ -61,14 +60,7 @@ public static partial class Scenes
 			Build.Texture("Link_3", 240, 220, 480, 60, p, null, 6),
 			Build.Texture("Link_4", 240, 130, 480, 60, p, null, 6)
 		};
-		GUITexture rbg = Build.Texture("RatingPage", 240, 160, 480, 320, null, null, 7);
-		GameRatingHandler rating = rbg.gameObject.AddComponent<GameRatingHandler>();
-		rating.buttonTextures = new GUITexture[] {
-			Build.Texture("RatingCancel", 280, 200, 180, 60, rbg.transform, null, 8),
-			Build.Texture("RatingOK", 500, 200, 180, 60, rbg.transform, null, 8)
-		};
-		web.gameRatingObject = rbg.gameObject;
-		rbg.gameObject.SetActiveRecursively(false);
+		web.gameRatingObject = RatingPage(7);
 		bg.gameObject.SetActiveRecursively(false);
 		return bg.gameObject;
 	}
@@ -96,8 +88,7 @@ public static partial class Scenes
 		Build.Camera();
 		GUITexture picture = Build.Texture("HelpPicture", 80, 100, 800, 480, null, null, 1);
 		GameHelpHandler help = picture.gameObject.AddComponent<GameHelpHandler>();
-		AudioDynamicObject sounds = picture.gameObject.AddComponent<AudioDynamicObject>();
-		sounds.Clips = new AudioClip[] { Build.Clip("Sound/button"), Build.Clip("Sound/back") };
+		Build.Sounds(picture.gameObject, "button", "back");
 		help.gui_help = picture;
 		help.gui_page = Build.Text("HelpPage", 460, 60, "", null, 2);
 		help.helpTextures = new Texture2D[5];

@@ -20,7 +20,7 @@ public static partial class Scenes
 	static void MiniGame()
 	{
 		SmallGameControl control;
-		InputControl input = PlayerObject(out control, 1 << Enemy, 1 << Enemy);
+		InputControl input = PlayerObject(out control, Mask(Layer.Enemy), Mask(Layer.Enemy));
 		GameObject player = control.gameObject;
 		Transform p = player.transform;
 
@@ -47,13 +47,9 @@ public static partial class Scenes
 		control.showStageLevelDummy = dummy.transform;
 		control.showStageLevelObject = new GameObject[] { Prefab("Prefab/MiniGame/ShowStage_0"), Prefab("Prefab/MiniGame/ShowStage_1") };
 
-		control.gamePauseObject = SmallPausePage(player);
-		control.gameResultObject = SmallResultPage(player);
-
-		AnimatedCameraMask mask = Build.Add<AnimatedCameraMask>("CameraMask");
-		mask.hurtMask = Build.Texture("HurtMask", 0, 0, 960, 640, mask.transform, "GUI/hurt_mask", 9);
-		mask.blackMask = Build.Texture("BlackMask", 0, 0, 960, 640, mask.transform, "GUI/black_mask", 9);
-		mask.blackMask.color = new Color(0, 0, 0, 0.5f);
+		control.gamePauseObject = PausePage<SmallGamePauseHandler>(player);
+		control.gameResultObject = ResultPage<SmallGameResultHandler>(player, 3, 300, new[] { "TryAgain", "Store" }, new[] { "ResultQuit" }).gameObject;
+		CameraMask();
 	}
 
 	static TroopsFStruct Wave(float timeOut, params int[] objects)
@@ -71,7 +67,7 @@ public static partial class Scenes
 	{
 		GameObject go = Build.Object("Target_" + index);
 		go.tag = "Tag_Enemy";
-		go.layer = Enemy;
+		go.layer = (int)Layer.Enemy;
 		go.AddComponent<SphereCollider>().radius = 0.6f + 0.2f * index;
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<EnemyDoing>().HP = 1;
@@ -85,48 +81,7 @@ public static partial class Scenes
 		GameObject go = Build.Object("MiniGameStage_" + index);
 		ShowStageEvent show = go.AddComponent<ShowStageEvent>();
 		show.Stage1 = Build.Text("StageTitle", 400, 360, index == 0 ? "SHOOT THEM DOWN!" : "GAME OVER", go.transform, 21).gameObject;
-		Animation anim = go.AddComponent<Animation>();
-		AnimationClip clip = new AnimationClip("show", 2.5f);
-		clip.AddEvent(new AnimationEvent { time = 0f, functionName = "Open1" });
-		clip.AddEvent(new AnimationEvent { time = 2.5f, functionName = "DelMySelft" });
-		anim.AddClip(clip, clip.name);
-		anim.clip = clip;
+		BannerAnimation(go, false);
 		return go;
-	}
-
-	// The pause page (SmallGamePauseHandler) and the options page it opens.
-	static GameObject SmallPausePage(GameObject player)
-	{
-		GUITexture bg = Build.Texture("PausePage", 280, 120, 400, 400, null, "GUI/pause_bg", 10);
-		Transform p = bg.transform;
-		SmallGamePauseHandler pause = bg.gameObject.AddComponent<SmallGamePauseHandler>();
-		pause.mainObject = player;
-		pause.resumeTexture = Build.Texture("Resume", 330, 400, 300, 70, p, null, 11);
-		pause.optionTexture = Build.Texture("Option", 330, 290, 300, 70, p, null, 11);
-		pause.quitTexture = Build.Texture("Quit", 330, 180, 300, 70, p, null, 11);
-		pause.gameOptionObject = OptionPage(null).gameObject;
-		bg.gameObject.SetActiveRecursively(false);
-		return bg.gameObject;
-	}
-
-	// The result page (SmallGameResultHandler), inactive until shown.
-	static GameObject SmallResultPage(GameObject player)
-	{
-		GUITexture bg = Build.Texture("ResultPage", 80, 20, 800, 600, null, "GUI/result_bg", 10);
-		Transform p = bg.transform;
-		SmallGameResultHandler page = bg.gameObject.AddComponent<SmallGameResultHandler>();
-		bg.gameObject.AddComponent<AudioDynamicObject>().Clips = Clips("Sound/button", "Sound/back");
-		page.mainObject = player;
-		page.titleText = Build.Text("ResultTitle", 400, 580, "", p, 11);
-		page.resultTexts = new GUIText[3];
-		for (int i = 0; i < 3; i++) page.resultTexts[i] = Build.Text("Result_" + i, 300, 500 - 50 * i, "", p, 11);
-		page.functionTextures = new GUITexture[] {
-			Build.Texture("TryAgain", 120, 160, 220, 70, p, null, 11),
-			Build.Texture("Store", 370, 160, 220, 70, p, null, 11)
-		};
-		page.systemTextures = new GUITexture[] { Build.Texture("ResultQuit", 120, 50, 220, 70, p, null, 11) };
-		page.unlockText = Build.Text("UnlockText", 300, 270, "", p, 11);
-		bg.gameObject.SetActiveRecursively(false);
-		return bg.gameObject;
 	}
 }

@@ -35,7 +35,7 @@ public static partial class Scenes
 		Build.Camera();
 		Build.Texture("MainMenuBG", 0, 0, 960, 640, null, "GUI/mainmenu_bg", -1);
 		MusicObject music = Build.Add<MusicObject>("MusicObject");
-		music.musicClips = new AudioClip[] { Build.Clip("Sound/menu_music") };
+		music.musicClips = Build.Clips("menu_music");
 		LoadMainButtonScene loader = Build.Add<LoadMainButtonScene>("LoadMainButtonScene");
 		loader.musicScript = music;
 	}
