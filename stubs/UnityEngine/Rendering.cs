@@ -108,8 +108,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUILayer : Behaviour { }
-
 	// The editor's scene-view drawings: there is no editor here, so nothing is drawn.
 	public static class Gizmos
 	{
