@@ -84,7 +84,7 @@ namespace UnityEngine
 				if (type == EventType.MouseDown && !Input.GetMouseButtonDown(0)) continue;
 				GUI.BeginFrame(type);
 				foreach (MonoBehaviour b in behaviours.ToArray())
-					if (b.m_started && IsRunning(b)) Call(b, "OnGUI");
+					if (b.m_started && IsRunning(b)) { GUI.BeginScript(); Call(b, "OnGUI"); }
 				GUI.EndFrame();
 			}
 			EndOfFrame();

@@ -43,9 +43,13 @@ namespace UnityEngine
 		public Rect rect;
 		public string text;
 		public Texture texture;
+		// Degrees the draw is turned about pivot (GUIUtility.RotateAroundPivot).
+		public float angle;
+		public Vector2 pivot;
 		public override string ToString()
 		{
-			return kind + " " + rect + (texture != null ? " texture=" + texture.name : "") + (text != null ? " \"" + text + "\"" : "");
+			return kind + " " + rect + (texture != null ? " texture=" + texture.name : "") + (text != null ? " \"" + text + "\"" : "")
+				+ (angle != 0f ? " turned " + angle + " about " + pivot : "");
 		}
 	}
 
@@ -88,10 +92,16 @@ namespace UnityEngine
 			if (s_pendingClick != null && (s_clickUsed || s_current.Count > 0)) s_pendingClick = null;
 		}
 
+		internal static float s_angle;
+		internal static Vector2 s_pivot;
+
+		// Each script's OnGUI starts unturned.
+		internal static void BeginScript() { s_angle = 0f; }
+
 		internal static void Record(string kind, Rect rect, string text, Texture texture)
 		{
 			GUIDraw d = new GUIDraw();
-			d.kind = kind; d.rect = rect; d.text = text; d.texture = texture;
+			d.kind = kind; d.rect = rect; d.text = text; d.texture = texture; d.angle = s_angle; d.pivot = s_pivot;
 			s_current.Add(d);
 		}
 
@@ -120,8 +130,8 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
-		// Draws are recorded by their rects alone, so there is no matrix for a rotation to turn.
-		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
+		// The draws that follow in this OnGUI call are recorded as turned (about the last pivot).
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { GUI.s_angle += angle; GUI.s_pivot = pivotPoint; }
 	}
 
 	// Controls are laid out in areas, windows and horizontal, vertical and scroll groups at their
