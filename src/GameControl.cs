@@ -903,11 +903,13 @@ public class GameControl : GameControlBase
         if (enemyInfo[4] < 0 && enemyInfo[5] < 0) {
             //if cost a negative value
             TextMesh scoreText = (TextMesh)Instantiate(gui_hitScore);
+            scoreText.gameObject.active = true;
             scoreText.transform.position = gameObject.transform.position;
             scoreText.text = ""+enemyInfo[4];
             scoreText. renderer. material. color = Color.red;
 
             TextMesh moneyText = (TextMesh)Instantiate(gui_hitMoney);
+            moneyText.gameObject.active = true;
             moneyText.transform.position = gameObject.transform.position;
             moneyText.text = "$"+enemyInfo[5];
             moneyText. renderer. material. color = new Color(1.0f, 0.5f, 0f);
@@ -915,11 +917,13 @@ public class GameControl : GameControlBase
             // The en_US build shows text, and other builds show a texture (hitTexture_Name[0]).
             if(ConstInstance.buildLocal == Local.en_US){
                 TextMesh scoreText = (TextMesh)Instantiate(gui_hitScore);
+                scoreText.gameObject.active = true;
                 scoreText.transform.position = gameObject.transform.position;
                 scoreText.text = "Head Shot";
                 scoreText. renderer. material. color = Color.red;
             }else{
                 MeshFilter hitImage = (MeshFilter)Instantiate(gui_hitTexture);
+                hitImage.gameObject.active = true;
                 hitImage.transform.position = gameObject.transform.position;
                 hitImage.renderer.material.mainTexture = (Texture2D)Resources.Load(hitTexture_Name[0] ,typeof(Texture2D));
             }
@@ -1030,12 +1034,14 @@ public class GameControl : GameControlBase
         if((_itemType == DropItem.Scope || _itemType == DropItem.SlowMotion)
                 && ConstInstance.buildLocal != Local.en_US){
                 hitImage = (MeshFilter)Instantiate(gui_hitTexture);
+                hitImage.gameObject.active = true;
 
                 animated3DText = (Animated3DText)hitImage.GetComponent (typeof(Animated3DText)) as Animated3DText;
                 animated3DText.targetTransform = gameObject.transform;
                 animated3DText.posShift = new Vector3(0f,0.5f,0f);
             }else{
                 textMesh = (TextMesh)Instantiate(gui_hitScore);
+                textMesh.gameObject.active = true;
 
                 animated3DText = (Animated3DText)textMesh.GetComponent (typeof(Animated3DText)) as Animated3DText;
                 animated3DText.targetTransform = gameObject.transform;
@@ -1264,6 +1270,7 @@ public class GameControl : GameControlBase
         gui_playerDefent.text = String.Format("{0:000}",playerInfo.defent);
 
 
+        // The templates are hidden; each copy made of one is shown where it is made.
         gui_hitMoney.gameObject.active = false;
         gui_hitScore.gameObject.active = false;
         if(ConstInstance.buildLocal != Local.en_US)

@@ -72,4 +72,5 @@ public class GameRun
 	public string Scene { get { return string.Join("+", EngineHost.LoadedScenes); } }
 
 	public static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+	public static T[] AllActive<T>() where T : UnityEngine.Object { return Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(T)), o => (T)o); }
 }

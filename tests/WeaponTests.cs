@@ -278,5 +278,10 @@ public class WeaponTests
 		input.FireOneShot(Vector2.zero, 60, 100, 40, 20, 1);
 		Assert.Equal(-1, HP(enemy));
 		Assert.Equal(new[] { 2, 1 }, new[] { Info.headShotCount, Info.headShotKill });
+		// The kill's floating "Head Shot" shows, then goes.
+		System.Func<int> shown = () => GameRun.AllActive<TextMesh>().Count(t => t.text == "Head Shot");
+		Assert.Equal(1, shown());
+		run.Wait(1.5f);
+		Assert.Equal(0, shown());
 	}
 }
