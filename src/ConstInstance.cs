@@ -391,7 +391,7 @@ public class ConstInstance
 			case StoreDataType.GameSettings:
 				return string.Join(";", new string[] { "" + (int)controlMode, "" + controlSensitivity, "" + shakeLevel,
 					soundVolume.ToString(CultureInfo.InvariantCulture), musicVolume.ToString(CultureInfo.InvariantCulture), "" + (int)effectLevel });
-			case StoreDataType.PlayerInfo: return playerInfo.money + ";" + join(playerInfo.EquipmentIndex) + ";" + playerInfo.showHelpCnt;
+			case StoreDataType.PlayerInfo: return playerInfo.money + ";" + playerInfo.showHelpCnt;
 			case StoreDataType.Equipments: return join(StoreItemData) + ";" + join(playerInfo.EquipmentIndex);
 			case StoreDataType.Achievement: return bestGunComboKill + ";" + bestBombComboKill + ";" + bestFlashedComboKill + ";" + totalHeadShotKill;
 			case StoreDataType.Product: return initProduct + ";" + purchaseProductData;
@@ -418,8 +418,7 @@ public class ConstInstance
 				break;
 			case StoreDataType.PlayerInfo:
 				playerInfo.money = int.Parse(v[0]);
-				fill(playerInfo.EquipmentIndex, v[1]);
-				playerInfo.showHelpCnt = int.Parse(v[2]);
+				playerInfo.showHelpCnt = int.Parse(v[1]);
 				break;
 			case StoreDataType.Equipments:
 				fill(StoreItemData, v[0]);
