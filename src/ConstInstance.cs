@@ -373,11 +373,7 @@ public class ConstInstance
 			StoreDataType section;
 			if (!Enum.TryParse(name, out section)) continue;
 			savedSections[name] = line.Substring(eq + 1);
-			try { readSection(section, line.Substring(eq + 1).Split(';')); }
-			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
-			{
-				Debug.LogError("ConstInstance readFile() bad section " + name);
-			}
+			readSection(section, line.Substring(eq + 1).Split(';'));
 		}
 	}
 

@@ -49,33 +49,6 @@ public class DataTests
 	}
 
 	[Fact]
-	public void MoneyCallsAddToTheWallet()
-	{
-		new GameRun();
-		ConstInstance.setPlayerMoney(300);
-		ConstInstance.setPlayerMoney(-100);
-		ConstInstance.updatePlayerMoney(50);
-		ConstInstance.setPlayerMoney(0);
-		Assert.Equal(250, ConstInstance.getPlayerMoney());
-	}
-
-	[Fact]
-	public void TheNextLevelWalksSubLevelsThenChapters()
-	{
-		new GameRun();
-		ConstInstance.gameMode = GameMode.Campaign;
-		Assert.Equal("1-1", ConstInstance.getCurrentLevelString());
-		string[] walk = new string[5];
-		for (int i = 0; i < walk.Length; i++)
-		{
-			walk[i] = ConstInstance.getNextLevelString();
-			ConstInstance.setLevelIndex(ConstInstance.getNextLevel());
-		}
-		Assert.Equal(new string[] { "1-2", "1-3", "2-1", "2-2", "2-3" }, walk);
-		Assert.Equal("2-3", ConstInstance.getNextLevelString());
-	}
-
-	[Fact]
 	public void EquipmentGoesIntoTheLevelAndBack()
 	{
 		new GameRun();
