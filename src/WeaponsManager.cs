@@ -7,8 +7,8 @@ using UnityEngine;
 /// the thrown grenades and the launched rounds, and the effects. A bullet hurts an enemy once a ray
 /// (more on the head, headShotRate times) and goes on through it with the weapon's power reduction;
 /// it blows up the explosive scenery and stops there; any other surface stops it with a bullet mark
-/// and that surface's effect (tag "Wood", "Metal", else concrete). A grenade flies in an arc, a round
-/// straight, until it meets something on throwLayerMask or its target point, and blows up there
+/// and that surface's effect (tag "Wood", "Metal", else concrete). A grenade or a round flies straight
+/// along the aim until it meets something on throwLayerMask or its target point, and blows up there
 /// (boomObject's Boom_Remover does the damage).
 /// </summary>
 [Serializable]
@@ -29,7 +29,6 @@ public class WeaponsManager : MonoBehaviour
 	public float headShotRate = 3f;
 	public float throwSpeed = 15f;
 	public float rocketSpeed = 40f;
-	public float throwHeight = 2f;
 
 	private bool isOpenWoodEffect = true;
 	private bool isOpenMetalEffect = true;
@@ -117,8 +116,6 @@ public class WeaponsManager : MonoBehaviour
 		for (float t = Time.deltaTime; t < length; t += Time.deltaTime)
 		{
 			Vector3 pos = Vector3.Lerp(start, target, t / length);
-			if (!isRocket)
-				pos.y += Mathf.Sin(Mathf.PI * t / length) * throwHeight;
 			if (Physics.Linecast(last, pos, out hit, throwLayerMask.value))
 			{
 				target = hit.point;

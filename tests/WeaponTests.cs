@@ -135,7 +135,7 @@ public class WeaponTests
 	{
 		GameRun run = Level();
 		EnemyAI_Forward enemy = Standing(run);
-		AimAt(run, enemy.transform.position);
+		AimAt(run, Body(enemy));
 		run.Tap("Grenade");
 		Assert.True(LevelTests.Until(run, () => HP(enemy) < 0, 2));
 		Assert.Equal(1, Info.bestBombKillCombo);
