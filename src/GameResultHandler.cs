@@ -8,12 +8,12 @@ using Paladin.Util;
 /// order: hurt, or the waves reached in survival, hits, kills, head shots, shots, score, money, items)
 /// and keeps what the level earned, once: the money, the ammunition and armour left (which tells
 /// whether the store is needed), and on a campaign clear the sub-level's stars (one for the clear,
-/// one for half the shots hitting, one for less than half the hp lost), the next sub-level (and the
-/// next chapter after the last one) unlocked; then it saves. In survival the stars keep the best
-/// number of waves. The buttons (GRH_KIND): TryAgain plays the level again, Store opens the store
-/// scene, BuyBullet the in-game store (whose Back comes back here); Quit goes to the level select,
-/// Play (shown when there is a next level) goes on to it. SmallGameResultHandler is the mini game's
-/// page.
+/// one for half the shots hitting, none without a shot, one for less than half the hp lost), the
+/// next sub-level (and the next chapter after the last one) unlocked; then it saves. In survival the
+/// stars keep the best number of waves. The buttons (GRH_KIND): TryAgain plays the level again, Store
+/// opens the store scene, BuyBullet the in-game store (whose Back comes back here); Quit goes to the
+/// level select, Play (shown when there is a next level) goes on to it. SmallGameResultHandler is the
+/// mini game's page.
 /// </summary>
 [Serializable]
 public class GameResultHandler : MonoBehaviour
@@ -70,7 +70,7 @@ public class GameResultHandler : MonoBehaviour
 		showGameResult(isShow, false);
 	}
 
-	// isReturn: hidden or shown again around a prompt over the page, whose banner stays.
+	// isReturn: hidden or shown again around a prompt over the page, whose banner and unlock message stay.
 	public virtual void showGameResult(bool isShow, bool isReturn)
 	{
 		gameObject.SetActiveRecursively(isShow);
@@ -80,7 +80,8 @@ public class GameResultHandler : MonoBehaviour
 				systemTextures[(int)GRH_UI.Play].enabled = isShowNextLevel;
 			if (functionTextures.Length > (int)GRH_UI.BuyBullet)
 				functionTextures[(int)GRH_UI.BuyBullet].color = isNeedSupply ? ConstParameter.COLOR_FOCUSED : ConstParameter.COLOR_NORMAL;
-			unlockText.enabled = false;
+			if (!isReturn)
+				unlockText.enabled = false;
 			if (xplayUI != null)
 			{
 				// The keypad's grid (GRH_KIND): the function buttons' row, then the system buttons'.
@@ -117,7 +118,7 @@ public class GameResultHandler : MonoBehaviour
 			level[1] = Mathf.Max(level[1], result[0]);
 		else if (ConstInstance.gameMode == GameMode.Campaign && !isDead)
 		{
-			int stars = 1 + ((result[1] * 2 >= result[4]) ? 1 : 0) + ((result[0] * 2 < PlayerInfo.MAX_HP) ? 1 : 0);
+			int stars = 1 + ((result[4] > 0 && result[1] * 2 >= result[4]) ? 1 : 0) + ((result[0] * 2 < PlayerInfo.MAX_HP) ? 1 : 0);
 			level[1] = Mathf.Max(level[1], stars);
 			int[] next = ConstInstance.getNextLevel();
 			if (next[0] != main || next[1] != sub)

@@ -43,9 +43,11 @@ public class EndOfLevelTests
 		GameRun run = Cleared(0, 0);
 		run.Tap("RatingCancel");
 		Assert.Equal(new[] { "LEVEL CLEAR", "Kills: 5", "Score: 540", "Money: 170" }, new[] { "ResultTitle", "Result_2", "Result_5", "Result_6" }.Select(Text));
+		Assert.True(Shown("UnlockText"));
 		Assert.Equal("Level 1-2 unlocked!", Text("UnlockText"));
 		Assert.Equal(170, ConstInstance.getPlayerMoney());
-		Assert.Equal(new[] { 1, 3 }, ConstInstance.SubLevelData[0][0][0]);
+		// Cleared without a shot: no accuracy star.
+		Assert.Equal(new[] { 1, 2 }, ConstInstance.SubLevelData[0][0][0]);
 		run.Tap("BuyBullet");
 		Assert.Equal("1-2", Text("StoreNextLevel"));
 		run.Tap("StoreNext");
@@ -166,6 +168,11 @@ public class EndOfLevelTests
 		run.Tap("Resume");
 		run.Wait(0.5f);
 		Assert.True(Time.timeScale == 1 && !Shown("PausePage") && enemy.transform.position != at);
+		// Back pauses and resumes again after that.
+		run.Player.Run("key Escape");
+		Assert.True(Shown("PausePage"));
+		run.Player.Run("key Escape");
+		Assert.False(Shown("PausePage"));
 		run.Tap("PauseButton");
 		run.Tap("Quit");
 		run.Wait(0.7f);

@@ -172,6 +172,10 @@ public class MiniGameTests
 		run.Tap("Resume");
 		Assert.Null(Player.Find("PausePage"));
 		Assert.Equal(1f, Time.timeScale);
+		run.Player.Run("key Escape");
+		Assert.NotNull(Player.Find("PausePage"));
+		run.Player.Run("key Escape");
+		Assert.Null(Player.Find("PausePage"));
 		run.Tap("PauseButton");
 		run.Tap("Quit");
 		Assert.Equal("GAME OVER", Text("StageTitle"));

@@ -69,8 +69,9 @@ namespace UnityEngine
 		{
 			Time.Advance();
 			RunStarts();
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.m_started && IsRunning(b)) Call(b, "Update");
+			// A behaviour that becomes active during the Update pass gets its first Update next frame.
+			foreach (MonoBehaviour b in behaviours.FindAll(b => b.m_started && IsRunning(b)))
+				if (IsRunning(b)) Call(b, "Update");
 			StepCoroutines();
 			foreach (Component c in tickers.ToArray())
 				if (!c.m_destroyed && c.gameObject.m_active) Tick(c);
