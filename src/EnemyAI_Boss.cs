@@ -95,8 +95,7 @@ public class EnemyAI_Boss : EnemyAI_Base
         temp_data = (float[])AI_Data.ToBuiltin(typeof(float));
         EEDScript = gameObject.GetComponent("EnemyExtraDoing") as EnemyExtraDoing;
         EDScript = gameObject.GetComponent("EnemyDoing") as EnemyDoing;
-        // Both components are optional here; later code checks EEDScript for null, but EDScript is
-        // still used unchecked by the damage and RUNAWAY paths.
+        // Both components are optional here; later code checks each for null before using it.
         if (EEDScript == null || EDScript == null)
             if (Debug.isDebugBuild)
                 Debug.LogError(" *EnemyExtraDoing or EnemyDoing Script is Empty !");
@@ -301,7 +300,7 @@ public class EnemyAI_Boss : EnemyAI_Base
                                 }
                                 // [5] == 1 means the shot also applies direct damage to the
                                 // player.
-                                if (temp_attack_action[5] == 1)
+                                if (temp_attack_action[5] == 1 && EDScript != null)
                                     gameControl.applyDamage((float)EDScript.GetWeaponDamage());
                             }
                             else
@@ -334,10 +333,10 @@ public class EnemyAI_Boss : EnemyAI_Base
                             }
                             if (temp_attack_action[0] == AIAnimation_Forward.ANIMATION_ATTACK)
                             {
-                                if (Debug.isDebugBuild)
+                                if (Debug.isDebugBuild && EEDScript != null)
                                     Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(name, "-> EEDScript.GetWeaponsKind() = "),
                                                                           (object)EEDScript.GetWeaponsKind()));
-                                if (Debug.isDebugBuild)
+                                if (Debug.isDebugBuild && EDScript != null)
                                     Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(name, "-> EDScript.isInterrupt() = "),
                                                                           (object)EDScript.isInterrupt()));
                                 if (Debug.isDebugBuild)
@@ -362,14 +361,15 @@ public class EnemyAI_Boss : EnemyAI_Base
                 ai_status = AI_STATUS_RUNAWAY;
         }
         else if (num == AI_STATUS_RUNAWAY)
-            if (!(EDScript.GetHP() >= 0))
+            if (EDScript != null && !(EDScript.GetHP() >= 0))
             {
                 if (Debug.isDebugBuild)
                     Debug.Log(RuntimeServices.op_Addition(name, "EnemyAI_FORWARD AI_STATUS_RUNAWAY HP < 0 "));
             }
             else
             {
-                EDScript.SetHP(-1f);
+                if (EDScript != null)
+                    EDScript.SetHP(-1f);
                 gameControl.eraseEnemy(gameObject);
                 UnityEngine.Object.Destroy(gameObject);
             }

@@ -311,6 +311,8 @@ public class EnemyAI_Forward : EnemyAI_Base
     /// </summary>
     public override bool Stop() {
         if (ai_status == AI_STATUS_WAIT_ATTACK || ai_status == AI_STATUS_ATTACK) {
+            // From an attack the wait's actions start over at its first entry.
+            if (ai_status == AI_STATUS_ATTACK) resetActionData();
             ai_status = AI_STATUS_WAIT_ATTACK;
             action_totaltime = 0;
             return true;

@@ -518,6 +518,8 @@ public class EnemyAI_UP : EnemyAI_Base
 		{
 		
 			// Restarts the wait timer, so the enemy holds and then attacks again.
+			// From an attack the wait's actions start over at its first entry.
+			if (ai_status == AI_STATUS_ATTACK) resetActionData();
 			ai_status = AI_STATUS_WAIT_ATTACK;
 			action_totaltime = 0;
 			

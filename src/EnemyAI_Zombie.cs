@@ -366,6 +366,8 @@ public class EnemyAI_Zombie : EnemyAI_Base
 		{
 		
 			// A stop during the charge returns false and the run goes on.
+			// From an attack the wait's actions start over at its first entry.
+			if (ai_status == AI_STATUS_ATTACK) resetActionData();
 			ai_status = AI_STATUS_WAIT_ATTACK;
 			action_totaltime = 0;
 			

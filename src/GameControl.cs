@@ -1158,9 +1158,9 @@ public class GameControl : GameControlBase
     {
         playerInfo.updateShot();
         if (gui_totalShot) gui_totalShot.text = "TS:"+playerInfo.totalShotCount;
-        // Integer division rounds the rate down before RoundToInt: 7 hits in 9 shots shows 77%. No
-        // shots shows 0 instead of dividing by zero.
-        if (gui_hitRate) gui_hitRate.text = "HR:"+((playerInfo.totalShotCount <= 0)?0:Mathf.RoundToInt((playerInfo.hitCount*100)/playerInfo.totalShotCount))+"%";
+        // The rate is rounded to the nearest percent: 7 hits in 9 shots shows 78%. No shots shows 0
+        // instead of dividing by zero.
+        if (gui_hitRate) gui_hitRate.text = "HR:"+((playerInfo.totalShotCount <= 0)?0:Mathf.RoundToInt((playerInfo.hitCount*100f)/playerInfo.totalShotCount))+"%";
     }
 
     public override void updateHit (bool isHit)
@@ -1168,7 +1168,7 @@ public class GameControl : GameControlBase
         playerInfo.updateHit(isHit);
         if (isHit) {
             if(gui_totalHit) gui_totalHit.text = "TH:"+playerInfo.hitCount;
-            if (gui_hitRate) gui_hitRate.text = "HR:"+((playerInfo.totalShotCount <= 0)?0:Mathf.RoundToInt((playerInfo.hitCount*100)/playerInfo.totalShotCount))+"%";
+            if (gui_hitRate) gui_hitRate.text = "HR:"+((playerInfo.totalShotCount <= 0)?0:Mathf.RoundToInt((playerInfo.hitCount*100f)/playerInfo.totalShotCount))+"%";
         }
     }
 
@@ -1259,7 +1259,7 @@ public class GameControl : GameControlBase
         if (gui_leftCount) gui_leftCount.text = "En:" + LeftEnemyCount;
         if (gui_totalShot) gui_totalShot.text = "TS:"+playerInfo.totalShotCount;
         if (gui_totalHit) gui_totalHit.text = "TH:"+playerInfo.hitCount;
-        if (gui_hitRate) gui_hitRate.text = "HR:"+((playerInfo.totalShotCount <= 0)?0:Mathf.Round((playerInfo.hitCount*100)/playerInfo.totalShotCount))+"%";
+        if (gui_hitRate) gui_hitRate.text = "HR:"+((playerInfo.totalShotCount <= 0)?0:Mathf.Round((playerInfo.hitCount*100f)/playerInfo.totalShotCount))+"%";
         if (gui_headShot) gui_headShot.text = "HS:"+playerInfo.headShotCount;
 
         gui_playerKill.transform.parent.gameObject.SetActiveRecursively(ConstInstance.gameMode == GameMode.Campaign);
@@ -1307,14 +1307,16 @@ public class GameControl : GameControlBase
                 EffectAmountManager.Init(2);
                 ShellAmountManager.Init(5);
                 AudioAmountManager.Init(1);
-
-                WeaponsManager weaponsManager = (WeaponsManager)GetComponent("WeaponsManager");
-                weaponsManager.SetOpenWoodEffect(false);
-                weaponsManager.SetOpenMetalEffect(false);
-                weaponsManager.SetOpenConcreteEffect(false);
-                weaponsManager.SetOpenBloodEffect(false);
-                weaponsManager.SetOpenBulletMarkEffect(false);
             }
+
+            // Impact effects are off at Low and on again at Normal and High.
+            bool isOpenEffect = effectLevel != Effect_Level.Low;
+            WeaponsManager weaponsManager = (WeaponsManager)GetComponent("WeaponsManager");
+            weaponsManager.SetOpenWoodEffect(isOpenEffect);
+            weaponsManager.SetOpenMetalEffect(isOpenEffect);
+            weaponsManager.SetOpenConcreteEffect(isOpenEffect);
+            weaponsManager.SetOpenBloodEffect(isOpenEffect);
+            weaponsManager.SetOpenBulletMarkEffect(isOpenEffect);
         }
         inputControl.setControlMode();
     }

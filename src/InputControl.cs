@@ -197,6 +197,7 @@ public class InputControl : MonoBehaviour
             idx = playerInfo.EquipmentIndex[i];
             if(idx != -1){
                 bulletMagazineCount[i] = (int)myWM.GetWeaponsData(i, idx , 0);
+                bulletMagazineTotal[i] = playerInfo.bulletCurrentTotal[i];	// the reserve the level starts with
                 bulletShootMode[i]     = (int)myWM.GetWeaponsData(i, idx , 1);
                 WeaponShootTime[i]     = myWM.GetWeaponsData(i, idx , 2);
                 WeaponAccuracyDeviation[i] = (int)myWM.GetWeaponsData(i, idx , 3);
@@ -490,9 +491,9 @@ public class InputControl : MonoBehaviour
       p.x=((b.x-a.x)*(c.x-d.x)*(c.y-a.y)-c.x*(b.x-a.x)*(c.y-d.y)+a.x*(b.y-a.y)*(c.x-d.x))/((b.y-a.y)*(c.x-d.x)-(b.x-a.x)*(c.y-d.y));
       p.y=((b.y-a.y)*(c.y-d.y)*(c.x-a.x)-c.y*(b.y-a.y)*(c.x-d.x)+a.y*(b.x-a.x)*(c.y-d.y))/((b.x-a.x)*(c.y-d.y)-(b.y-a.y)*(c.x-d.x));
 
-      // A product greater than zero means p lies outside the span of that segment on that axis.
-      // The infinite lines meet, but the segments do not.
-      if((p.x-a.x)*(p.x-b.x)>0 || (p.x-c.x)*(p.x-d.x)>0 || (p.y-a.y)*(p.y-b.y)>0 || (p.y-c.y)*(p.y-d.y)>0){
+      // A product above a rounding margin (0.01) means p lies outside the span of that segment on
+      // that axis. The infinite lines meet, but the segments do not.
+      if((p.x-a.x)*(p.x-b.x)>0.01f || (p.x-c.x)*(p.x-d.x)>0.01f || (p.y-a.y)*(p.y-b.y)>0.01f || (p.y-c.y)*(p.y-d.y)>0.01f){
           if (Debug.isDebugBuild) Debug.Log("线段相交于虚交点(" + p.x + "," + p.y + ")！");
           return Vector2.zero;
       }

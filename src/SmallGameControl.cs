@@ -315,7 +315,7 @@ public class SmallGameControl : GameControlBase
 		// The <= 0 check avoids dividing by zero before the first shot. For example, 7 hits in 10
 		// shots shows 70%.
 		if (gui_hitRate)
-			gui_hitRate.text = "HR:" + (playerInfo.totalShotCount<=0 ? 0 : Mathf.RoundToInt((playerInfo.hitCount*100) / playerInfo.totalShotCount) ) +"%";
+			gui_hitRate.text = "HR:" + (playerInfo.totalShotCount<=0 ? 0 : Mathf.RoundToInt((playerInfo.hitCount*100f) / playerInfo.totalShotCount) ) +"%";
     }
 
     public override void updateHit(bool isHit)
@@ -325,7 +325,7 @@ public class SmallGameControl : GameControlBase
 			gui_totalHit.text = "TH:" + playerInfo.hitCount;
 		
 		if (gui_hitRate)
-			gui_hitRate.text = "HR:" + (playerInfo.totalShotCount<=0 ? 0 : Mathf.RoundToInt((playerInfo.hitCount*100) / playerInfo.totalShotCount) ) +"%";
+			gui_hitRate.text = "HR:" + (playerInfo.totalShotCount<=0 ? 0 : Mathf.RoundToInt((playerInfo.hitCount*100f) / playerInfo.totalShotCount) ) +"%";
     }
 
 // 設定遊戲結束
@@ -415,7 +415,7 @@ public class SmallGameControl : GameControlBase
 			gui_totalHit.text = "TH:" + playerInfo.hitCount;
 		if (gui_hitRate)
 			gui_hitRate.text = "HR:" + (playerInfo.totalShotCount <= 0 ? 0 : 
-				Mathf.Round((playerInfo.hitCount * 100) / playerInfo.totalShotCount)) + "%";
+				Mathf.Round((playerInfo.hitCount * 100f) / playerInfo.totalShotCount)) + "%";
 		if (gui_headShot)
 			gui_headShot.text = "Exit:" + enemyExitCount;
 		if(gui_currentEnemyCount)
@@ -458,14 +458,16 @@ public class SmallGameControl : GameControlBase
 	            BombEffectAmountManager.Init(2);
 	            EffectAmountManager.Init(2);
 	            AudioAmountManager.Init(2);
-	
-	            WeaponsManager weaponsMgr= (WeaponsManager)GetComponent("WeaponsManager");
-	            weaponsMgr.SetOpenWoodEffect(false);
-	            weaponsMgr.SetOpenMetalEffect(false);
-	            weaponsMgr.SetOpenConcreteEffect(false);
-	            weaponsMgr.SetOpenBloodEffect(false);
-	            weaponsMgr.SetOpenBulletMarkEffect(false);
 	        }
+
+	        // Impact effects are off at Low and on again at Normal and High.
+	        bool isOpenEffect = effectLevel != Effect_Level.Low;
+	        WeaponsManager weaponsMgr= (WeaponsManager)GetComponent("WeaponsManager");
+	        weaponsMgr.SetOpenWoodEffect(isOpenEffect);
+	        weaponsMgr.SetOpenMetalEffect(isOpenEffect);
+	        weaponsMgr.SetOpenConcreteEffect(isOpenEffect);
+	        weaponsMgr.SetOpenBloodEffect(isOpenEffect);
+	        weaponsMgr.SetOpenBulletMarkEffect(isOpenEffect);
 		}
 
         // This runs on every call, even when the effect level is unchanged.

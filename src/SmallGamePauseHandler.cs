@@ -217,8 +217,6 @@ public class SmallGamePauseHandler : MonoBehaviour
 
         if (xplayUI != null)
             xplayUI.Release();
-        
-        PlaySound(1);
 
         // The game is unpaused first, so Update runs again and the game-over delay can elapse
         // before the result page.

@@ -80,10 +80,10 @@ public class TroopsFPoint : TroopsPointBase
 	{
 		if (AllGameObject.Length > 0 && TroopsData[wave].ObjectIdx.Length > 0)
 		{
-			int idx = pt.Rand(0, TroopsData[wave].ObjectIdx.Length);
+			int idx = TroopsData[wave].ObjectIdx[pt.Rand(0, TroopsData[wave].ObjectIdx.Length)];
 			if (idx < AllGameObject.Length)
 			{
-				return TroopsData[wave].ObjectIdx[idx];
+				return idx;
 			}
 			if (Debug.isDebugBuild)
 			{
