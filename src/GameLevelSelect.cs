@@ -608,10 +608,9 @@ public class  GameLevelSelect :MonoBehaviour
 								if(touchLevel.phase == TouchPhase.Began || touchLevel.phase == TouchPhase.Stationary  )
 								{//judge button focus or not
 									if(!isDragging){
-										// The hold time is accumulated with fixedDeltaTime, not
-										// the frame time, so the 0.75 s focus threshold counts
-										// fixed steps per Update.
-										lastdeltaTime += Mathf.Abs(Time.fixedDeltaTime);
+										// The hold time is accumulated with the frame time, so
+										// the 0.75 s focus threshold is the time held.
+										lastdeltaTime += Mathf.Abs(Time.deltaTime);
 										if(lastdeltaTime > MinmumButtonFocusTime) isFocusing = true;
 										
 										if( xplayUI != null)

@@ -217,24 +217,24 @@ public class GameStoreHandler : MonoBehaviour
 
                 if (Utility.onXBtn_check())
                 {
-                    // The X button buys for the slot whose index matches a fixed equipment entry:
-                    // 0 to entry 0, 1 to entry 2, 2 to entry 3. Each check keeps a purchase from
-                    // reaching a slot that was left unfilled.
+                    // The X button buys for the slot it is on. Slots are filled in order of the
+                    // equipment entries that are not -1, so each check keeps a purchase from
+                    // reaching a slot that was left unfilled (hidden).
                     if (xplayUI.Kind == 0)
                     {
                         if (xplayUI.Index == 0)
                         {   //掛刀
-                            if (playerInfo.EquipmentIndex[0] != -1)
+                            if (ItemGroups[0].active)
                                 GameStoreScripts[0].OnButtonBuyBullet();
                         }
                         else if (xplayUI.Index == 1)
                         {   //裝甲
-                            if (playerInfo.EquipmentIndex[2] != -1)
+                            if (ItemGroups[1].active)
                                 GameStoreScripts[1].OnButtonBuyBullet();
                         }
                         else if (xplayUI.Index == 2)
                         {   //補給包
-                            if (playerInfo.EquipmentIndex[3] != -1)
+                            if (ItemGroups[2].active)
                                 GameStoreScripts[2].OnButtonBuyBullet();
                         }
                     }
@@ -423,9 +423,13 @@ public class GameStoreHandler : MonoBehaviour
 	
     public virtual void UISetFocused(int i)
     {   //當鼠 標在購買按鈕上 
-        // Maps mainItemType to a slot index. Types 0 and 1 map to slot 0, 2 to slot 1, and 3 to
-        // slot 2, which matches the fill order that skips entry 1.
-        if (i > 0) i--;
+        // Maps mainItemType to the slot that the fill gave it: one slot for each entry before it
+        // that is not -1, skipping entry 1. With every entry filled, 0 maps to slot 0, 2 to slot 1
+        // and 3 to slot 2.
+        int slot = 0;
+        for (int entry = 0; entry < i; entry++)
+            if (entry != 1 && playerInfo.EquipmentIndex[entry] != -1) slot++;
+        i = slot;
 
         if (xplayUI != null)
         {

@@ -111,7 +111,7 @@ public class Layout_GameUI :MonoBehaviour {
 	private float hSbarValue;
 	private Vector2 dragDeltaPosition;
 	
-	public Layout_GameUI()
+	public void Awake()
 	{
 		UI_ITEM_WIDTH =UI_CELL_W*10;
 		UI_SITEM_HEIGHT=UI_CELL_H*6;
@@ -129,8 +129,8 @@ public class Layout_GameUI :MonoBehaviour {
 		// info panel plus a 136-wide settings panel, placed one cell above the screen bottom.
 		UI_BORDER_W = UI_CELL_W*96;
 		UI_BORDER_H = UI_CELL_H*20;
-		// Screen size is read when the component is constructed. The bar is not re-centred if the
-		// resolution changes later.
+		// Screen size is read when the component awakes (the engine allows it no sooner). The bar
+		// is not re-centred if the resolution changes later.
 		UI_BORDER_X = (Screen.width - UI_BORDER_W)/2;
 		UI_BORDER_Y = Screen.height - UI_BORDER_H - UI_CELL_H;
 		
@@ -371,9 +371,9 @@ public class Layout_GameUI :MonoBehaviour {
 			isControl = false;	
 		}
 		
-		// Consumes every event reaching the window, not only clicks, so nothing behind it reacts
-		// while it is under the pointer.
-		Event.current.Use();
+		// Consumes a click reaching the window, so nothing behind it reacts; layout and repaint
+		// pass on.
+		if (consume) Event.current.Use();
 	
 	}
 	
@@ -391,9 +391,9 @@ public class Layout_GameUI :MonoBehaviour {
 			isshowDialog =false;
 			
 		if (Debug.isDebugBuild)Debug.Log("before use ="+Event.current.type);
-        // Same consumption as the control window. The logs before and after show the event type
-        // changing to Used.
-        Event.current.Use();
+        // Same consumption as the control window. The logs before and after show a click's event
+        // type changing to Used.
+        if (consume) Event.current.Use();
 	    if (Debug.isDebugBuild)Debug.Log("after use ="+Event.current.type);
     }
    

@@ -129,6 +129,20 @@ public class MainMenuHandler : MonoBehaviour
 					}
 				}
 			}
+			// An offer wall beside the AdMob or Adwo banner gets its own viewer too.
+			if ( RuntimeServices.EqualityOperator(adViewer2, null) && !ConstInstance.useDianJinOfferBanner )
+			{
+				if ( ConstInstance.useDianJinOfferWall )
+				{
+					adViewer2 = new DianJinViewer();
+					((DianJinViewer) adViewer2).init((int) ConstInstance.operatorChannel, (int) ConstInstance.buildLocal, true);
+				}
+				else if ( ConstInstance.useYijifenOfferWall )
+				{
+					adViewer2 = new YijifenViewer();
+					((YijifenViewer) adViewer2).init((int) ConstInstance.operatorChannel, (int) ConstInstance.buildLocal, true);
+				}
+			}
 		}
 		openFeint = ConstInstance.openFeint;
 		myIABAndroidEventHandler = ((MyIABAndroidEventHandler) myIABAndroidObject.GetComponent(typeof(MyIABAndroidEventHandler)));

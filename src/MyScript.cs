@@ -34,7 +34,7 @@ public class k : MonoBehaviour
         }
     }
 
-    public virtual void Strart()
+    public virtual void Start()
     {
         StopAnimation();
     }
@@ -308,9 +308,14 @@ public class AudioAmountManager : MonoBehaviour
 
     public virtual void Start()
     {
-        // Keeps the first instance; a manager placed in a scene after one exists is not
-        // registered.
-        if (instance == null) instance = this;
+        // Keeps the first instance, with its lists; a manager placed in a scene after one exists
+        // is not registered.
+        if (instance == null)
+        {
+            instance = this;
+            objectArray = new UnityScript.Lang.Array();
+            fixedASArray = new UnityScript.Lang.Array();
+        }
     }
 
     /// <summary>
@@ -337,8 +342,8 @@ public class AudioAmountManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Lazy singleton. The instance is created here whenever a static method needs it, and the
-    /// arrays are allocated only on this path.
+    /// Lazy singleton. The instance is created here whenever a static method needs it, unless a
+    /// manager placed in a scene registered itself in Start.
     /// </summary>
     public static void Create()
     {
@@ -416,9 +421,9 @@ public class AudioAmountManager : MonoBehaviour
         }
 
         instance.MusicLoop = isloop;
-        // asobj.volume is the raw track volume here, so the manager setting is applied on top of
-        // it.
-        instance.MusicAS.volume = instance.ManagerMusicVolume * asobj.volume;
+        // MusicVolume is the raw track volume, so the manager setting is applied on top of it once,
+        // however often the same source is passed again.
+        instance.MusicAS.volume = instance.ManagerMusicVolume * instance.MusicVolume;
         // A different clip restarts playback. The same clip is restarted only if it is not already
         // playing, so repeated calls do not rewind it.
         if (instance.MusicAS.clip != clip)
@@ -636,6 +641,7 @@ public class AudioAmountManager : MonoBehaviour
                         obj = (AudioAmountObject)objRef_obj;
                         if (obj.IsBreak == @do)
                         {
+                            (obj.ASObject as AudioSource).Stop();
                             instance.objectArray.RemoveAt(idx[i]);
                             findremove = true;
                             break;
@@ -657,6 +663,7 @@ public class AudioAmountManager : MonoBehaviour
                         obj = (AudioAmountObject)objRef_obj;
                         if (obj.IsBreak == @do)
                         {
+                            (obj.ASObject as AudioSource).Stop();
                             instance.objectArray.RemoveAt(idx2[i]);
                             findremove = true;
                             break;
@@ -676,6 +683,7 @@ public class AudioAmountManager : MonoBehaviour
                         obj = instance.objectArray[i] as AudioAmountObject;
                         if (go.priority < obj.Priority && obj.IsBreak)
                         {
+                            (obj.ASObject as AudioSource).Stop();
                             instance.objectArray.RemoveAt(i);
                             findremove = true;
                             break;
@@ -773,6 +781,7 @@ public class AudioAmountManager : MonoBehaviour
                                 AudioAmountObject temp = obj2;
                                 instance.objectArray[ii] = instance.objectArray[i];
                                 instance.objectArray[i] = temp;
+                                obj = temp;	// slot i now holds the higher priority
                             }
 
                             ii++;
@@ -794,10 +803,11 @@ public class AudioAmountManager : MonoBehaviour
 
         if (!go.isPlaying)
         {
-            // AudioDelay.Zero plays as a one-shot at the source volume. Otherwise the enum value
-            // is passed to Play as a delay in samples.
+            // AudioDelay.Zero plays at once, otherwise the enum value is passed to Play as a delay
+            // in samples; either way the clip plays at the source's volume and loop.
+            go.clip = clip;
             if (delaytime == AudioDelay.Zero)
-                go.PlayOneShot(clip, go.volume);
+                go.Play();
             else
                 go.Play((ulong)delaytime);
         }

@@ -57,6 +57,7 @@ public class ObjectAmountManager : MonoBehaviour
 		if (instance == null)
 		{
 			instance = this;
+			objectArray = new UnityScript.Lang.Array();
 		}
 	}
 

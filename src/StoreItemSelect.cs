@@ -229,7 +229,7 @@ public class StoreItemSelect : MonoBehaviour {
 									// A press held longer than the focus time without dragging
 									// counts as a long press, which toggles the minimum card scale
 									// between 0.6 and 1.0 once a press and locks the other keys.
-									lastdeltaTime += Mathf.Abs(Time.fixedDeltaTime);
+									lastdeltaTime += Mathf.Abs(Time.deltaTime);
 									if (lastdeltaTime > MinmumButtonFocusTime && !isFocusing){
 										isFocusing = true;
 										groupMinScaleRate = (groupMinScaleRate==0.6f) ?  1.0f:0.6f;

@@ -102,6 +102,14 @@ public class StoreMain : MonoBehaviour
 					}
 				}
 			}
+			// An offer wall beside the AdMob or Adwo banner gets its own viewer too.
+			if (RuntimeServices.EqualityOperator(adViewer2, null) && !ConstInstance.useDianJinOfferBanner)
+			{
+				if (ConstInstance.useDianJinOfferWall)
+					adViewer2 = new DianJinViewer();
+				else if (ConstInstance.useYijifenOfferWall)
+					adViewer2 = new YijifenViewer();
+			}
 		}
 		// The setup branches must test flags in the same order as creation above, or the cast
 		// picks the wrong viewer type and yields null.
@@ -792,9 +800,14 @@ public class StoreMain : MonoBehaviour
 		{
 			xplayUI.Release();
 		}
-		// The DianJin wall lives in adViewer when the DianJin banner is used, otherwise in
-		// adViewer2.
-		if (ConstInstance.useDianJinOfferWall)
+		// TapJoy's wall needs no viewer. The DianJin wall lives in adViewer when the DianJin banner
+		// is used, otherwise in adViewer2.
+		if (ConstInstance.useTapJoy)
+		{
+			TapjoyAndroid.init("YOUR_TAPJOY_APP_ID", "YOUR_TAPJOY_SECRET_KEY", false);
+			TapjoyAndroid.showOffers();
+		}
+		else if (ConstInstance.useDianJinOfferWall)
 		{
 			if (ConstInstance.useDianJinOfferBanner)
 			{

@@ -245,6 +245,29 @@ public class MenuTests
 		Assert.Equal(new[] { "TapJoy init", "TapJoy offer wall shown", "TapJoy points asked", "AppBrain offer wall shown" },
 			PluginLog.Calls.Where(c => c.StartsWith("TapJoy") || c.StartsWith("AppBrain")));
 		Assert.True(ConstInstance.isShowingAppBrain);
+		FreeMoney(run);
+		Assert.Equal("TapJoy offer wall shown", Last("TapJoy"));
+	}
+
+	// The store's free-money button, shown with an offer wall.
+	static void FreeMoney(GameRun run)
+	{
+		LevelLoadFade.FadeAndLoadLevel("StoreMenu", 0.5f);
+		run.Wait(1.5f);
+		run.Tap("FreeMoney");
+	}
+
+	// An offer wall beside the AdMob banner has a viewer of its own in the menu and the store.
+	[Fact]
+	public void AnOfferWallBesideTheAdMobBannerOpensFromMoreCashAndTheStore()
+	{
+		GameRun run = new GameRun();
+		ConstInstance.useTapJoy = false;
+		ConstInstance.useDianJinOfferWall = true;
+		run.Wait(5);
+		run.Tap("MoreCash");
+		FreeMoney(run);
+		Assert.Equal(new[] { "DianJin init", "DianJin offer wall shown", "DianJin offer wall shown" }, PluginLog.Calls.Where(c => c.StartsWith("DianJin")));
 	}
 
 	[Fact]
