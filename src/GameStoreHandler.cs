@@ -423,13 +423,10 @@ public class GameStoreHandler : MonoBehaviour
 	
     public virtual void UISetFocused(int i)
     {   //當鼠 標在購買按鈕上 
-        // Maps mainItemType to the slot that the fill gave it: one slot for each entry before it
-        // that is not -1, skipping entry 1. With every entry filled, 0 maps to slot 0, 2 to slot 1
-        // and 3 to slot 2.
-        int slot = 0;
-        for (int entry = 0; entry < i; entry++)
-            if (entry != 1 && playerInfo.EquipmentIndex[entry] != -1) slot++;
-        i = slot;
+        // Maps mainItemType to the shown slot that showGameStore filled with it. With every entry
+        // filled, 0 maps to slot 0, 2 to slot 1 and 3 to slot 2.
+        for (int slot = 0; slot < ItemGroups.Length; slot++)
+            if (ItemGroups[slot].active && GameStoreScripts[slot].mainItemType == i) { i = slot; break; }
 
         if (xplayUI != null)
         {
