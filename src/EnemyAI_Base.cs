@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 using Array = UnityScript.Lang.Array;
 
@@ -53,11 +52,11 @@ public class EnemyAI_Base : MonoBehaviour
 	public virtual void setAIData()
 	{
 		int set = LevelData.getEnemyData(enemyID)[LevelData.ENEMY_DATA_AI_DATA];
-		AI_Data = new Array((IEnumerable)LevelData.AI_Data_List[set]);
+		AI_Data = new Array(LevelData.AI_Data_List[set]);
 		AI_Attack_Wait_Action = new Array();
-		foreach (float[] row in LevelData.AI_Wait_Action_List[set]) AI_Attack_Wait_Action.Add(new Array((IEnumerable)row));
+		foreach (float[] row in LevelData.AI_Wait_Action_List[set]) AI_Attack_Wait_Action.Add(new Array(row));
 		AI_Attack_Action = new Array();
-		foreach (float[] row in LevelData.AI_Attack_Action_List[set]) AI_Attack_Action.Add(new Array((IEnumerable)row));
+		foreach (float[] row in LevelData.AI_Attack_Action_List[set]) AI_Attack_Action.Add(new Array(row));
 		aiAnimation = new AIAnimation_Forward(animation);
 	}
 

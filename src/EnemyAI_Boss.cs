@@ -102,9 +102,8 @@ public class EnemyAI_Boss : EnemyAI_Base
         // A boss spawned below ground is lifted to y = 1, e.g. (5, -2, 3) becomes (5, 1, 3).
         if (!(transform.position.y >= 0))
         {
-            int num = 1;
             Vector3 position = transform.position;
-            position.y = num;
+            position.y = 1;
             transform.position = position;
         }
     }
@@ -142,14 +141,13 @@ public class EnemyAI_Boss : EnemyAI_Base
         // the same frame.
         if (isFlashed)
             updateFlashStatus();
-        int num;
-        if ((num = ai_status) == AI_STATUS_INIT)
+        if (ai_status == AI_STATUS_INIT)
         {
             animation.Play(aiAnimation.getState(checked((int)temp_data[ITEM_ID_START_ACTION])));
             ai_status = AI_STATUS_FORWARD;
             PickNextWaypoint(true);
         }
-        else if (num == AI_STATUS_FORWARD)
+        else if (ai_status == AI_STATUS_FORWARD)
         {
             // Weapon direction, dummy objects and target are set once per forward leg; resetALL
             // clears the flag for the next leg.
@@ -176,7 +174,7 @@ public class EnemyAI_Boss : EnemyAI_Base
                 resetActionData();
             }
         }
-        else if (num == AI_STATUS_WAIT_ATTACK)
+        else if (ai_status == AI_STATUS_WAIT_ATTACK)
         {
             RotateTowards(target.position);
             // Wait phase lasts ATTACK_WAIT_TIME seconds in total, regardless of how far through
@@ -194,18 +192,15 @@ public class EnemyAI_Boss : EnemyAI_Base
                 action_totaltime += Time.deltaTime;
                 if (action_index < AI_Attack_Wait_Action.length)
                 {
-                    int num2;
-                    if ((num2 = action_status) == 0)
+                    if (action_status == 0)
                     {
-                        EnemyAI_Boss enemyAI_Boss = this;
                         // Each action entry is a UnityScript array: [0] animation id, [1]
                         // cross-fade time, [2] 1 to hold frame 0 during the fade, further fields
                         // for attacks.
                         object obj = AI_Attack_Wait_Action[action_index];
                         if (!(obj is UnityScript.Lang.Array))
                             obj = RuntimeServices.Coerce(obj, typeof(UnityScript.Lang.Array));
-                        UnityScript.Lang.Array array = (UnityScript.Lang.Array)obj;
-                        enemyAI_Boss.tempArray = array;
+                        tempArray = (UnityScript.Lang.Array)obj;
                         temp_wait_action = (float[])tempArray.ToBuiltin(typeof(float));
                         if (!(temp_wait_action[1] <= 0))
                             animation.CrossFade(aiAnimation.getState(checked((int)temp_wait_action[0])), temp_wait_action[1]);
@@ -213,7 +208,7 @@ public class EnemyAI_Boss : EnemyAI_Base
                             animation.CrossFade(aiAnimation.getState(checked((int)temp_wait_action[0])));
                         action_status = checked(action_status + 1);
                     }
-                    else if (num2 == 1)
+                    else if (action_status == 1)
                     {
                         // With hold enabled, the clip time is pinned to 0 until the fade (scaled
                         // by animation speed) completes, so the clip starts after blending in.
@@ -229,7 +224,7 @@ public class EnemyAI_Boss : EnemyAI_Base
                 }
             }
         }
-        else if (num == AI_STATUS_ATTACK)
+        else if (ai_status == AI_STATUS_ATTACK)
             if (!(attackCount >= temp_data[ITEM_ID_ATTACK_COUNT]))
             {
                 if (!(action_totaltime < temp_data[ITEM_ID_ATTACK_PERIOD]))
@@ -244,15 +239,12 @@ public class EnemyAI_Boss : EnemyAI_Base
                     action_totaltime += Time.deltaTime;
                     if (action_index < AI_Attack_Action.length)
                     {
-                        int num3;
-                        if ((num3 = action_status) == 0)
+                        if (action_status == 0)
                         {
-                            EnemyAI_Boss enemyAI_Boss2 = this;
                             object obj2 = AI_Attack_Action[action_index];
                             if (!(obj2 is UnityScript.Lang.Array))
                                 obj2 = RuntimeServices.Coerce(obj2, typeof(UnityScript.Lang.Array));
-                            UnityScript.Lang.Array array2 = (UnityScript.Lang.Array)obj2;
-                            enemyAI_Boss2.tempArray = array2;
+                            tempArray = (UnityScript.Lang.Array)obj2;
                             temp_attack_action = (float[])tempArray.ToBuiltin(typeof(float));
                             // A clip at least one period long, or the same clip repeated, is
                             // queued with PlayNow so it restarts instead of blending into itself.
@@ -275,7 +267,7 @@ public class EnemyAI_Boss : EnemyAI_Base
                                 EEDScript.DelShellsObject();
                             }
                         }
-                        else if (num3 == 1)
+                        else if (action_status == 1)
                         {
                             if (temp_attack_action[2] == 1 && !(action_time > temp_attack_action[1] / AIAnimation_Base.animationSpeed))
                                 animation[aiAnimation.getState(checked((int)temp_attack_action[0]))].time = 0;
@@ -285,23 +277,17 @@ public class EnemyAI_Boss : EnemyAI_Base
                                 if (EEDScript != null)
                                 {
                                     EEDScript.SetWeaponsKind(checked((int)temp_attack_action[4]));
-                                    EnemyExtraDoing eEDScript = EEDScript;
-                                    int num4;
                                     // [4] is the weapon kind; kind 2 attacks with mode 0, any
                                     // other with mode 1. Kinds 2 and 3 allow the player to
                                     // interrupt.
-                                    if (temp_attack_action[4] == 2)
-                                        num4 = 0;
-                                    else
-                                        num4 = 1;
-                                    eEDScript.Attack(num4);
+                                    EEDScript.Attack(temp_attack_action[4] == 2 ? 0 : 1);
                                     if (temp_attack_action[4] == 2 || temp_attack_action[4] == 3)
                                         isCanInterrupt = true;
                                 }
                                 // [5] == 1 means the shot also applies direct damage to the
                                 // player.
                                 if (temp_attack_action[5] == 1 && EDScript != null)
-                                    gameControl.applyDamage((float)EDScript.GetWeaponDamage());
+                                    gameControl.applyDamage(EDScript.GetWeaponDamage());
                             }
                             else
                             {
@@ -335,12 +321,12 @@ public class EnemyAI_Boss : EnemyAI_Base
                             {
                                 if (Debug.isDebugBuild && EEDScript != null)
                                     Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(name, "-> EEDScript.GetWeaponsKind() = "),
-                                                                          (object)EEDScript.GetWeaponsKind()));
+                                                                          EEDScript.GetWeaponsKind()));
                                 if (Debug.isDebugBuild && EDScript != null)
                                     Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(name, "-> EDScript.isInterrupt() = "),
-                                                                          (object)EDScript.isInterrupt()));
+                                                                          EDScript.isInterrupt()));
                                 if (Debug.isDebugBuild)
-                                    Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(name, "-> attackHandler = "), (object)attackHandler));
+                                    Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(name, "-> attackHandler = "), attackHandler));
                             }
                         }
                     }
@@ -348,19 +334,19 @@ public class EnemyAI_Boss : EnemyAI_Base
             }
             else
                 goNext();
-        else if (num == AI_STATUS_INTERRUPT)
+        else if (ai_status == AI_STATUS_INTERRUPT)
         {
             action_time += Time.deltaTime;
             // After the interrupt clip finishes the boss proceeds as if the attack ended normally.
             if (!(action_time < aiAnimation.getLength(checked((int)temp_data[ITEM_ID_INTERRUPT_ACTION]))))
                 goNext();
         }
-        else if (num == AI_STATUS_BACKWARD)
+        else if (ai_status == AI_STATUS_BACKWARD)
         {
             if (doMove(temp_data[ITEM_ID_BACKWARD_SPEED]))
                 ai_status = AI_STATUS_RUNAWAY;
         }
-        else if (num == AI_STATUS_RUNAWAY)
+        else if (ai_status == AI_STATUS_RUNAWAY)
             if (EDScript != null && !(EDScript.GetHP() >= 0))
             {
                 if (Debug.isDebugBuild)
@@ -373,7 +359,7 @@ public class EnemyAI_Boss : EnemyAI_Base
                 gameControl.eraseEnemy(gameObject);
                 UnityEngine.Object.Destroy(gameObject);
             }
-        else if (num == AI_STATUS_FLASH)
+        else if (ai_status == AI_STATUS_FLASH)
             if (aiAnimation.getCurrentAction() == aiAnimation.getFlashedAction() && !(flashTime >= 1f))
                 animation.CrossFade(aiAnimation.getState(aiAnimation.getFlashResumeAction()));
     }

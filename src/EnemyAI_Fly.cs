@@ -84,7 +84,7 @@ public class EnemyAI_Fly : EnemyAI_Base
     /// </summary>
     public override void setPathData(int type)
     {
-        if ((bool)clonePath)
+        if (clonePath)
             UnityEngine.Object.Destroy(clonePath);
         object obj = EnemyFlyPath.FindNext(type, thisTransform, pathBound);
         if (!(obj is EnemyFlyPath))
@@ -114,13 +114,12 @@ public class EnemyAI_Fly : EnemyAI_Base
     {
         if (isPaused)
             return;
-        int num;
-        if ((num = ai_status) == AI_STATUS_INIT)
+        if (ai_status == AI_STATUS_INIT)
         {
             animation.Play(aiAnimation.getState(checked((int)temp_data[ITEM_ID_START_ACTION])));
             ai_status = AI_STATUS_MOVE_IN;
         }
-        else if (num == AI_STATUS_MOVE_IN)
+        else if (ai_status == AI_STATUS_MOVE_IN)
         {
             if (doMove(temp_data[ITEM_ID_FORWARD_SPEED]))
             {
@@ -128,7 +127,7 @@ public class EnemyAI_Fly : EnemyAI_Base
                 resetActionData();
             }
         }
-        else if (num == AI_STATUS_WAIT_ATTACK)
+        else if (ai_status == AI_STATUS_WAIT_ATTACK)
         {
             if (!(action_totaltime < temp_data[ITEM_ID_ATTACK_WAIT_TIME]))
             {
@@ -144,15 +143,12 @@ public class EnemyAI_Fly : EnemyAI_Base
                 action_totaltime += Time.deltaTime;
                 if (action_index < AI_Attack_Wait_Action.length)
                 {
-                    int num2;
-                    if ((num2 = action_status) == 0)
+                    if (action_status == 0)
                     {
-                        EnemyAI_Fly enemyAI_Fly = this;
                         object obj = AI_Attack_Wait_Action[action_index];
                         if (!(obj is UnityScript.Lang.Array))
                             obj = RuntimeServices.Coerce(obj, typeof(UnityScript.Lang.Array));
-                        UnityScript.Lang.Array array = (UnityScript.Lang.Array)obj;
-                        enemyAI_Fly.tempArray = array;
+                        tempArray = (UnityScript.Lang.Array)obj;
                         temp_wait_action = (float[])tempArray.ToBuiltin(typeof(float));
                         if (!(temp_wait_action[1] <= 0))
                             animation.CrossFade(aiAnimation.getState(checked((int)temp_wait_action[0])),
@@ -162,7 +158,7 @@ public class EnemyAI_Fly : EnemyAI_Base
                         last_action = checked((int)temp_wait_action[0]);
                         action_status = checked(action_status + 1);
                     }
-                    else if (num2 == 1)
+                    else if (action_status == 1)
                     {
                         if (temp_wait_action[2] == 1 && !(action_time > temp_wait_action[1] / AIAnimation_Base.animationSpeed))
                             animation[aiAnimation.getState(checked((int)temp_wait_action[0]))].time = 0;
@@ -176,7 +172,7 @@ public class EnemyAI_Fly : EnemyAI_Base
                 }
             }
         }
-        else if (num == AI_STATUS_ATTACK)
+        else if (ai_status == AI_STATUS_ATTACK)
             if (!(attackCount >= temp_data[ITEM_ID_ATTACK_COUNT]))
             {
                 if (!(action_totaltime < temp_data[ITEM_ID_ATTACK_PERIOD]))
@@ -191,15 +187,12 @@ public class EnemyAI_Fly : EnemyAI_Base
                     action_totaltime += Time.deltaTime;
                     if (action_index < AI_Attack_Action.length)
                     {
-                        int num3;
-                        if ((num3 = action_status) == 0)
+                        if (action_status == 0)
                         {
-                            EnemyAI_Fly enemyAI_Fly2 = this;
                             object obj2 = AI_Attack_Action[action_index];
                             if (!(obj2 is UnityScript.Lang.Array))
                                 obj2 = RuntimeServices.Coerce(obj2, typeof(UnityScript.Lang.Array));
-                            UnityScript.Lang.Array array2 = (UnityScript.Lang.Array)obj2;
-                            enemyAI_Fly2.tempArray = array2;
+                            tempArray = (UnityScript.Lang.Array)obj2;
                             temp_attack_action = (float[])tempArray.ToBuiltin(typeof(float));
                             if (aiAnimation.getLength(checked((int)temp_attack_action[0])) >= temp_data[ITEM_ID_ATTACK_PERIOD] ||
                                 (action_index > 0 && last_action == temp_attack_action[0]))
@@ -210,7 +203,7 @@ public class EnemyAI_Fly : EnemyAI_Base
                             last_action = checked((int)temp_attack_action[0]);
                             action_status = checked(action_status + 1);
                         }
-                        else if (num3 == 1)
+                        else if (action_status == 1)
                         {
                             if (temp_attack_action[2] == 1 && !(action_time > temp_attack_action[1] / AIAnimation_Base.animationSpeed))
                                 animation[aiAnimation.getState(checked((int)temp_attack_action[0]))].time = 0;
@@ -221,7 +214,7 @@ public class EnemyAI_Fly : EnemyAI_Base
                                 // This enemy only applies direct damage; it has no weapon or
                                 // interrupt handling.
                                 if (temp_attack_action[5] == 1)
-                                    gameControl.applyDamage((float)EDScript.GetWeaponDamage());
+                                    gameControl.applyDamage(EDScript.GetWeaponDamage());
                             }
                             else if (!(action_time < aiAnimation.getLength(checked((int)temp_attack_action[0]))))
                             {
@@ -241,7 +234,7 @@ public class EnemyAI_Fly : EnemyAI_Base
                 aroundCount = checked(aroundCount + 1);
                 ai_status = AI_STATUS_MOVE_AROUND;
             }
-        else if (num == AI_STATUS_MOVE_AROUND)
+        else if (ai_status == AI_STATUS_MOVE_AROUND)
         {
             if (!(aroundCount >= temp_data[ITEM_ID_AROUND_COUNT]))
             {
@@ -254,12 +247,12 @@ public class EnemyAI_Fly : EnemyAI_Base
                 ai_status = AI_STATUS_MOVE_OUT;
             }
         }
-        else if (num == AI_STATUS_MOVE_OUT)
+        else if (ai_status == AI_STATUS_MOVE_OUT)
         {
             if (doMove(temp_data[ITEM_ID_BACKWARD_SPEED]))
                 ai_status = AI_STATUS_RUNAWAY;
         }
-        else if (num == AI_STATUS_RUNAWAY)
+        else if (ai_status == AI_STATUS_RUNAWAY)
             if (!(EDScript.GetHP() >= 0))
             {
                 if (Debug.isDebugBuild)
@@ -286,7 +279,6 @@ public class EnemyAI_Fly : EnemyAI_Base
 
     public override bool doMove(float speed)
     {
-        int num;
         // The enemy copies the path dummy each frame; once the path animation stops it counts as
         // arrived.
         if (animationTarget.isPlaying)
@@ -299,11 +291,10 @@ public class EnemyAI_Fly : EnemyAI_Base
                     thisTransform.rotation = pathDummyTransform.rotation;
             else if (faceForward)
                 thisTransform.forward = pathDummyTransform.forward;
-            num = 0;
+            return false;
         }
         else
-            num = 1;
-        return num != 0;
+            return true;
     }
 
     /// <summary>
@@ -311,7 +302,7 @@ public class EnemyAI_Fly : EnemyAI_Base
     /// </summary>
     public override void OnDestroy()
     {
-        if ((bool)clonePath)
+        if (clonePath)
             UnityEngine.Object.Destroy(clonePath);
     }
 

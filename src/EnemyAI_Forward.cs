@@ -59,9 +59,8 @@ public class EnemyAI_Forward : EnemyAI_Base
         // An enemy placed below ground is lifted to y = 1, so a spawn at y = -3 ends up at y = 1
         // with x and z unchanged.
         if (transform.position.y < 0) {
-            int i = 1;
             Vector3 pos = transform.position;
-            pos.y = i;
+            pos.y = 1;
             transform.position = pos;
         }
     }

@@ -50,9 +50,8 @@ public class EnemyAI_Pathing : EnemyAI_Base
 
         // Same ground lift as the forward enemy: anything below ground is moved to y = 1.
         if (transform.position.y < 0) {
-            int i = 1;
             Vector3 pos = transform.position;
-            pos.y = i;
+            pos.y = 1;
             transform.position = pos;
         }
     }

@@ -69,10 +69,9 @@ public class EnemyAI_Zombie : EnemyAI_Base
 		//for for waypoint issue, so we force add height
 		if (myTransform.position.y < 0)
 		{
-			int fooYpos = 1;
 			
 			Vector3 pos = myTransform.position;
-			pos.y = fooYpos;
+			pos.y = 1;
 			myTransform.position = pos;
 		}
 	}

@@ -76,7 +76,7 @@ public class EnemyFlyPath : MonoBehaviour
 	}
 	public virtual void RebuildPathList ()
 	{
-		paths = new UnityScript.Lang.Array((System.Object[])UnityEngine.Object.FindObjectsOfType(typeof(EnemyFlyPath)));
+		paths = new UnityScript.Lang.Array(UnityEngine.Object.FindObjectsOfType(typeof(EnemyFlyPath)));
 		foreach(object a in paths)
 		{
 			EnemyFlyPath path = (EnemyFlyPath) a;			

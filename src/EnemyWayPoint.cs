@@ -123,7 +123,7 @@ public class EnemyWayPoint : MonoBehaviour
 	}
 	public virtual void RebuildWaypointList ()
 	{
-		waypoints = new UnityScript.Lang.Array((System.Object[])UnityEngine.Object.FindObjectsOfType(typeof(EnemyWayPoint)));
+		waypoints = new UnityScript.Lang.Array(UnityEngine.Object.FindObjectsOfType(typeof(EnemyWayPoint)));
 		int[] levelData = null;
 		levelData = LevelData.getLevelData(ConstInstance.MAX_SUBLEVEL);
 		foreach(object a in waypoints)
@@ -141,7 +141,7 @@ public class EnemyWayPoint : MonoBehaviour
 				// index 5, so enemy j's type sits at 5+j*7 (j=2 gives index 19).
 				for(int j=0; j<levelData[4];j++)
 				{
-					int enemyType = (System.Int32)levelData[5+j*7];
+					int enemyType = levelData[5+j*7];
 					int[] enemyData = LevelData.getEnemyData(enemyType);
 					// A waypoint is registered under every enemy type whose kind (enemyData[5]) it
 					// supports, so a pointID can be listed more than once for a type.
