@@ -314,7 +314,7 @@ public class GameControl : GameControlBase
                 else if(myShowStageLevelObject == null){
                     isShowStageWord = false;
                     inputControl.ResumeAim();
-                    if(teachingStep != 19)
+                    if(teachingStep != (int)TeachingStepKind.Max)
                         teachingStep = 1;
                 }
             }
@@ -473,23 +473,23 @@ public class GameControl : GameControlBase
                 // Each enemy takes a random allowed waypoint that no earlier enemy in this wave
                 // has taken. If all of them are taken, it shares the first one from its shuffled
                 // list.
-                Array enemyIDArray = (EnemyWayPoint.enemyIDHashtable[enemys[j]] as Array);
-                int[] orignEnemyIDArray = new int[enemyIDArray.length];
-                for(  k =0 ;k < orignEnemyIDArray.Length ;k++)
-                    orignEnemyIDArray[k] = (int)enemyIDArray[k];
+                Array wayIDsOfEnemy = (EnemyWayPoint.enemyIDHashtable[enemys[j]] as Array);
+                int[] shuffledWayIDs = new int[wayIDsOfEnemy.length];
+                for(  k =0 ;k < shuffledWayIDs.Length ;k++)
+                    shuffledWayIDs[k] = (int)wayIDsOfEnemy[k];
 
-                orignEnemyIDArray = Utility.Shuffle(orignEnemyIDArray);
-                for(  k = 0;k < orignEnemyIDArray.Length; k++)
-                    if(!wayIDHashtable.Contains(orignEnemyIDArray[k])){
-                        wayIDHashtable.Add(orignEnemyIDArray[k],1);
-                        wayIDArray.Add(orignEnemyIDArray[k]);
+                shuffledWayIDs = Utility.Shuffle(shuffledWayIDs);
+                for(  k = 0;k < shuffledWayIDs.Length; k++)
+                    if(!wayIDHashtable.Contains(shuffledWayIDs[k])){
+                        wayIDHashtable.Add(shuffledWayIDs[k],1);
+                        wayIDArray.Add(shuffledWayIDs[k]);
                         break;
                     }
 
                 // k reaches the array length only when the loop finished without a break, meaning
                 // no free point was found.
-                if(k == orignEnemyIDArray.Length){
-                    wayIDArray.Add(orignEnemyIDArray[0]); //can't find any empty point;
+                if(k == shuffledWayIDs.Length){
+                    wayIDArray.Add(shuffledWayIDs[0]); //can't find any empty point;
                     if(Debug.isDebugBuild)
                         Debug.LogWarning(i + "-" +j +"-> Error!!! Can not find any empty Point, Set to 1st Point ");
                 }
@@ -957,22 +957,21 @@ public class GameControl : GameControlBase
             }
 
         int type = weightArray[UnityEngine.Random.Range(0,itemWeight)];
-        GameObject Enemy_Instant = (GameObject)Instantiate(Resources.Load("Prefab/Item/Item_" + LevelData.Drop_Item_Prefab[type]));
-        Enemy_Instant.name = "Item_" + LevelData.Drop_Item_Prefab[type];
-        Enemy_Instant.transform.position = gameObject.transform.position + Vector3.up*1f;
+        GameObject Item_Instant = (GameObject)Instantiate(Resources.Load("Prefab/Item/Item_" + LevelData.Drop_Item_Prefab[type]));
+        Item_Instant.name = "Item_" + LevelData.Drop_Item_Prefab[type];
+        Item_Instant.transform.position = gameObject.transform.position + Vector3.up*1f;
 
         ItemHandler itemHandler = null;
-        EnemyDoing enemyDoing = (EnemyDoing)gameObject.GetComponent("EnemyDoing");
 
         //check collider or not
-        if(Enemy_Instant.renderer != null){
-            itemHandler = (ItemHandler)Enemy_Instant.AddComponent (typeof(ItemHandler));
+        if(Item_Instant.renderer != null){
+            itemHandler = (ItemHandler)Item_Instant.AddComponent (typeof(ItemHandler));
             itemHandler.itemType = (DropItem)type;
         }else
         {
-            Transform[] allChildren = (Transform[])(Enemy_Instant.GetComponentsInChildren<Transform>() as Transform[]);
+            Transform[] allChildren = Item_Instant.GetComponentsInChildren<Transform>();
             foreach(Transform child in allChildren)
-                if(child.rigidbody != null && child.gameObject != Enemy_Instant){
+                if(child.rigidbody != null && child.gameObject != Item_Instant){
                     itemHandler = (ItemHandler)child.gameObject.AddComponent (typeof(ItemHandler));
                     itemHandler.itemType = (DropItem)type;
                     child.rigidbody.AddForce(Vector3.up * 150f + Vector3.forward*50f);
@@ -999,21 +998,20 @@ public class GameControl : GameControlBase
         }
 
         int type = weightArray[UnityEngine.Random.Range(0 , itemWeight)];
-        GameObject Enemy_Instant = (GameObject)Instantiate(Resources.Load("Prefab/Item/Item_" + LevelData.Drop_Item_Prefab[type]));
-        Enemy_Instant.name = "Item_" + LevelData.Drop_Item_Prefab[type];
-        Enemy_Instant.transform.position = gameObject.transform.position + Vector3.up*1f;
+        GameObject Item_Instant = (GameObject)Instantiate(Resources.Load("Prefab/Item/Item_" + LevelData.Drop_Item_Prefab[type]));
+        Item_Instant.name = "Item_" + LevelData.Drop_Item_Prefab[type];
+        Item_Instant.transform.position = gameObject.transform.position + Vector3.up*1f;
 
         ItemHandler itemHandler = null;
-        EnemyDoing enemyDoing = (EnemyDoing)gameObject.GetComponent("EnemyDoing");
 
         //check collider or not
-        if(Enemy_Instant.renderer != null)
-            itemHandler = (ItemHandler)Enemy_Instant.AddComponent (typeof(ItemHandler));
+        if(Item_Instant.renderer != null)
+            itemHandler = (ItemHandler)Item_Instant.AddComponent (typeof(ItemHandler));
         else
         {
-            Transform[] allChildren = (Transform[])(Enemy_Instant.GetComponentsInChildren<Transform>() as Transform[]);
+            Transform[] allChildren = Item_Instant.GetComponentsInChildren<Transform>();
             foreach(Transform child in allChildren)
-                if(child.collider != null && child.gameObject != Enemy_Instant){
+                if(child.collider != null && child.gameObject != Item_Instant){
                     itemHandler = (ItemHandler)child.gameObject.AddComponent (typeof(ItemHandler));
                     break;
                 }
@@ -1036,14 +1034,14 @@ public class GameControl : GameControlBase
                 hitImage = (MeshFilter)Instantiate(gui_hitTexture);
                 hitImage.gameObject.active = true;
 
-                animated3DText = (Animated3DText)hitImage.GetComponent (typeof(Animated3DText)) as Animated3DText;
+                animated3DText = hitImage.GetComponent (typeof(Animated3DText)) as Animated3DText;
                 animated3DText.targetTransform = gameObject.transform;
                 animated3DText.posShift = new Vector3(0f,0.5f,0f);
             }else{
                 textMesh = (TextMesh)Instantiate(gui_hitScore);
                 textMesh.gameObject.active = true;
 
-                animated3DText = (Animated3DText)textMesh.GetComponent (typeof(Animated3DText)) as Animated3DText;
+                animated3DText = textMesh.GetComponent (typeof(Animated3DText)) as Animated3DText;
                 animated3DText.targetTransform = gameObject.transform;
                 animated3DText.posShift = new Vector3(0f,0.5f,0f);
             }
@@ -1327,11 +1325,10 @@ public class GameControl : GameControlBase
 
     public override void showPauseMenu(bool isShowMenu)
     {
-        bool check = true;
         // teachingStep 19 means the tutorial is done. Before that, the pause button ends the
         // tutorial instead of opening the menu.
-        if(teachingStep == 19){
-            if(isShowMenu == check)
+        if(teachingStep == (int)TeachingStepKind.Max){
+            if(isShowMenu)
                 inputControl.PlayOtherSound(0);
 
             setPause (isShowMenu);
@@ -1417,7 +1414,7 @@ public class GameControl : GameControlBase
     public override void TeachingUpdate()
     {
         // Only odd tutorial steps are advanced here.
-        if(teachingStep != 19 && gameTeachingHander != null) {
+        if(teachingStep != (int)TeachingStepKind.Max && gameTeachingHander != null) {
             if(teachingStep == 1){
                 teachingTimeCnt += Time.deltaTime;
                 if(teachingTimeCnt > 0.1f){
@@ -1518,7 +1515,7 @@ public class GameControl : GameControlBase
     {
         // Finishing saves the help and tutorial flags, then reloads the current main level after a
         // 0.5 s fade.
-        teachingStep = 19;
+        teachingStep = (int)TeachingStepKind.Max;
         playerInfo.showHelpCnt = 0;
         ConstInstance.storeData(StoreDataType.PlayerInfo , true);
 

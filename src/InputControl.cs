@@ -317,8 +317,7 @@ public class InputControl : MonoBehaviour
         reloadAnimation.active = false;
         if (sniperCamera){
             sniperCamera.enabled = false;
-            Vector3 tmp = Camera.main.WorldToScreenPoint(sniperDummy.transform.position);
-            sniperDummy_Z = tmp.z;
+            sniperDummy_Z = Camera.main.WorldToScreenPoint(sniperDummy.transform.position).z;
             // Recentres the dummy at the screen middle while keeping its original depth.
             // setAimPosition later moves it under the scope.
             sniperDummy.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width/2,Screen.height/2,(float)sniperDummy_Z));
@@ -409,7 +408,7 @@ public class InputControl : MonoBehaviour
             // 1280 px screen.
             tmpValue = sensitivityDegree / 10.0f;
             sensitivityValue = Mathf.Lerp(sensitivityMin_Touch, sensitivityMax_Touch, tmpValue);
-            gui.pixelInset = new Rect( (float) TouchRect_Offset.x, (float) TouchRect_Offset.y, (float)Screen.width/sensitivityValue, (float)Screen.height/sensitivityValue);
+            gui.pixelInset = new Rect( TouchRect_Offset.x, TouchRect_Offset.y, Screen.width/sensitivityValue, Screen.height/sensitivityValue);
             if (xplayInput!= null)
             {
                 // Move
@@ -755,7 +754,7 @@ public class InputControl : MonoBehaviour
         
         // Steps 2, 8 and 16 time how long their prompt has been shown. TeachingTouchToNextStep
         // needs more than 1 s, 1 s and 2 s respectively.
-        if (gameControl.teachingStep != 19)
+        if (gameControl.teachingStep != (int)TeachingStepKind.Max)
             if (gameControl.teachingStep == 2 || gameControl.teachingStep == 8 || gameControl.teachingStep == 16)
                 teachingCnt += Time.deltaTime;
 
@@ -768,7 +767,7 @@ public class InputControl : MonoBehaviour
         }
         else
         {
-            if (gameControl.teachingStep != 19)
+            if (gameControl.teachingStep != (int)TeachingStepKind.Max)
                 if(Input.GetTouch(0).phase == TouchPhase.Began)
                     TeachingTouchToNextStep();
             
@@ -842,7 +841,7 @@ public class InputControl : MonoBehaviour
                     continue;
 
                 // Move Controll
-                if (gameControl.teachingStep != 19)
+                if (gameControl.teachingStep != (int)TeachingStepKind.Max)
                     if (gameControl.teachingStep == 4)
                         if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Ended)
                         { 
@@ -999,7 +998,7 @@ public class InputControl : MonoBehaviour
                     setAimPositionOffset(xplay_MoveKeyOffset);
                 }
             }
-            if (gameControl.teachingStep != 19)
+            if (gameControl.teachingStep != (int)TeachingStepKind.Max)
                 if (gameControl.teachingStep == 4)
                 {
                     teachingMoveCnt += Mathf.Abs(Vector2.Distance(Vector2.zero, xplay_leftStickVectorPos+xplay_MoveKeyOffset));
@@ -1044,7 +1043,7 @@ public class InputControl : MonoBehaviour
                     showWeaponTips(true,5);
             }
             if (isPressButton)
-                if (gameControl.teachingStep != 19)
+                if (gameControl.teachingStep != (int)TeachingStepKind.Max)
                     TeachingTouchToNextStep();
         }
         //*****************UPDATE AIM******************/
@@ -1179,8 +1178,7 @@ public class InputControl : MonoBehaviour
         // Setting reloadInterrupt ends the loop early with no bullets added.
         while (!reloadInterrupt && waitTime < reloadTime){
                 float save_realtTime = Time.realtimeSinceStartup;
-                float save_time = Time.deltaTime;
-                yield return new WaitForSeconds(save_time);
+                yield return new WaitForSeconds(Time.deltaTime);
                 save_realtTime = (Time.realtimeSinceStartup - save_realtTime)*Time.timeScale;
                 waitTime += save_realtTime;
         }
@@ -1200,7 +1198,7 @@ public class InputControl : MonoBehaviour
         playerInfo.bulletCurrentCount[idx] += fillcount;
         // Only once the tutorial reaches step 19 does a reload draw from the reserve, and slot B's
         // reserve is never reduced here. The slot is the one reloaded, not the weapon held now.
-        if (gameControl.teachingStep == 19)
+        if (gameControl.teachingStep == (int)TeachingStepKind.Max)
             if (idx != WEAPON_BUTTON_B - WEAPON_BUTTON_A)
                 playerInfo.bulletCurrentTotal[idx] -= fillcount;
         updateBulletText(idx);
@@ -1282,7 +1280,7 @@ public class InputControl : MonoBehaviour
                 return false;
         }
         // Before step 19 of the tutorial, grenades are thrown without using up the count.
-        if (gameControl.teachingStep != 19)
+        if (gameControl.teachingStep != (int)TeachingStepKind.Max)
         {
             if (weaponMode != WEAPON_BUTTON_C)
                 playerInfo.bulletCurrentCount[idx] -= 1;
@@ -1383,7 +1381,7 @@ public class InputControl : MonoBehaviour
         updateBulletText(idx);
         checkBullet();
         
-        if (gameControl.teachingStep != 19)
+        if (gameControl.teachingStep != (int)TeachingStepKind.Max)
             if (killedEnemyCount > 0)
                 if (gameControl.teachingStep == 6)
                     gameControl.teachingStep++;
@@ -1412,8 +1410,7 @@ public class InputControl : MonoBehaviour
             // The floor only stops penetration after the first hit. A floor hit first is still
             // processed.
             if (i>0){
-                GameObject tmpObject = hits[i].transform.gameObject;
-                if (tmpObject.layer == LayerMask.NameToLayer("Floor")){
+                if (hits[i].transform.gameObject.layer == LayerMask.NameToLayer("Floor")){
                     break;
                 }
             }
@@ -1426,8 +1423,7 @@ public class InputControl : MonoBehaviour
                 continue;
             }
             //============create bullet smoke , call Enemy Bullected function
-            int[] tmpReturnData = new int[3];
-            tmpReturnData = myWM.GenerateGraphicStuff(hits[i],(int)_damage , (int)damageReduction , hit_Fly_Power);
+            int[] tmpReturnData = myWM.GenerateGraphicStuff(hits[i],(int)_damage , (int)damageReduction , hit_Fly_Power);
             _damage -= tmpReturnData[0];
             returnData[0]+=tmpReturnData[1];
             returnData[1]+=tmpReturnData[2];
@@ -1603,17 +1599,17 @@ public class InputControl : MonoBehaviour
     /// </summary>
     public virtual void setAimMode()
     {
-        bool lastIsSniperMode =(bulletShootMode[weaponMode - WEAPON_BUTTON_A] == 2 || bulletShootMode[weaponMode - WEAPON_BUTTON_A] == 4);
+        bool newIsSniperMode =(bulletShootMode[weaponMode - WEAPON_BUTTON_A] == 2 || bulletShootMode[weaponMode - WEAPON_BUTTON_A] == 4);
         aimCurser = aimTexture[weaponMode - WEAPON_BUTTON_A];
         // lastWeaponMode 0 means no weapon was selected before, so there is no previous cursor to
         // carry over.
         if(lastWeaponMode!=0)
             lastAimCurserScript = aimCurserScript;
         aimCurserScript = (AdjustGUIOnScreenScript)aimCurser.GetComponent(typeof(AdjustGUIOnScreenScript));
-        bool isCurLastMode = isSniperMode;
-        isSniperMode =lastIsSniperMode;
+        bool wasSniperMode = isSniperMode;
+        isSniperMode =newIsSniperMode;
         setAimVisible();
-        setAimPosition (isCurLastMode);
+        setAimPosition (wasSniperMode);
         if ( sniperTexture[weaponMode - WEAPON_BUTTON_A] != null) {
             sniperAimCurser.texture = sniperTexture[weaponMode - WEAPON_BUTTON_A];
             sniperAimCurser_In.texture = sniperTexture[weaponMode - WEAPON_BUTTON_A];
@@ -1721,7 +1717,7 @@ public class InputControl : MonoBehaviour
     public virtual void FireToAttack()
     {
         // Step 19 allows firing at any time. Before that, only step 6 lets the player fire.
-        if (gameControl.teachingStep == 19)
+        if (gameControl.teachingStep == (int)TeachingStepKind.Max)
         {
             if (doAttack()){
                 
@@ -1735,13 +1731,13 @@ public class InputControl : MonoBehaviour
     public virtual void ReloadToBullet()
     {
         StartCoroutine(reloadBullet());
-        if (gameControl.teachingStep != 19)
+        if (gameControl.teachingStep != (int)TeachingStepKind.Max)
             if (gameControl.teachingStep == 10)
                 gameControl.teachingStep++;
     }
     public virtual void ThrowGrenadeToAttack()
     {
-        if (gameControl.teachingStep == 19){
+        if (gameControl.teachingStep == (int)TeachingStepKind.Max){
             // Grenades are thrown by briefly making C the current weapon and then restoring the
             // previous one.
             lastWeaponMode = weaponMode;
@@ -1767,7 +1763,7 @@ public class InputControl : MonoBehaviour
     public virtual void SwitchWeaponToChange()
     {
         StartCoroutine(changeWeaponMode());
-        if (gameControl.teachingStep != 19)
+        if (gameControl.teachingStep != (int)TeachingStepKind.Max)
             if (gameControl.teachingStep == 12)
                 gameControl.teachingStep++;
     }

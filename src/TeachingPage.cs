@@ -63,8 +63,7 @@ public class TeachingPage : MonoBehaviour
 	public virtual void showPage(bool isShow)
 	{
 		
-		GameObject _gameObject = this.gameObject;
-		_gameObject.SetActiveRecursively(isShow);
+		this.gameObject.SetActiveRecursively(isShow);
 	}
 	
 	/**
