@@ -46,14 +46,12 @@ public class Boom_Remover : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		bool flag = true;
 		Collider[] array = Physics.OverlapSphere(base.transform.position, radius, layerMask);
 		Rigidbody rigidbody = null;
 		float distance = default(float);
 		float damage = default(float);
 		int killCount = 0;
-		GameObject gameObject = GameObject.FindWithTag("Player");
-		GameControl gameControl = (GameControl)gameObject.GetComponentInChildren(typeof(GameControl));
+		GameControl gameControl = (GameControl)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(GameControl));
 		if (array != null)
 		{
 			for (int i = 0; i < array.Length; i++)
@@ -85,7 +83,7 @@ public class Boom_Remover : MonoBehaviour
 									enemyDoing.SetForcePosition(base.transform.position);
 									// Only kills that ApplyDamage reports count toward the bomb
 									// combo.
-									if (enemyDoing.ApplyDamage(damage, array[i].gameObject.layer != LayerMask.NameToLayer("Hostage"), false, false, isMGL) == flag)
+									if (enemyDoing.ApplyDamage(damage, array[i].gameObject.layer != LayerMask.NameToLayer("Hostage"), false, false, isMGL))
 									{
 										killCount++;
 									}
@@ -114,8 +112,7 @@ public class Boom_Remover : MonoBehaviour
 					}
 					else if (array[i].gameObject.layer == LayerMask.NameToLayer("Item") && !(bombDamage <= LevelData.Grenade_Damage_Min))
 					{
-						ItemHandler itemHandler = null;
-						itemHandler = (ItemHandler)array[i].gameObject.GetComponent(typeof(ItemHandler));
+						ItemHandler itemHandler = (ItemHandler)array[i].gameObject.GetComponent(typeof(ItemHandler));
 						if (itemHandler != null && gameControl != null)
 						{
 							gameControl.hitItem(itemHandler.setHit(), itemHandler.gameObject, itemHandler.GetMoney());
@@ -128,7 +125,6 @@ public class Boom_Remover : MonoBehaviour
 					}
 					if (!(bombDamage <= LevelData.Grenade_Damage_Min))
 					{
-						rigidbody = null;
 						rigidbody = array[i].gameObject.rigidbody;
 						if (rigidbody != null)
 						{

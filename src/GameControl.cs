@@ -889,7 +889,7 @@ public class GameControl : GameControlBase
                         || enemyData[LevelData.ENEMY_DATA_UNIT_TYPE] == LevelData.ENEMY_UNIT_BOSS) {
             // Army, flying and boss units each have an 8 in 100 chance to drop money worth their
             // kill money.
-            if(pt.Rand(0,100) < ((enemyData[LevelData.ENEMY_DATA_UNIT_TYPE] == LevelData.ENEMY_UNIT_BOSS)? 8:8))
+            if(GameUtility.Rand(0,100) < ((enemyData[LevelData.ENEMY_DATA_UNIT_TYPE] == LevelData.ENEMY_UNIT_BOSS)? 8:8))
                 generateMoneyItem (gameObject, enemyInfo[5]);
         }
 

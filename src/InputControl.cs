@@ -1331,8 +1331,8 @@ public class InputControl : MonoBehaviour
                         // scatter wider. For example, with deviation 4 the third pellet (i = 2)
                         // lands within ±8.
                         if (i>0){
-                            saveHitAim.x = aimsave.x + pt.Rand(-1*WeaponAccuracyDeviation[0]*i , WeaponAccuracyDeviation[0]*i );
-                            saveHitAim.y = aimsave.y + pt.Rand(-1*WeaponAccuracyDeviation[0]*i , WeaponAccuracyDeviation[0]*i );
+                            saveHitAim.x = aimsave.x + GameUtility.Rand(-1*WeaponAccuracyDeviation[0]*i , WeaponAccuracyDeviation[0]*i );
+                            saveHitAim.y = aimsave.y + GameUtility.Rand(-1*WeaponAccuracyDeviation[0]*i , WeaponAccuracyDeviation[0]*i );
                         }
                         tmpReturnData = FireOneShot(saveHitAim,range,force,damage , WeaponPowerReduction[0] , hitFlyPower[0]);
                         hittedEnemyCount+=tmpReturnData[0];

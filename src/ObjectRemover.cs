@@ -48,7 +48,7 @@ public class ObjectRemover : RemoverBase
 			BombEffectAmountManager.Add(gameObject);
 		}
 		ObjectAmountManager.Add(base.gameObject, RebirthTime);
-		pt.DelUnderTransform(base.gameObject.transform);
+		GameUtility.DelUnderTransform(base.gameObject.transform);
 		base.gameObject.active = false;
 	}
 

@@ -480,8 +480,7 @@ public class SmallGameControl : GameControlBase
 
     public override void showPauseMenu(bool isShowMenu)
     {
-		var playSoundBool_ = true;
-		if(isShowMenu == playSoundBool_){
+		if(isShowMenu){
 			inputControl.PlayOtherSound(0);
 		}
 		

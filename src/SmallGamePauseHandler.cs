@@ -43,8 +43,7 @@ public class SmallGamePauseHandler : MonoBehaviour
     {
 		// A Player-tagged object must exist. A missing InputControl is tolerated because PlaySound
 		// checks for null.
-		var playerObj = GameObject.FindWithTag("Player");
-		playSoundScript = (InputControl)playerObj.GetComponentInChildren(typeof(InputControl));
+		playSoundScript = (InputControl)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(InputControl));
 		if(playSoundScript==null){
 			if(Debug.isDebugBuild)
 				print(" InputControl is Empty!!");
@@ -61,15 +60,13 @@ public class SmallGamePauseHandler : MonoBehaviour
 	
     public virtual void showGamePause(bool isShow) {
 		//pass value
-        var showValue = true;
-        var menuObject = gameObject;
     	// This activates or deactivates this object and its children, so this Update runs only
     	// while the menu is shown.
-    	menuObject.SetActiveRecursively(isShow);
+    	gameObject.SetActiveRecursively(isShow);
 
         showAD(isShow);
 
-    	if (isShow == showValue && xplayUI != null)
+    	if (isShow && xplayUI != null)
     	{
             xplayUI.Init();
 

@@ -67,8 +67,7 @@ public class TroopsFPoint : TroopsPointBase
 		int i = 0;
 		while (i < TroopsData[base.WaveCnt].ObjectIdx.Length)
 		{
-			float value = pt.Rand(0f, base.TimeToOut);
-			outObjectTimeList.Add(value);
+			outObjectTimeList.Add(GameUtility.Rand(0f, base.TimeToOut));
 			i++;
 		}
 	}
@@ -80,7 +79,7 @@ public class TroopsFPoint : TroopsPointBase
 	{
 		if (AllGameObject.Length > 0 && TroopsData[wave].ObjectIdx.Length > 0)
 		{
-			int idx = TroopsData[wave].ObjectIdx[pt.Rand(0, TroopsData[wave].ObjectIdx.Length)];
+			int idx = TroopsData[wave].ObjectIdx[GameUtility.Rand(0, TroopsData[wave].ObjectIdx.Length)];
 			if (idx < AllGameObject.Length)
 			{
 				return idx;
@@ -174,8 +173,7 @@ public class TroopsFPoint : TroopsPointBase
 	public override void Awake()
 	{
 		base.Awake();
-		GameObject gameObject = GameObject.FindWithTag("Player");
-		smallGameControl = (SmallGameControl)gameObject.GetComponentInChildren(typeof(SmallGameControl));
+		smallGameControl = (SmallGameControl)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(SmallGameControl));
 		if (smallGameControl == null && Debug.isDebugBuild)
 		{
 			Debug.LogError(" *SmallGameControl Script is Empty !");
@@ -215,20 +213,16 @@ public class TroopsFPoint : TroopsPointBase
 					// not move.
 					if (leftEnemyCount > 0)
 					{
-						int[] objectIdx = TroopsData[base.WaveCnt].ObjectIdx;
-						int currentIdx = outObjectIdx;
-						outObjectIdx = currentIdx + 1;
-						int prefabIdx = objectIdx[currentIdx];
+						int prefabIdx = TroopsData[base.WaveCnt].ObjectIdx[outObjectIdx++];
 						int subCount = 1;
 						// A -1 entry uses up a slot and still lowers the enemy count, without
 						// spawning anything.
 						if (prefabIdx != -1)
 						{
-							GameObject gameObject = null;
-							gameObject = (GameObject)UnityEngine.Object.Instantiate(AllGameObject[prefabIdx]);
+							GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(AllGameObject[prefabIdx]);
 							if (gameObject != null)
 							{
-								float offsetX = pt.Rand(0f - fruitXRange, fruitXRange);
+								float offsetX = GameUtility.Rand(0f - fruitXRange, fruitXRange);
 								float forceX = 0f;
 								// Each launch sits fruitZDistance further back than the one
 								// before. With 0.3, the third launch is at a z offset of -0.9.
@@ -238,17 +232,17 @@ public class TroopsFPoint : TroopsPointBase
 								// offset of -1.5 gets a forceX between 0 and forceXRange.
 								if (!(offsetX >= 0f - correctXRange))
 								{
-									forceX = pt.Rand(0f, forceXRange);
+									forceX = GameUtility.Rand(0f, forceXRange);
 								}
 								else if (!(offsetX <= correctXRange))
 								{
-									forceX = pt.Rand(0f - forceXRange, 0f);
+									forceX = GameUtility.Rand(0f - forceXRange, 0f);
 								}
 								else
 								{
-									forceX = pt.Rand(0f - forceXRange, forceXRange);
+									forceX = GameUtility.Rand(0f - forceXRange, forceXRange);
 								}
-								float forceY = pt.Rand(0f - forceYRange, forceYRange);
+								float forceY = GameUtility.Rand(0f - forceYRange, forceYRange);
 								Vector3 vector = new Vector3(TroopsData[base.WaveCnt].ForcePower.x + forceX, TroopsData[base.WaveCnt].ForcePower.y + forceY, TroopsData[base.WaveCnt].ForcePower.z);
 								Rigidbody rigidbody = gameObject.rigidbody;
 								// A net sideways force beyond 0.5 in either direction yaws the

@@ -6,7 +6,7 @@ using UnityEngine;
 /// attached under an object at run time (bullet marks and other instantiated clones), which leaves the
 /// object's own parts.
 /// </summary>
-public class pt
+public class GameUtility
 {
 	public static int Rand(int min, int max)
 	{
