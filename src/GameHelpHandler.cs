@@ -101,8 +101,7 @@ public class GameHelpHandler : MonoBehaviour
 	{
 		// Focus setup repeats here because the page can be shown again after Start, and xplayUI is
 		// shared, so it must be rebuilt.
-		GameObject gpage = base.gameObject;
-		gpage.SetActiveRecursively(isShow);
+		base.gameObject.SetActiveRecursively(isShow);
 		if( isShow == true && this.xplayUI != null )
 		{
 			this.xplayUI.Init();

@@ -39,8 +39,7 @@ public virtual void Awake() {
 		}
 	    
 public virtual void Start() {
-	        GameObject go = GameObject.FindWithTag("Player");
-	        this.playSoundScript = (InputControl)go.GetComponentInChildren(typeof(InputControl));
+	        this.playSoundScript = (InputControl)GameObject.FindWithTag("Player").GetComponentInChildren(typeof(InputControl));
 	        if (this.playSoundScript==null && Debug.isDebugBuild)
 	            Debug.Log(" InputControl is Empty!!");
 		}
@@ -54,22 +53,20 @@ public virtual void  PlaySound(int idx) {
 /// are hidden together with the menu.
 /// </summary>
 public virtual void  showGamePause(bool isShow) {
-	        var b_IsShow_0 = true;
-	        GameObject go = this.gameObject;
-	        go.SetActiveRecursively(isShow);
+	        this.gameObject.SetActiveRecursively(isShow);
 	        this.showAD(isShow);
 	        // The key-navigation list is rebuilt on every show because the options page reuses the
 	        // same xplayUI and replaces its entries.
-	        if (isShow == b_IsShow_0 && this.xplayUI != null) {
+	        if (isShow && this.xplayUI != null) {
 	            this.resumeTexture.color = ConstParameter.COLOR_NORMAL;
 	            this.optionTexture.color = ConstParameter.COLOR_NORMAL;
 	            this.quitTexture.color = ConstParameter.COLOR_NORMAL;
 	            this.xplayUI.Init();
 	            // Column 0, rows 0 to 2 must match the Index checks in Update: 0 resume, 1 option,
 	            // 2 quit.
-	            this.xplayUI.Add(this.resumeTexture.gameObject, 0, 0);
-	            this.xplayUI.Add(this.optionTexture.gameObject, 0, 1);
-	            this.xplayUI.Add(this.quitTexture.gameObject, 0, 2);
+	            this.xplayUI.Add(this.resumeTexture.gameObject, 0, (int)GP_UI.Resume);
+	            this.xplayUI.Add(this.optionTexture.gameObject, 0, (int)GP_UI.Option);
+	            this.xplayUI.Add(this.quitTexture.gameObject, 0, (int)GP_UI.Quit);
 	            this.xplayUI.SetObjectMaxKind();
 	            this.xplayUI.SetObjectMaxIndex(0);
 	            this.xplayUI.SetShowEffectObject(0, 0);
@@ -94,13 +91,13 @@ public virtual void  showAD(bool isShow) {
 	        // If no network flag is set, adViewer stays null and the banner request is skipped.
 	        if (this.adViewer!=null) {
 	            if (ConstInstance.useAdMob)
-	                (this.adViewer as AdMobViewer).setupAds(isShow, ((int)(81)), ConstInstance.showAdMobDebug);
+	                (this.adViewer as AdMobViewer).setupAds(isShow, 81, ConstInstance.showAdMobDebug);
 	            else if (ConstInstance.useAdwo)
-	                (this.adViewer as AdwoViewer).setupAds(isShow, ((int)(81)), ConstInstance.showAdMobDebug);
+	                (this.adViewer as AdwoViewer).setupAds(isShow, 81, ConstInstance.showAdMobDebug);
 	            else if (ConstInstance.useUmeng)
-	                (this.adViewer as UmengViewer).setupAds(isShow, ((int)(81)), ConstInstance.showAdMobDebug);
+	                (this.adViewer as UmengViewer).setupAds(isShow, 81, ConstInstance.showAdMobDebug);
 	            else if (ConstInstance.useDianJinOfferBanner)
-	                (this.adViewer as DianJinViewer).setupAds(isShow, ((int)(81)), ConstInstance.showAdMobDebug);
+	                (this.adViewer as DianJinViewer).setupAds(isShow, 81, ConstInstance.showAdMobDebug);
 	        }
 		}
 	    
@@ -118,13 +115,13 @@ public virtual void  Update() {
 	            if (this.xplayUI!=null) {
 	                this.xplayUI.ShowEffect(input_Touchable);
 	                if (Utility.onXBtn_check()) {
-	                    if (this.xplayUI.Index == 0) {
+	                    if (this.xplayUI.Index == (int)GP_UI.Resume) {
 	                        this.OnButtonResume();
 	                    }
-	                    else if (this.xplayUI.Index == 1) {
+	                    else if (this.xplayUI.Index == (int)GP_UI.Option) {
 	                        this.OnButtonOption();
 	                    }
-	                    else if (this.xplayUI.Index == 2) {
+	                    else if (this.xplayUI.Index == (int)GP_UI.Quit) {
 	                        this.OnButtonQuit();
 	                    }
 	                }
@@ -141,8 +138,8 @@ public virtual void  Update() {
 	            // A touch focus moves the key highlight to the same button, so switching between
 	            // touch and keys keeps one highlighted row.
 	            if (Utility.onButtonFocused_check(resumeButton, ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)) {
-	                if (this.xplayUI!=null &&  (this.xplayUI.Index != 0)) {
-	                    this.xplayUI.SetShowEffectObject(0, 0);
+	                if (this.xplayUI!=null &&  (this.xplayUI.Index != (int)GP_UI.Resume)) {
+	                    this.xplayUI.SetShowEffectObject(0, (int)GP_UI.Resume);
 	                    this.xplayUI.OriginalColor = ConstParameter.COLOR_NORMAL;
 	                    this.xplayUI.SetObjectMaxIndex(0);
 	                }
@@ -151,8 +148,8 @@ public virtual void  Update() {
 						}
 	             }
 	            else if (Utility.onButtonFocused_check(optionButton, ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)) {
-	                if (this.xplayUI!=null && (this.xplayUI.Index !=1)) {
-	                    this.xplayUI.SetShowEffectObject(0, 1);
+	                if (this.xplayUI!=null && (this.xplayUI.Index !=(int)GP_UI.Option)) {
+	                    this.xplayUI.SetShowEffectObject(0, (int)GP_UI.Option);
 	                    this.xplayUI.OriginalColor = ConstParameter.COLOR_NORMAL;
 	                    this.xplayUI.SetObjectMaxIndex(0);
 	                }
@@ -160,8 +157,8 @@ public virtual void  Update() {
 	                    this.OnButtonOption();
 	            }
 	            else if (Utility.onButtonFocused_check(quitButton, ConstParameter.COLOR_NORMAL, ConstParameter.COLOR_FOCUSED)) {
-	                if (this.xplayUI!=null && (this.xplayUI.Index !=2)) {
-	                    this.xplayUI.SetShowEffectObject(0, 2);
+	                if (this.xplayUI!=null && (this.xplayUI.Index !=(int)GP_UI.Quit)) {
+	                    this.xplayUI.SetShowEffectObject(0, (int)GP_UI.Quit);
 	                    this.xplayUI.OriginalColor = ConstParameter.COLOR_NORMAL;
 	                    this.xplayUI.SetObjectMaxIndex(0);
 	                }

@@ -51,13 +51,11 @@ public virtual void setDisplayData(GameObject gameObject, OptionMode mode) {
 		}
 	    
 public virtual void showPage(bool isShow) {
-	        var b_IsShow_1 = true;
-	        GameObject go = this.gameObject;
-	        go.SetActiveRecursively(isShow);
-	        if (isShow == b_IsShow_1 && this.xplayUI != null) {
+	        this.gameObject.SetActiveRecursively(isShow);
+	        if (isShow && this.xplayUI != null) {
 	            this.xplayUI.Init();
-	            this.xplayUI.Add(this.buttonTextures[0].gameObject,0,0);
-	            this.xplayUI.Add(this.buttonTextures[1].gameObject,0,1);
+	            this.xplayUI.Add(this.buttonTextures[(int)GRP_UI.Cancel].gameObject,0,(int)GRP_UI.Cancel);
+	            this.xplayUI.Add(this.buttonTextures[(int)GRP_UI.OK].gameObject,0,(int)GRP_UI.OK);
 	            this.xplayUI.SetObjectMaxKind();
 	            this.xplayUI.SetObjectMaxIndex(0);
 	            this.xplayUI.SetShowEffectObject(0, 0);
@@ -75,10 +73,10 @@ public virtual void  Update() {
 	        if (this.xplayUI!=null) {
 	            this.xplayUI.ShowEffect(input_Touchable);
 	            if (Utility.onXBtn_check()) {
-	                if (this.xplayUI.Index == 0) {
+	                if (this.xplayUI.Index == (int)GRP_UI.Cancel) {
 	                    this.StartCoroutine_Auto(this.OnButtonClick(false));
 	                }
-	                else if (this.xplayUI.Index == 1) {
+	                else if (this.xplayUI.Index == (int)GRP_UI.OK) {
 	                    this.StartCoroutine_Auto(this.OnButtonClick(true));
 	                }
 	            }
@@ -99,10 +97,10 @@ public virtual void  Update() {
 	                }
 	                if (Utility.onButtonClicked_check(pageButtons[i], false, ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED)) {
 	                    switch (i) {
-	                        case 0:
+	                        case (int)GRP_UI.Cancel:
 	                            this.StartCoroutine_Auto(this.OnButtonClick(false));
 	                            break;
-	                        case 1:
+	                        case (int)GRP_UI.OK:
 	                            this.StartCoroutine_Auto(this.OnButtonClick(true));
 	                            break;
 	                    }

@@ -48,7 +48,7 @@ public class GameWebHandler : MonoBehaviour
 	{
 		// gameRatingObject must carry a GameRatingHandler, or the rating offer in OnButtonBtn
 		// fails.
-		gameRatingHandler = ((GameRatingHandler)(gameRatingObject.GetComponent(typeof(GameRatingHandler))) as GameRatingHandler);
+		gameRatingHandler = ((GameRatingHandler)gameRatingObject.GetComponent(typeof(GameRatingHandler)));
 		pageButtons = new CustomButton[buttonTextures.Length];
 		for( int i =  0; (i) < pageButtons.Length; ++i)
 		{
@@ -76,7 +76,7 @@ public class GameWebHandler : MonoBehaviour
 	
 	public virtual void setDisplayData( GameObject gameObject )
 	{
-		prePageHandler = ((MainMenuHandler)(gameObject.GetComponent(typeof(MainMenuHandler))) as MainMenuHandler);
+		prePageHandler = ((MainMenuHandler)gameObject.GetComponent(typeof(MainMenuHandler)));
 	}
 	
 	public virtual void showPage( bool isShow )
@@ -85,7 +85,7 @@ public class GameWebHandler : MonoBehaviour
 		gpage.SetActiveRecursively(isShow);
 		if( isShow )
 		{
-			Transform[] transforms = (gpage.GetComponentsInChildren<Transform> () as Transform[]);
+			Transform[] transforms = gpage.GetComponentsInChildren<Transform> ();
 			for(int i = 0; i < transforms.Length; i++)
 			{
 				if( (transforms[i].gameObject.Equals(gpage) ) == true )
@@ -94,7 +94,7 @@ public class GameWebHandler : MonoBehaviour
 				}
 				// Child names like "Btn_3" give a one-based link number after the underscore; that
 				// part must parse as an int between 1 and webURL.Length.
-				string[] tempstr = transforms[i].name.ToString().Split(new char[]{"_"[0]});
+				string[] tempstr = transforms[i].name.Split(new char[]{"_"[0]});
 				if( tempstr.Length > 1 )
 				{
 					if( webURL[int.Parse(tempstr[1]) - 1] == string.Empty )

@@ -180,7 +180,7 @@ public class MainMenuHandler : MonoBehaviour
 		{
 			showAD();
 		}
-		playSoundScript = ((AudioDynamicObject) ((Component) this).GetComponent("AudioDynamicObject"));
+		playSoundScript = ((AudioDynamicObject) this.GetComponent("AudioDynamicObject"));
 		InitXPlayUI(1, 5);
 		if ( ConstInstance.isXperiaPlayPaid )
 		{
@@ -254,9 +254,9 @@ public class MainMenuHandler : MonoBehaviour
 
 	public virtual void PlaySound ( int idx )
 	{
-		if ( (UnityEngine.Object) playSoundScript != null )
+		if ( playSoundScript != null )
 		{
-			if ( (UnityEngine.Object) myAudioSource == null )
+			if ( myAudioSource == null )
 			{
 				myAudioSource = this.playSoundScript.PlaySound(idx);
 			}
@@ -362,7 +362,7 @@ public class MainMenuHandler : MonoBehaviour
 		{
 			if ( beforeUIKind == 0 && beforeUIIndex == 0 && !menuItems[MENU_ID_REMOVEADS].gameObject.active )
 			{
-				SaveUIKindIndex(9);
+				SaveUIKindIndex((int) MMH_UI.Play);
 			}
 			InitXPlayUI(beforeUIKind, beforeUIIndex);
 		}
@@ -459,7 +459,7 @@ public class MainMenuHandler : MonoBehaviour
 				}
 			}
 			bool is_with_keyboard = true;
-			if ( (UnityEngine.Object) xplayInput != null )
+			if ( xplayInput != null )
 			{
 				is_with_keyboard = xplayInput.GetKeyboardState();
 			}
@@ -754,7 +754,7 @@ public class MainMenuHandler : MonoBehaviour
 		if ( !RuntimeServices.EqualityOperator(xplayUI, null) )
 		{
 			xplayUI.Init();
-			for ( int i = 0; i < ((System.Array) menuItems).Length; i++ )
+			for ( int i = 0; i < menuItems.Length; i++ )
 			{
 				menuItems[xplayIdList[i]].color = ConstParameter.COLOR_NORMAL;
 				if ( i < 4 )
@@ -763,7 +763,7 @@ public class MainMenuHandler : MonoBehaviour
 				}
 				else
 				{
-					xplayUI.Add(menuItems[xplayIdList[i]].gameObject, 1, UnityBuiltins.parseInt(i - 4), menuItems[xplayIdList[i]].gameObject.active);
+					xplayUI.Add(menuItems[xplayIdList[i]].gameObject, 1, i - 4, menuItems[xplayIdList[i]].gameObject.active);
 				}
 				if ( Debug.isDebugBuild )
 				{
@@ -782,7 +782,7 @@ public class MainMenuHandler : MonoBehaviour
 		{
 			if ( idx_ > 4 )
 			{
-				beforeUIIndex = idx_ - UnityBuiltins.parseInt(4);
+				beforeUIIndex = idx_ - 4;
 				beforeUIKind = 1;
 			}
 			else
@@ -796,7 +796,7 @@ public class MainMenuHandler : MonoBehaviour
 	public virtual void OnButtonMoreGame ()
 	{
 		PlaySound(0);
-		SaveUIKindIndex(6);
+		SaveUIKindIndex((int) MMH_UI.MoreGame);
 		if ( ConstInstance.useAppBrain )
 		{
 			AppBrainFacade.showOfferWall();
@@ -824,7 +824,7 @@ public class MainMenuHandler : MonoBehaviour
 	public virtual void OnButtonMoreCash ()
 	{
 		PlaySound(0);
-		SaveUIKindIndex(5);
+		SaveUIKindIndex((int) MMH_UI.MoreCash);
 		if ( ConstInstance.useTapJoy )
 		{
 			StartCoroutine(getMoreCash());
@@ -864,7 +864,7 @@ public class MainMenuHandler : MonoBehaviour
 	public virtual void OnButtonRemoveAD ()
 	{
 		PlaySound(0);
-		SaveUIKindIndex(0);
+		SaveUIKindIndex((int) MMH_UI.RemoveAD);
 		setPause(true);
 		GameObject original = null;
 		IAPHandler iAPHandler = null;
@@ -879,7 +879,7 @@ public class MainMenuHandler : MonoBehaviour
 	public virtual void OnButtonLink ()
 	{
 		PlaySound(0);
-		SaveUIKindIndex(7);
+		SaveUIKindIndex((int) MMH_UI.Link);
 		setPause(true);
 		gameWebHandler.showPage(true);
 		gameWebHandler.setDisplayData(this.gameObject);
@@ -927,7 +927,7 @@ public class MainMenuHandler : MonoBehaviour
 	public virtual void OnButtonOption ()
 	{
 		PlaySound(0);
-		SaveUIKindIndex(8);
+		SaveUIKindIndex((int) MMH_UI.Option);
 		setPause(true);
 		gameOptionHandler.showPage(true);
 		gameOptionHandler.setDisplayData(this.gameObject, OptionMode.MainPage);
@@ -938,7 +938,7 @@ public class MainMenuHandler : MonoBehaviour
 		PlaySound(0);
 		if ( !RuntimeServices.EqualityOperator(xplayUI, null) )
 		{
-			SaveUIKindIndex(9);
+			SaveUIKindIndex((int) MMH_UI.Play);
 			xplayUI.Release();
 		}
 		if ( isShowAd )
@@ -951,7 +951,7 @@ public class MainMenuHandler : MonoBehaviour
 	public virtual void OnButtonOpenFeint ()
 	{
 		PlaySound(0);
-		SaveUIKindIndex(2);
+		SaveUIKindIndex((int) MMH_UI.OpenFeint);
 		if ( !RuntimeServices.EqualityOperator(openFeint, null) )
 		{
 			if ( openFeint.isUserLoggedIn() )

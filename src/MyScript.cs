@@ -4,12 +4,12 @@ using UnityScript;
 using System.Runtime.CompilerServices;
 
 [Serializable]
-public class k : MonoBehaviour
+public class AnimationControl : MonoBehaviour
 {
     public Animation @MyAnimation;
     public float @Speed;
     public bool @startStopAnimation;
-    public k()
+    public AnimationControl()
     {
         Speed = 1f;
         startStopAnimation = true;
@@ -138,7 +138,7 @@ public class ShowStageEvent : MonoBehaviour
     {
         // All three references are required, because the level numbers index LevelNumberObject and
         // the copies are parented to the dummies.
-        if ((@DummyLevelBig == null) || (@DummyLevelSmall == null) || (((Array)(@LevelNumberObject)).Length == 0))
+        if ((@DummyLevelBig == null) || (@DummyLevelSmall == null) || (@LevelNumberObject.Length == 0))
         {
             if (Debug.isDebugBuild) Debug.LogError(" *SetLevel() - DummyLevelBig or DummyLevelSmall or LevelNumberObject is Empty !");
         }
@@ -349,8 +349,7 @@ public class AudioAmountManager : MonoBehaviour
     {
         if (instance == null)
         {
-            GameObject tempGO = new GameObject("AudioAmountManager");
-            instance = tempGO.AddComponent("AudioAmountManager") as AudioAmountManager;
+            instance = new GameObject("AudioAmountManager").AddComponent("AudioAmountManager") as AudioAmountManager;
             instance.objectArray = new UnityScript.Lang.Array();
             instance.fixedASArray = new UnityScript.Lang.Array();
         }
@@ -395,7 +394,7 @@ public class AudioAmountManager : MonoBehaviour
         if (instance.MusicAS == null)
         {
             GameObject go = new GameObject("Music");
-            AudioSource asobj = (AudioSource)(((AudioSource)go.AddComponent(typeof(AudioSource))));
+            AudioSource asobj = (AudioSource)go.AddComponent(typeof(AudioSource));
             asobj.playOnAwake = true;
             asobj.clip = clip;
             asobj.loop = isloop;
@@ -461,7 +460,7 @@ public class AudioAmountManager : MonoBehaviour
             if (instance.fixedASArray.length < instance.maxAmounts)
             {
                 go = new GameObject("MySound" + instance.fixedASArray.length);
-                asobj = (AudioSource)(((AudioSource)go.AddComponent(typeof(AudioSource))));
+                asobj = (AudioSource)go.AddComponent(typeof(AudioSource));
                 asobj.playOnAwake = false;
                 asobj.priority = priority;
                 asobj.clip = clip;
@@ -494,7 +493,7 @@ public class AudioAmountManager : MonoBehaviour
         else
         {
             go = new GameObject("MySound");
-            asobj = (AudioSource)(((AudioSource)go.AddComponent(typeof(AudioSource))));
+            asobj = (AudioSource)go.AddComponent(typeof(AudioSource));
             asobj.playOnAwake = false;
             asobj.priority = priority;
             asobj.clip = clip;
@@ -561,9 +560,8 @@ public class AudioAmountManager : MonoBehaviour
 
     public static void Add(AudioSource go, AudioClip clip, AudioPriorityKind kind, bool isbreak, AudioDelay delaytime)
     {
-        // An entry is evicted only when its IsBreak equals this flag, so only entries added with
+        // An entry is evicted only when its IsBreak is true, so only entries added with
         // isbreak = true can be interrupted.
-        bool @do = true;
         AudioAmountManager.Create();
         if (instance.maxAmounts == 0 || AudioListener.pause) return;
         AudioAmountObject obj = null;
@@ -639,7 +637,7 @@ public class AudioAmountManager : MonoBehaviour
                         object objRef_obj = instance.objectArray[idx[i]];
                         if (!(objRef_obj is AudioAmountObject)) objRef_obj = Boo.Lang.Runtime.RuntimeServices.Coerce(objRef_obj, typeof(AudioAmountObject));
                         obj = (AudioAmountObject)objRef_obj;
-                        if (obj.IsBreak == @do)
+                        if (obj.IsBreak)
                         {
                             (obj.ASObject as AudioSource).Stop();
                             instance.objectArray.RemoveAt(idx[i]);
@@ -661,7 +659,7 @@ public class AudioAmountManager : MonoBehaviour
                         object objRef_obj = instance.objectArray[idx2[i]];
                         if (!(objRef_obj is AudioAmountObject)) objRef_obj = Boo.Lang.Runtime.RuntimeServices.Coerce(objRef_obj, typeof(AudioAmountObject));
                         obj = (AudioAmountObject)objRef_obj;
-                        if (obj.IsBreak == @do)
+                        if (obj.IsBreak)
                         {
                             (obj.ASObject as AudioSource).Stop();
                             instance.objectArray.RemoveAt(idx2[i]);

@@ -65,8 +65,7 @@ public class ObjectAmountManager : MonoBehaviour
 	{
 		if (instance == null)
 		{
-			GameObject gameObject = new GameObject("ObjectAmountManager");
-			instance = (gameObject.AddComponent("ObjectAmountManager") as ObjectAmountManager);
+			instance = (new GameObject("ObjectAmountManager").AddComponent("ObjectAmountManager") as ObjectAmountManager);
 			instance.objectArray = new UnityScript.Lang.Array();
 			instance.maxAmounts = maxamount;
 		}
@@ -82,22 +81,19 @@ public class ObjectAmountManager : MonoBehaviour
 	{
 		if (instance == null)
 		{
-			GameObject gameObject = new GameObject("ObjectAmountManager");
-			instance = (gameObject.AddComponent("ObjectAmountManager") as ObjectAmountManager);
+			instance = (new GameObject("ObjectAmountManager").AddComponent("ObjectAmountManager") as ObjectAmountManager);
 			instance.objectArray = new UnityScript.Lang.Array();
 		}
 		// A full queue re-enables the oldest object at once to make room. The cap therefore limits
 		// how many objects wait, not how many exist.
 		if (instance.objectArray.length >= instance.maxAmounts)
 		{
-			GameObject gO = null;
 			ObjectRebirth objectRebirth = instance.objectArray[0] as ObjectRebirth;
 			if (!RuntimeServices.EqualityOperator(objectRebirth, null))
 			{
-				gO = objectRebirth.GO;
-				gO.active = true;
+				objectRebirth.GO.active = true;
 			}
-			((CollectionBase)instance.objectArray).RemoveAt(0);
+			instance.objectArray.RemoveAt(0);
 		}
 		instance.objectArray.Add(new ObjectRebirth(go, rebirthtime));
 		instance.TestAmount = instance.objectArray.length;
@@ -105,7 +101,6 @@ public class ObjectAmountManager : MonoBehaviour
 
 	public static void Clear()
 	{
-		GameObject gameObject = null;
 		ObjectRebirth objectRebirth = null;
 		if (instance.objectArray.length > 0)
 		{
@@ -114,11 +109,10 @@ public class ObjectAmountManager : MonoBehaviour
 				objectRebirth = (instance.objectArray[i] as ObjectRebirth);
 				if (!RuntimeServices.EqualityOperator(objectRebirth, null))
 				{
-					gameObject = objectRebirth.GO;
-					gameObject.active = true;
+					objectRebirth.GO.active = true;
 				}
 			}
-			((CollectionBase)instance.objectArray).Clear();
+			instance.objectArray.Clear();
 		}
 	}
 
@@ -126,7 +120,6 @@ public class ObjectAmountManager : MonoBehaviour
 	{
 		if (instance != null && instance.objectArray.length > 0)
 		{
-			GameObject gameObject = null;
 			ObjectRebirth objectRebirth = null;
 			// At most one object is reborn per frame, and entries after it do not advance their
 			// timer in that frame. The break also keeps the entry that slides into slot i from
@@ -136,9 +129,8 @@ public class ObjectAmountManager : MonoBehaviour
 				objectRebirth = (instance.objectArray[i] as ObjectRebirth);
 				if (objectRebirth.RebirthDoing())
 				{
-					gameObject = objectRebirth.GO;
-					gameObject.active = true;
-					((CollectionBase)instance.objectArray).RemoveAt(i);
+					objectRebirth.GO.active = true;
+					instance.objectArray.RemoveAt(i);
 					instance.TestAmount = instance.objectArray.length;
 					break;
 				}

@@ -32,9 +32,9 @@ public class RotateSingleGUI : MonoBehaviour
 	}
 	public virtual void Start () {
 		if(isTexture)
-			guiComponent = guiTexture as GUITexture;
+			guiComponent = guiTexture;
 		else
-			guiComponent = guiText as GUIText;
+			guiComponent = guiText;
 			
 		// The element itself is hidden; only the copy drawn in OnGUI is visible.
 		guiComponent.enabled = false;
