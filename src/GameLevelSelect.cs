@@ -197,9 +197,9 @@ public class  GameLevelSelect :MonoBehaviour
 		// The first sound creates myAudioSource, and later sounds reuse that source.
 		if(playSoundScript!=null)
 			if(myAudioSource ==null)
-				myAudioSource = playSoundScript.PlaySound((int)idx);
+				myAudioSource = playSoundScript.PlaySound(idx);
 			else
-				playSoundScript.PlaySound(myAudioSource,(int)idx);
+				playSoundScript.PlaySound(myAudioSource,idx);
 			
 			
 	}
@@ -282,14 +282,14 @@ public class  GameLevelSelect :MonoBehaviour
 			OnButtonQuit ();
 		else
 		{
-			bool IsXperiaPlayDeviceConnect=true;
+			bool keyboardState=true;
 			if(xplayInput != null)
-				IsXperiaPlayDeviceConnect = xplayInput.GetKeyboardState();
+				keyboardState = xplayInput.GetKeyboardState();
 		
 			//是否為SIE的隨身WiFi盒子XperiaPlay的指定按鍵 
 			if(xplayUI != null)
 			{
-				xplayUI.ShowEffect(IsXperiaPlayDeviceConnect);
+				xplayUI.ShowEffect(keyboardState);
 				// The second call overrides the first, and xplayInput is dereferenced here without
 				// a null check.
 				xplayUI.ShowEffect(xplayInput.GetKeyboardState());
@@ -919,15 +919,15 @@ public class  GameLevelSelect :MonoBehaviour
 		if (ConstInstance.buildLocal == Local.en_US) {
 			var info = LevelData.Stage_Description[(int)ConstInstance.gameMode][mainLevelSelectIndex [(int)ConstInstance.gameMode]];
 			// Description entry 0 is used for unlocked chapters and entry 1 for locked ones.
-			var empty=	(ConstInstance.MainLevelData[(int)ConstInstance.gameMode] [mainLevelSelectIndex [(int)ConstInstance.gameMode]] == 1) ? 0 : 1;
+			var descIndex=	(ConstInstance.MainLevelData[(int)ConstInstance.gameMode] [mainLevelSelectIndex [(int)ConstInstance.gameMode]] == 1) ? 0 : 1;
 		
-			text = Utility.lineWrap(info[empty],chars_per_Line,true);
+			text = Utility.lineWrap(info[descIndex],chars_per_Line,true);
 		}
 		else{
 			var info = LevelData.Stage_Description_Texture[(int)ConstInstance.gameMode][mainLevelSelectIndex [(int)ConstInstance.gameMode]];
-			var empty=	(ConstInstance.MainLevelData[(int)ConstInstance.gameMode] [mainLevelSelectIndex [(int)ConstInstance.gameMode]] == 1) ? 0 : 1;
+			var descIndex=	(ConstInstance.MainLevelData[(int)ConstInstance.gameMode] [mainLevelSelectIndex [(int)ConstInstance.gameMode]] == 1) ? 0 : 1;
 			
-			text = info[empty];
+			text = info[descIndex];
 		}
 		
 		if (ConstInstance.buildLocal == Local.en_US) {

@@ -73,7 +73,6 @@ public class GameStoreHandler : MonoBehaviour
 	/// </summary>
 	public virtual void showGameStore(bool isShow)
     {	
-		bool IS_PLAY_MUSIC = true;
 		
         gameObject.SetActiveRecursively(isShow);	
 		
@@ -84,8 +83,7 @@ public class GameStoreHandler : MonoBehaviour
 			//nextTexture
 			if (!gameResultHandler.isShowNextLevel)
 			{
-				GameObject gameObject=nextTexture.gameObject;					
-                gameObject.SetActiveRecursively(false);
+                nextTexture.gameObject.SetActiveRecursively(false);
 			}
 			else
 				nextButtonText.text = ConstInstance.getNextLevelString();
@@ -109,14 +107,13 @@ public class GameStoreHandler : MonoBehaviour
 			// inactive when they are registered below.
 			for(; count < ItemGroups.Length; count++)
 			{				
-				GameObject gameObject = ItemGroups[count].gameObject;
-				gameObject.SetActiveRecursively(false);
+				ItemGroups[count].SetActiveRecursively(false);
           	}        
         }
 		
 
         // This is only true when the store is being shown.
-        if (isShow == IS_PLAY_MUSIC)
+        if (isShow)
         {
             if (xplayUI != null)
             {
@@ -207,13 +204,13 @@ public class GameStoreHandler : MonoBehaviour
 		}
         else
         {		
-        	bool IS_MOUSE_MODE = true;
+        	bool keyboardState = true;
         	if (xplayInput != null)
-            	IS_MOUSE_MODE = xplayInput.GetKeyboardState();			
+            	keyboardState = xplayInput.GetKeyboardState();			
 
             if (xplayUI != null)
             {
-                xplayUI.ShowEffect(IS_MOUSE_MODE);
+                xplayUI.ShowEffect(keyboardState);
 
                 if (Utility.onXBtn_check())
                 {

@@ -170,22 +170,22 @@ public class GameStoreItemInfo : MonoBehaviour
         if (iResult == 0)
 		{			
 			if(mainItemType == 0 || mainItemType == 1)
-                PlaySound(2);
+                PlaySound((int)OTHER_SOUND_LIST.BuyBullet);
 
             else if (mainItemType == 3)
-                PlaySound(5);
+                PlaySound((int)OTHER_SOUND_LIST.Armor);
 
             else
-                PlaySound(4);
+                PlaySound((int)OTHER_SOUND_LIST.Buy);
 
 			// The negative value is passed as a change to the player's money.
 			ConstInstance.setPlayerMoney(-cost);
 			doUpdateItemInfo = true;
         }
         else if (iResult == 1)
-            PlaySound(3);
+            PlaySound((int)OTHER_SOUND_LIST.Error);
 
         else if (iResult == 2)
-            PlaySound(3);
+            PlaySound((int)OTHER_SOUND_LIST.Error);
 	}
 }

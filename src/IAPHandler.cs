@@ -108,8 +108,7 @@ public class IAPHandler : MonoBehaviour
 	
 	public virtual void showPage( bool isShow )
 	{
-		GameObject gpage = base.gameObject;
-		gpage.SetActiveRecursively(isShow);
+		gameObject.SetActiveRecursively(isShow);
 	}
 	
 	public virtual void Reset()

@@ -137,7 +137,7 @@ public class MainItemInfo : RotateSingleGUI
                     storeItemSelect.UISetGunFocused();
                     if (Paladin.Util.Utility.onButtonClicked_check(arrowButtons[i], Paladin.Util.ConstParameter.COLOR_FOCUSED, Paladin.Util.ConstParameter.COLOR_CLICKED))
                     {
-                        storeItemSelect.PlaySound(0);
+                        storeItemSelect.PlaySound((int)SM_SOUND_LIST.Button);
                         // Arrow 0 steps backwards, any other arrow steps forwards.
                         if (i == 0) storeItemSelect.NextSheetRightItem(false);
                         else storeItemSelect.NextSheetRightItem(true);
@@ -160,11 +160,11 @@ public class MainItemInfo : RotateSingleGUI
         	case 0:
 		        // Status 0 shows the buy icon, 1 the equip icon, 2 hides the button. Any other
 		        // value leaves the button as it was.
-		        BuyTexture.texture = BuyTexture.texture = (Texture2D)Resources.Load("GUI/" + iconName[0],typeof(Texture2D));
+		        BuyTexture.texture = (Texture2D)Resources.Load("GUI/" + iconName[0],typeof(Texture2D));
 		        BuyTexture.enabled = true;
 		        break;
 	        case 1:
-		        BuyTexture.texture = BuyTexture.texture = (Texture2D)Resources.Load("GUI/" + iconName[1],typeof(Texture2D));
+		        BuyTexture.texture = (Texture2D)Resources.Load("GUI/" + iconName[1],typeof(Texture2D));
 		        BuyTexture.enabled = true;
 		        break;
 	        case 2:
@@ -282,7 +282,7 @@ public class MainItemInfo : RotateSingleGUI
         if (itemStatus < 2 && storeItemSelect.setItemStatus(itemStatus + 1))
             doUpdateItemInfo = true;
         else
-            storeItemSelect.PlaySound(1);
+            storeItemSelect.PlaySound((int)SM_SOUND_LIST.Error);
     }
 
     public virtual void OpenArrowTextures(bool is_open)
@@ -298,7 +298,7 @@ public class MainItemInfo : RotateSingleGUI
 
     public virtual void OnBuutonTabSelect(int i)
     {
-        storeItemSelect.PlaySound(0);
+        storeItemSelect.PlaySound((int)SM_SOUND_LIST.Button);
 		storeItemSelect.setTabIndex(i);
 		
         doUpdateItemInfo = true;

@@ -141,7 +141,7 @@ public class PlayerInfo
 					// with a reserve of 100 loads 30 and leaves 70.
 					float addBulletCnt = Mathf.Min(
 							LevelData.Weapons_Data_List[i][EquipmentIndex[i]][0]-bulletCurrentCount[i],
-							(float)bulletCurrentTotal[i]
+							bulletCurrentTotal[i]
 					);
 					bulletCurrentCount[i] = (int)(bulletCurrentCount[i] + addBulletCnt);
 					// Pistol

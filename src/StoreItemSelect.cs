@@ -523,17 +523,15 @@ public class StoreItemSelect : MonoBehaviour {
 			{
 				if(childTransform.name == "Item" && childTransform.guiTexture)
 				{
-					var _z = setItemDepth(i);
-					var _z1 = childTransform.transform.localPosition;
-					_z1.z = _z;
-					childTransform.transform.localPosition = _z1;
+					var position = childTransform.transform.localPosition;
+					position.z = setItemDepth(i);
+					childTransform.transform.localPosition = position;
 				}
 				else if(childTransform.name == "ItemLock" && childTransform.guiTexture)
 				{
-					var _z = setItemDepth(i)+1;
-					var _z1 = childTransform.transform.localPosition;
-					_z1.z = _z;
-					childTransform.transform.localPosition = _z1;
+					var position = childTransform.transform.localPosition;
+					position.z = setItemDepth(i)+1;
+					childTransform.transform.localPosition = position;
 				}
 			}
 		}
@@ -616,20 +614,18 @@ public class StoreItemSelect : MonoBehaviour {
 					{
 						
 						childTransform.guiTexture.texture = Resources.Load("GUI/"+LevelData.ItemFullData[i][j][LevelData.ITEM_CARD_TEXTURE], typeof(Texture2D)) as Texture2D;
-						var _z = setItemDepth(j);
-						var _z1 = childTransform.transform.localPosition;
-						_z1.z = _z;
-						childTransform.transform.localPosition = _z1;
+						var position = childTransform.transform.localPosition;
+						position.z = setItemDepth(j);
+						childTransform.transform.localPosition = position;
 
 						if(i == 0 && j == 0)
 							FocusButtonsRect = childTransform.guiTexture.pixelInset;
 					}
 					else if(childTransform.name == "ItemLock" && childTransform.guiTexture)
 					{
-						var _z = setItemDepth(j)+1;
-						var _z1 = childTransform.transform.localPosition;
-						_z1.z = _z;
-						childTransform.transform.localPosition = _z1;
+						var position = childTransform.transform.localPosition;
+						position.z = setItemDepth(j)+1;
+						childTransform.transform.localPosition = position;
 
 						//描述card右上NEW的圖示
 						//優先度2
@@ -681,7 +677,7 @@ public class StoreItemSelect : MonoBehaviour {
 
 	public virtual Array getStoreItemData()
 	{
-		return (Array)(System.Array)ConstInstance.StoreItemData;
+		return (Array)ConstInstance.StoreItemData;
 	}
 	
 	public virtual string[] getItemInfo()
@@ -732,10 +728,10 @@ public class StoreItemSelect : MonoBehaviour {
 				//挑選武器狀態1時
 				if(tabButtonIndex==3)
 					//購零買輔助物品的時候的音效
-					PlaySound(5);
+					PlaySound((int)SM_SOUND_LIST.Armor);
 				else
 					//購零買槍的時候的音效 
-					PlaySound(4);
+					PlaySound((int)SM_SOUND_LIST.Buy);
 
 				//購買裝備時的處理,扣錢,解鎖,狀態1->2,裝配上武器,更新輔助物品資訊框
 				
@@ -837,11 +833,11 @@ public class StoreItemSelect : MonoBehaviour {
 		if(ret == 0) {
 			updateMoney(-price);
 			if(tabButtonIndex == 0 || tabButtonIndex == 1)
-				PlaySound(2);
+				PlaySound((int)SM_SOUND_LIST.BuyBullet);
 			else if(tabButtonIndex == 3)
-				PlaySound(5);
+				PlaySound((int)SM_SOUND_LIST.Armor);
 			else
-				PlaySound(4);
+				PlaySound((int)SM_SOUND_LIST.Buy);
 		}
 		
 		return ret;

@@ -186,12 +186,12 @@ public class StoreMain : MonoBehaviour
 		{
 			gameObject = pSheetLeft.BuyTexture.gameObject;
 			gameObject.SetActiveRecursively(true);
-			bool flag = true;
+			bool keyboardState = true;
 			if (xplayInput != null)
 			{
-				flag = xplayInput.GetKeyboardState();
+				keyboardState = xplayInput.GetKeyboardState();
 			}
-			pSheetLeft.OpenArrowTextures(flag);
+			pSheetLeft.OpenArrowTextures(keyboardState);
 		}
 		// storeButton exists only when some offer wall is enabled; otherwise it stays null while
 		// the store texture is hidden.
@@ -199,28 +199,26 @@ public class StoreMain : MonoBehaviour
 		{
 			storeButton = new CustomButton(storeTexture);
 		}
-		GameObject gameObject2 = storeTexture.gameObject;
-		bool flag2;
+		bool hasOfferWall;
 		if (ConstInstance.useTapJoy)
 		{
-			flag2 = true;
+			hasOfferWall = true;
 		}
 		else
 		{
 			if (ConstInstance.useDianJinOfferWall)
 			{
-				flag2 = true;
+				hasOfferWall = true;
 			}
 			else
 			{
-				flag2 = ConstInstance.useYijifenOfferWall;
+				hasOfferWall = ConstInstance.useYijifenOfferWall;
 			}
 		}
-		gameObject2.active = flag2;
+		storeTexture.gameObject.active = hasOfferWall;
 		ColorAutoChange colorAutoChange = storeTexture.gameObject.GetComponent(typeof(ColorAutoChange)) as ColorAutoChange;
 		if (colorAutoChange != null)
 		{
-			ColorAutoChange colorAutoChange2 = colorAutoChange;
 			bool enabled;
 			if (ConstInstance.useTapJoy)
 			{
@@ -237,7 +235,7 @@ public class StoreMain : MonoBehaviour
 					enabled = ConstInstance.useYijifenOfferWall;
 				}
 			}
-			colorAutoChange2.enabled = enabled;
+			colorAutoChange.enabled = enabled;
 		}
 	}
 
@@ -276,23 +274,22 @@ public class StoreMain : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		bool flag = true;
 		if (!isInitUI)
 		{
 			InitUI();
 		}
-		bool flag2 = true;
+		bool keyboardState = true;
 		// While locked, only the highlight tracks keyboard state; no input is handled.
 		if (isKeyLock)
 		{
 			if (xplayInput != null)
 			{
-				flag2 = xplayInput.GetKeyboardState();
+				keyboardState = xplayInput.GetKeyboardState();
 			}
 			if (!RuntimeServices.EqualityOperator(xplayUI, null))
 			{
-				xplayUI.ShowEffect(flag2);
-				pSheetLeft.OpenArrowTextures(flag2);
+				xplayUI.ShowEffect(keyboardState);
+				pSheetLeft.OpenArrowTextures(keyboardState);
 			}
 		}
 		else
@@ -303,12 +300,12 @@ public class StoreMain : MonoBehaviour
 			}
 			if (xplayInput != null)
 			{
-				flag2 = xplayInput.GetKeyboardState();
+				keyboardState = xplayInput.GetKeyboardState();
 			}
 			if (!RuntimeServices.EqualityOperator(xplayUI, null))
 			{
-				xplayUI.ShowEffect(flag2);
-				pSheetLeft.OpenArrowTextures(flag2);
+				xplayUI.ShowEffect(keyboardState);
+				pSheetLeft.OpenArrowTextures(keyboardState);
 				if (Utility.onXBtn_check())
 				{
 					// Kind 2 (tabs) has no confirm action; any kind beyond 3 acts as back.
@@ -341,9 +338,9 @@ public class StoreMain : MonoBehaviour
 						}
 					}
 				}
-				// flag3 is cleared when the arrow moved within a group, so UINext is skipped and
+				// groupChanged is cleared when the arrow moved within a group, so UINext is skipped and
 				// the in-group highlight is kept.
-				bool flag3 = true;
+				bool groupChanged = true;
 				if (Utility.onUpArrow_check())
 				{
 					PlaySound(0);
@@ -404,7 +401,7 @@ public class StoreMain : MonoBehaviour
 							}
 						}
 					}
-					if (flag3 == flag)
+					if (groupChanged)
 					{
 						UINext(xplayUI.Kind, xplayUI.Index);
 					}
@@ -462,13 +459,13 @@ public class StoreMain : MonoBehaviour
 								}
 							}
 						}
-						if (flag3 == flag)
+						if (groupChanged)
 						{
 							UINext(xplayUI.Kind, xplayUI.Index);
 						}
 					}
 				}
-				flag3 = true;
+				groupChanged = true;
 				// Left/right toggles between next and back, cycles items in kind 1 and tabs in
 				// kind 2, and is a no-op on kind 3.
 				if (Utility.onLeftArrow_check())
@@ -492,14 +489,14 @@ public class StoreMain : MonoBehaviour
 							if (xplayUI.Kind == 1)
 							{
 								NextSheetRightItem(false);
-								flag3 = false;
+								groupChanged = false;
 							}
 							else
 							{
 								if (xplayUI.Kind == 2)
 								{
 									xplayUI.NextIndexShowEffectObject(false);
-									flag3 = false;
+									groupChanged = false;
 									pSheetLeft.OnBuutonTabSelect(xplayUI.Index);
 									xplayUI.OriginalColor = ConstParameter.COLOR_NORMAL;
 								}
@@ -507,13 +504,13 @@ public class StoreMain : MonoBehaviour
 								{
 									if (xplayUI.Kind == 3)
 									{
-										flag3 = false;
+										groupChanged = false;
 									}
 								}
 							}
 						}
 					}
-					if (flag3 == flag)
+					if (groupChanged)
 					{
 						UINext(xplayUI.Kind, xplayUI.Index);
 					}
@@ -541,14 +538,14 @@ public class StoreMain : MonoBehaviour
 								if (xplayUI.Kind == 1)
 								{
 									NextSheetRightItem(true);
-									flag3 = false;
+									groupChanged = false;
 								}
 								else
 								{
 									if (xplayUI.Kind == 2)
 									{
 										xplayUI.NextIndexShowEffectObject(true);
-										flag3 = false;
+										groupChanged = false;
 										pSheetLeft.OnBuutonTabSelect(xplayUI.Index);
 										xplayUI.OriginalColor = ConstParameter.COLOR_NORMAL;
 									}
@@ -556,13 +553,13 @@ public class StoreMain : MonoBehaviour
 									{
 										if (xplayUI.Kind == 3)
 										{
-											flag3 = false;
+											groupChanged = false;
 										}
 									}
 								}
 							}
 						}
-						if (flag3 == flag)
+						if (groupChanged)
 						{
 							UINext(xplayUI.Kind, xplayUI.Index);
 						}
@@ -678,15 +675,14 @@ public class StoreMain : MonoBehaviour
 
 	public virtual void SetBuyButtonUIEnable()
 	{
-		bool rightValue = true;
 		if (!RuntimeServices.EqualityOperator(xplayUI, null))
 		{
 			GameObject gameObject = null;
 			gameObject = pSheetLeft.BuyTexture.gameObject;
 			// A buy button is focusable only if its object is active and its texture is enabled.
-			xplayUI.ChangeObjectEnable(1, 0, gameObject.active == rightValue && gameObject.guiTexture.enabled == rightValue);
+			xplayUI.ChangeObjectEnable(1, 0, gameObject.active && gameObject.guiTexture.enabled);
 			gameObject = pSheetButtom.subButtonTexture.gameObject;
-			xplayUI.ChangeObjectEnable(3, 0, gameObject.active == rightValue && gameObject.guiTexture.enabled == rightValue);
+			xplayUI.ChangeObjectEnable(3, 0, gameObject.active && gameObject.guiTexture.enabled);
 		}
 	}
 
@@ -748,25 +744,25 @@ public class StoreMain : MonoBehaviour
 	/// </summary>
 	public virtual void NextSheetRightItem(bool is_next)
 	{
-		int num = 0;
+		int index = 0;
 		PlaySound(0);
 		if (!is_next)
 		{
-			num = checked(pSheetRight.getItemSelectIndex() - 1);
-			if (num < 0)
+			index = checked(pSheetRight.getItemSelectIndex() - 1);
+			if (index < 0)
 			{
-				num = checked(Extensions.get_length(ConstInstance.StoreItemData[pSheetRight.getTabIndex()]) - 1);
+				index = checked(Extensions.get_length(ConstInstance.StoreItemData[pSheetRight.getTabIndex()]) - 1);
 			}
-			pSheetRight.NextButtonPosition(num);
+			pSheetRight.NextButtonPosition(index);
 		}
 		else
 		{
-			num = checked(pSheetRight.getItemSelectIndex() + 1);
-			if (num >= Extensions.get_length(ConstInstance.StoreItemData[pSheetRight.getTabIndex()]))
+			index = checked(pSheetRight.getItemSelectIndex() + 1);
+			if (index >= Extensions.get_length(ConstInstance.StoreItemData[pSheetRight.getTabIndex()]))
 			{
-				num = 0;
+				index = 0;
 			}
-			pSheetRight.NextButtonPosition(num);
+			pSheetRight.NextButtonPosition(index);
 		}
 	}
 

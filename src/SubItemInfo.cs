@@ -77,12 +77,12 @@ public class SubItemInfo : MonoBehaviour
 					current = RuntimeServices.Coerce(current, typeof(Transform));
 				}
 				Transform child = (Transform)current;
-				if ((bool)child.guiText)
+				if (child.guiText)
 				{
 					child.guiText.enabled = showItem;
 					UnityRuntimeServices.Update(enumerator, child);
 				}
-				if ((bool)child.guiTexture)
+				if (child.guiTexture)
 				{
 					child.guiTexture.enabled = showItem;
 					UnityRuntimeServices.Update(enumerator, child);
@@ -173,22 +173,22 @@ public class SubItemInfo : MonoBehaviour
 	public virtual void OnButtonBuyBullet()
 	{
 		// 0 means bought and refreshes the panel; 1 and 2 play the failure sound.
-		int num = storeItemSelect.buySubItem();
-		if (num == 0)
+		int result = storeItemSelect.buySubItem();
+		if (result == 0)
 		{
 			doUpdateItemInfo = true;
 		}
 		else
 		{
-			if (num == 1)
+			if (result == 1)
 			{
-				storeItemSelect.PlaySound(1);
+				storeItemSelect.PlaySound((int)SM_SOUND_LIST.Error);
 			}
 			else
 			{
-				if (num == 2)
+				if (result == 2)
 				{
-					storeItemSelect.PlaySound(1);
+					storeItemSelect.PlaySound((int)SM_SOUND_LIST.Error);
 				}
 			}
 		}
