@@ -36,7 +36,7 @@ public static class Program
 // Runs the game frame by frame and carries out the host's commands.
 public class Player
 {
-	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+	static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
 	// The game starts at "Start"; the OnGUI prototype menu's scene is started on its own (--prototype).
 	public void Start(string firstScene = "Start")
@@ -141,15 +141,15 @@ public class Player
 	public string Screen()
 	{
 		StringWriter w = new StringWriter();
-		w.WriteLine("scene " + string.Join(" + ", EngineHost.LoadedScenes) + string.Format(Inv, " at {0:F2} s", UnityEngine.Time.realtimeSinceStartup));
+		w.WriteLine("scene " + string.Join(" + ", EngineHost.LoadedScenes) + string.Format(Invariant, " at {0:F2} s", UnityEngine.Time.realtimeSinceStartup));
 		foreach (GUIElement e in Shown())
 		{
 			Rect r = e.GetScreenRect();
-			string rect = string.Format(Inv, "({0:F0},{1:F0} {2:F0}x{3:F0})", r.x, r.y, r.width, r.height);
+			string rect = string.Format(Invariant, "({0:F0},{1:F0} {2:F0}x{3:F0})", r.x, r.y, r.width, r.height);
 			GUITexture t = e as GUITexture;
 			if (t != null)
 			{
-				string color = t.color == new Color(0.5f, 0.5f, 0.5f, 0.5f) ? "" : string.Format(Inv, " color=({0:F2},{1:F2},{2:F2},{3:F2})", t.color.r, t.color.g, t.color.b, t.color.a);
+				string color = t.color == new Color(0.5f, 0.5f, 0.5f, 0.5f) ? "" : string.Format(Invariant, " color=({0:F2},{1:F2},{2:F2},{3:F2})", t.color.r, t.color.g, t.color.b, t.color.a);
 				w.WriteLine("  texture " + e.name + " " + rect + " " + (t.texture == null ? "-" : t.texture.name) + color);
 			}
 			else
@@ -164,7 +164,7 @@ public class Player
 			if (go.active && Camera.main != null && (go.tag == "Tag_Enemy" || go.layer == LayerMask.NameToLayer("Item")))
 			{
 				Vector3 s = Camera.main.WorldToScreenPoint(go.collider != null ? go.collider.bounds.center : go.transform.position);
-				w.WriteLine(string.Format(Inv, "  object {0} ({1:F0},{2:F0})", go.name, s.x, s.y));
+				w.WriteLine(string.Format(Invariant, "  object {0} ({1:F0},{2:F0})", go.name, s.x, s.y));
 			}
 		return w.ToString();
 	}
@@ -178,10 +178,10 @@ public class Player
 		{
 			switch (p[0])
 			{
-				case "wait": Wait(F(p[1])); break;
-				case "frames": Frames(int.Parse(p[1], Inv)); break;
+				case "wait": Wait(ParseFloat(p[1])); break;
+				case "frames": Frames(int.Parse(p[1], Invariant)); break;
 				case "tap":
-					if (p.Length >= 3 && IsNumber(p[1])) Tap(new Vector2(F(p[1]), F(p[2])));
+					if (p.Length >= 3 && IsNumber(p[1])) Tap(new Vector2(ParseFloat(p[1]), ParseFloat(p[2])));
 					else
 					{
 						string name = string.Join(" ", p.Skip(1));
@@ -192,15 +192,15 @@ public class Player
 					break;
 				case "hold":
 				{
-					F(p[p.Length - 1]);
+					ParseFloat(p[p.Length - 1]);
 					string name = string.Join(" ", p.Skip(1).Take(p.Length - 2));
-					Vector2? at = IsNumber(p[1]) && p.Length >= 4 ? new Vector2(F(p[1]), F(p[2])) : Find(name);
+					Vector2? at = IsNumber(p[1]) && p.Length >= 4 ? new Vector2(ParseFloat(p[1]), ParseFloat(p[2])) : Find(name);
 					if (at == null) Console.WriteLine("hold: nothing shown is named " + name);
-					else Hold(at.Value, F(p[p.Length - 1]));
+					else Hold(at.Value, ParseFloat(p[p.Length - 1]));
 					break;
 				}
-				case "drag": Drag(new Vector2(F(p[1]), F(p[2])), new Vector2(F(p[3]), F(p[4])), p.Length > 5 ? F(p[5]) : 0.2f); break;
-				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p.Length > 2 ? F(p[2]) : 0f); break;
+				case "drag": Drag(new Vector2(ParseFloat(p[1]), ParseFloat(p[2])), new Vector2(ParseFloat(p[3]), ParseFloat(p[4])), p.Length > 5 ? ParseFloat(p[5]) : 0.2f); break;
+				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true), p.Length > 2 ? ParseFloat(p[2]) : 0f); break;
 				case "click": Click(line.Trim().Substring(6).Trim()); break;
 				case "screen": Console.Write(Screen()); break;
 				case "quit": return false;
@@ -214,6 +214,6 @@ public class Player
 		return true;
 	}
 
-	static bool IsNumber(string s) { float f; return float.TryParse(s, NumberStyles.Float, Inv, out f); }
-	static float F(string s) { return float.Parse(s, NumberStyles.Float, Inv); }
+	static bool IsNumber(string s) { float f; return float.TryParse(s, NumberStyles.Float, Invariant, out f); }
+	static float ParseFloat(string s) { return float.Parse(s, NumberStyles.Float, Invariant); }
 }

@@ -16,7 +16,7 @@ public class LevelTests
 		ConstInstance.gameMode = GameMode.Campaign;
 		ConstInstance.mainLevelSelectIndex[(int)GameMode.Campaign] = chapter;
 		ConstInstance.subLevelSelectIndex = sub;
-		LevelLoadFade.FadeAndLoadLevel(ConstInstance.mainLevelName[0][chapter], 0.5f);
+		LevelLoadFade.FadeAndLoadLevel(ConstInstance.mainLevelName[(int)GameMode.Campaign][chapter], 0.5f);
 		run.Wait(wait);
 		return run;
 	}

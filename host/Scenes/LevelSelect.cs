@@ -26,7 +26,7 @@ public static partial class Scenes
 	static void GameLevelSelect()
 	{
 		Build.Camera();
-		GUITexture row = Build.Texture("GameLevelSelect", 0, 190, 960, 350, null, "GUI/level_row", 0);
+		GUITexture row = Build.Texture("GameLevelSelect", 0, 190, Screen.width, 350, null, "GUI/level_row", 0);
 		GameLevelSelect select = row.gameObject.AddComponent<GameLevelSelect>();
 		Build.Sounds(row.gameObject, "button", "back");
 		// The chapter page holds the mode tabs, so that the sub-level page has none.

@@ -24,8 +24,7 @@ public static partial class Scenes
 
 		foreach (string model in Enum.GetNames(typeof(Model)))
 		{
-			string m = model;
-			EngineHost.RegisterPrefab("Prefab/ENEMY_TYPE_" + m, () => EnemyPrefab(m));
+			EngineHost.RegisterPrefab("Prefab/ENEMY_TYPE_" + model, () => EnemyPrefab(model));
 		}
 		for (int i = 0; i < LevelData.Drop_Item_Prefab.Length; i++)
 		{
@@ -41,8 +40,7 @@ public static partial class Scenes
 		EngineHost.RegisterPrefab("Prefab/Boom", BoomPrefab);
 		foreach (string effect in new[] { "Grenade", "Rocket", "EnemyGun", "EnemyBomb", "EnemyBullet", "EnemyGrenade", "Shell", "Blood", "Concrete", "BulletMark", "FireLight" })
 		{
-			string e = effect;
-			EngineHost.RegisterPrefab("Prefab/Effect/" + e, () => EffectPrefab(e));
+			EngineHost.RegisterPrefab("Prefab/Effect/" + effect, () => EffectPrefab(effect));
 		}
 		for (int i = 0; i <= 9; i++)
 		{
@@ -126,10 +124,9 @@ public static partial class Scenes
 	{
 		// Weapons: shots stop at the floor, hurt enemies and hostages, blow up barrels, pick up items.
 		GameControl control;
-		InputControl input = PlayerObject(out control, Mask(Layer.Floor, Layer.Enemy, Layer.Item, Layer.Hostage, Layer.Weapon),
+		PlayerObject(out control, Mask(Layer.Floor, Layer.Enemy, Layer.Item, Layer.Hostage, Layer.Weapon),
 			Mask(Layer.Floor, Layer.Enemy, Layer.Weapon));
 		GameObject player = control.gameObject;
-		Transform p = player.transform;
 
 		control.gui_levelCount = Build.Text("LevelCount", 20, 620, "", null, 3);
 		control.gui_waveCount = Build.Text("WaveCount", 140, 620, "", null, 3);
@@ -399,9 +396,9 @@ public static partial class Scenes
 	static void CameraMask()
 	{
 		AnimatedCameraMask mask = Build.Add<AnimatedCameraMask>("CameraMask");
-		mask.hurtMask = Build.Texture("HurtMask", 0, 0, 960, 640, mask.transform, "GUI/hurt_mask", 9);
+		mask.hurtMask = Build.Texture("HurtMask", 0, 0, Screen.width, Screen.height, mask.transform, "GUI/hurt_mask", 9);
 		mask.hurtMask.color = new Color(1, 0, 0, 0.5f);
-		mask.blackMask = Build.Texture("BlackMask", 0, 0, 960, 640, mask.transform, "GUI/black_mask", 9);
+		mask.blackMask = Build.Texture("BlackMask", 0, 0, Screen.width, Screen.height, mask.transform, "GUI/black_mask", 9);
 		mask.blackMask.color = new Color(0, 0, 0, 0.5f);
 	}
 

@@ -34,7 +34,7 @@ public static partial class Scenes
 		handler.licenseInfo_BG = Build.Texture("LicenseInfoBG", 180, 220, 600, 200, m, null, 20);
 		handler.licenseInfo_Text = Build.Text("LicenseInfo", 220, 340, "The licence of this copy could not be checked. The game will close.", m, 21);
 
-		LoadingEffect cover = Build.Texture("MenuCover", 0, 0, 960, 640, null, null, 10).gameObject.AddComponent<LoadingEffect>();
+		LoadingEffect cover = Build.Texture("MenuCover", 0, 0, Screen.width, Screen.height, null, null, 10).gameObject.AddComponent<LoadingEffect>();
 		cover.guiTexture.color = Color.black;
 		cover.pMainScript = handler;
 		cover.buttonObject = handler.menuItems;

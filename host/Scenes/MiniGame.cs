@@ -20,9 +20,8 @@ public static partial class Scenes
 	static void MiniGame()
 	{
 		SmallGameControl control;
-		InputControl input = PlayerObject(out control, Mask(Layer.Enemy), Mask(Layer.Enemy));
+		PlayerObject(out control, Mask(Layer.Enemy), Mask(Layer.Enemy));
 		GameObject player = control.gameObject;
-		Transform p = player.transform;
 
 		// The HUD: the wave, the shoot-down count and the escapes still allowed.
 		control.gui_Wave = Build.Text("Wave", 20, 620, "", null, 3);

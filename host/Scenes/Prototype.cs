@@ -13,7 +13,7 @@ public static partial class Scenes
 	// Above the fade (z 1000), which is black while the level loads.
 	static GameObject LoadingPage()
 	{
-		GUITexture bg = Build.Texture("Loading", 0, 0, 960, 640, null, "GUI/loading", 1001);
+		GUITexture bg = Build.Texture("Loading", 0, 0, Screen.width, Screen.height, null, "GUI/loading", 1001);
 		bg.gameObject.AddComponent<AdjustGUIOnScreenScript>();
 		LoadingHandler page = bg.gameObject.AddComponent<LoadingHandler>();
 		page.gui_loading = bg;

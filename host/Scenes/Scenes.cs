@@ -26,14 +26,14 @@ public static partial class Scenes
 	static void StartScene()
 	{
 		Build.Camera();
-		Build.Texture("Splash", 0, 0, 960, 640, null, "GUI/splash").gameObject.AddComponent<ClickScreenButton>();
+		Build.Texture("Splash", 0, 0, Screen.width, Screen.height, null, "GUI/splash").gameObject.AddComponent<ClickScreenButton>();
 	}
 
 	// The main menu's background scene: analytics, music, and the buttons' scene loaded additively.
 	static void MainMenu()
 	{
 		Build.Camera();
-		Build.Texture("MainMenuBG", 0, 0, 960, 640, null, "GUI/mainmenu_bg", -1);
+		Build.Texture("MainMenuBG", 0, 0, Screen.width, Screen.height, null, "GUI/mainmenu_bg", -1);
 		MusicObject music = Build.Add<MusicObject>("MusicObject");
 		music.musicClips = Build.Clips("menu_music");
 		LoadMainButtonScene loader = Build.Add<LoadMainButtonScene>("LoadMainButtonScene");
