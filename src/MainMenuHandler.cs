@@ -582,62 +582,61 @@ public class MainMenuHandler : MonoBehaviour
 					if ( Utility.onButtonClicked_check(menuButtons[i], ConstParameter.COLOR_FOCUSED, ConstParameter.COLOR_CLICKED) )
 					{
 						ConstInstance.mainMenuSelectIndex = i;
-						int num = i;
-						if ( num == MENU_ID_GAMESTART )
+						if ( i == MENU_ID_GAMESTART )
 						{
 							OnButtonGameStart();
 						}
 						else
 						{
-							if ( num == MENU_ID_GAMEOPTION )
+							if ( i == MENU_ID_GAMEOPTION )
 							{
 								OnButtonOption();
 							}
 							else
 							{
-								if ( num == MENU_ID_GAMEHELP )
+								if ( i == MENU_ID_GAMEHELP )
 								{
 									OnButtonGameHelp();
 								}
 								else
 								{
-									if ( num == MENU_ID_OPENFEINT )
+									if ( i == MENU_ID_OPENFEINT )
 									{
 										OnButtonOpenFeint();
 									}
 									else
 									{
-										if ( num == MENU_ID_GAMECENTER )
+										if ( i == MENU_ID_GAMECENTER )
 										{
 											OnButtonGameCenter();
 										}
 										else
 										{
-											if ( num == MENU_ID_GAMEEXIT )
+											if ( i == MENU_ID_GAMEEXIT )
 											{
 												OnButtonQuitGame();
 											}
 											else
 											{
-												if ( num == MENU_ID_GAMEWEB )
+												if ( i == MENU_ID_GAMEWEB )
 												{
 													OnButtonLink();
 												}
 												else
 												{
-													if ( num == MENU_ID_REMOVEADS )
+													if ( i == MENU_ID_REMOVEADS )
 													{
 														OnButtonRemoveAD();
 													}
 													else
 													{
-														if ( num == MENU_ID_MORECASH )
+														if ( i == MENU_ID_MORECASH )
 														{
 															OnButtonMoreCash();
 														}
 														else
 														{
-															if ( num == MENU_ID_MOREGAME )
+															if ( i == MENU_ID_MOREGAME )
 															{
 																OnButtonMoreGame();
 															}
